@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BigBannerContro : MonoBehaviour
+{
+	void Start ()
+    {
+
+    }
+	
+	void Update ()
+    {
+	
+	}
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class BudgeAnimationCurveSprite : BudgeSprite
+{
+
+    [SerializeField, HideInInspector]
+    protected float m_AnimationSpriteId = 0;
+
+	#region Public_Properties
+	public float AnimationSpriteId
+	{
+		get
+		{
+			return m_AnimationSpriteId;
+		}
+
+		set
+		{
+            // The cast truncates, so 2.9 shows sprite 2 here, while LateUpdate rounds the same
+            // value to 3.
+            m_AnimationSpriteId = value;
+
+            // Just statically convert to int
+            // (we do not want to jump the proper sprite from atlas with the current float value .5f)!!!
+            SpriteId = (int)m_AnimationSpriteId;
+		}
+	}
+	#endregion //Public_Properties
+
+	#region MonoBehaviours
+
+	// LateUpdate is called once per frame
+	protected virtual void LateUpdate()
+    {
+        // This runs every frame after animation, so the rounded value overrides the truncated one
+        // set by the property.
+        int newSpriteId = Mathf.RoundToInt(m_AnimationSpriteId);
+
+        SpriteId = newSpriteId;
+    }
+	#endregion //MonoBehaviours	
+}

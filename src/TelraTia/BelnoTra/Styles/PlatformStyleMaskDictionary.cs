@@ -1,0 +1,39 @@
+using System;
+using UnityEngine;
+using Utilities;
+
+namespace TelraTia.BelnoTra.Styles
+{
+    [Serializable]
+    public class PlatformStyleMaskDictionary : EditableSerializableDictionary<RuntimePlatform, BUIStyleResource.eStyleMask, PlatformStyleMaskPair>
+    {
+        #region PUBLIC_METHODS
+        /// <summary>
+        /// Rebuilds the lookup from the serialized pair list after each load.
+        /// </summary>
+        public override void OnAfterDeserialize()
+        {
+            Clear();
+
+            for(int i = 0; i < m_KeyValuePairList.Count; i++)
+            {
+                if (!ContainsKey(m_KeyValuePairList[i].Key))
+                {
+                    Add(m_KeyValuePairList[i].Key, m_KeyValuePairList[i].Value);
+                }
+                else
+                {
+                    // A repeated platform is stored under its value plus its list index, so the
+                    // pair stays visible; that shifted key can still collide and make Add throw.
+                    Add((RuntimePlatform)m_KeyValuePairList[i].Key + i, m_KeyValuePairList[i].Value);
+                }
+            }
+        }
+        #endregion
+    }
+
+    [Serializable]
+    public class PlatformStyleMaskPair : SerializableKeyValuePair<RuntimePlatform, BUIStyleResource.eStyleMask>
+    {
+    }
+}
