@@ -105,7 +105,7 @@ namespace TelraTia
             while (attributesIter.MoveNext())
             {
                 // float.Parse throws on a non-numeric default.
-                m_DefaultValues.Add((string)attributesIter.Key, float.Parse((string)attributesIter.Value));
+                m_DefaultValues.Add((string)attributesIter.Key, float.Parse((string)attributesIter.Value, System.Globalization.CultureInfo.InvariantCulture));
             }
 
             //Getting the progressions from the file

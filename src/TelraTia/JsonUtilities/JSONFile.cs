@@ -257,7 +257,7 @@ namespace TelraTia.JsonUtilities
 						fileKey +=  "_" + resourceVersion;
 					}
 
-					Swrve.ResourceManager.SwrveResource resource = resourceManager.GetResource(fileKey);
+					global::Swrve.ResourceManager.SwrveResource resource = resourceManager.GetResource(fileKey);
 
 					if (resource != null)
 					{
@@ -365,7 +365,7 @@ namespace TelraTia.JsonUtilities
 						fileKey +=  "_" + resourceVersion;
 						Log("Final FileKey is " + fileKey);
 					}
-					Swrve.ResourceManager.SwrveResource resource = resourceManager.GetResource(fileKey);
+					global::Swrve.ResourceManager.SwrveResource resource = resourceManager.GetResource(fileKey);
 					if(resource != null)
 					{
 						Log("Resource is not Null, Updating Values");

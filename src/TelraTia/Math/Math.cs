@@ -361,7 +361,7 @@ namespace TelraTia.Math
 			for (int i = 0; i < len; i++)
 			{
 				// In postfix text, '-' followed by a non-space is a sign and otherwise an
-				// operator. TryParse uses the current culture's number format.
+				// operator.
 				if((postfix[i] >= '0' && postfix[i] <= '9') || postfix[i] == '.' || (string.IsNullOrEmpty(operand) && postfix[i] == '-' && (i+1)<len && postfix[i+1] != ' '))
 				{
 					operand += postfix[i];
@@ -371,7 +371,7 @@ namespace TelraTia.Math
 					if(!string.IsNullOrEmpty(operand))
 					{
 						float floatOperand = 0f;
-						if(float.TryParse (operand, out floatOperand))
+						if(float.TryParse (operand, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out floatOperand))
 						{
 							stack.Push(floatOperand);
 						}

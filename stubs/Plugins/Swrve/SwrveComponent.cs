@@ -1,0 +1,60 @@
+// Stand-in for the Swrve SDK (analytics, A/B resources and in-app messages). Not served by any
+// registry. Its A/B resources are read from SwrveResources.json in the data folder, an object of
+// resource uids, each an object of attribute names and values.
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+using UnityEngine;
+
+/// <summary>The scene object that holds the SDK; made on first use.</summary>
+public class SwrveComponent : MonoBehaviour
+{
+    private static SwrveComponent s_Instance;
+
+    public SwrveSDK SDK = new SwrveSDK();
+
+    public static SwrveComponent Instance
+    {
+        get
+        {
+            if (s_Instance == null)
+            {
+                var go = new GameObject("SwrveComponent");
+                DontDestroyOnLoad(go);
+                s_Instance = go.AddComponent<SwrveComponent>();
+            }
+            return s_Instance;
+        }
+    }
+}
+
+/// <summary>The SDK: initialised at once, with the resources of the data folder.</summary>
+public class SwrveSDK
+{
+    public bool Initialised = true;
+    public Swrve.ResourceManager.SwrveResourceManager ResourceManager = new Swrve.ResourceManager.SwrveResourceManager();
+}
+
+namespace Swrve.ResourceManager
+{
+    /// <summary>One A/B resource: its attribute values by name.</summary>
+    public class SwrveResource
+    {
+        public Dictionary<string, string> Attributes = new Dictionary<string, string>();
+    }
+
+    /// <summary>The resources the user gets, by uid.</summary>
+    public class SwrveResourceManager
+    {
+        public SwrveResource GetResource(string uid)
+        {
+            string file = Path.Combine(Application.persistentDataPath, "SwrveResources.json");
+            if (!File.Exists(file))
+            {
+                return null;
+            }
+            var resources = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(File.ReadAllText(file));
+            return resources.TryGetValue(uid, out var attributes) ? new SwrveResource { Attributes = attributes } : null;
+        }
+    }
+}

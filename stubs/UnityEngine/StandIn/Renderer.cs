@@ -1,0 +1,46 @@
+// Stand-in for the Unity engine: the renderer. There is no picture; the scene is printed as text,
+// each active object with its position and what it shows.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace UnityEngine.StandIn
+{
+    /// <summary>A component that shows something: a text, a sprite, an image.</summary>
+    internal interface IShown
+    {
+        string Shown { get; }
+    }
+
+    public static class SceneDump
+    {
+        /// <summary>One line per active object, indented by depth: name, world position, what it shows.</summary>
+        public static List<string> Lines()
+        {
+            var lines = new List<string>();
+            foreach (GameObject root in Engine.Roots())
+            {
+                Add(root.transform, 0, lines);
+            }
+            return lines;
+        }
+
+        private static void Add(Transform t, int depth, List<string> lines)
+        {
+            if (!t.gameObject.activeSelf) return;
+            Vector3 p = t.position;
+            string line = new string(' ', depth * 2) + t.name + string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##})", p.x, p.y);
+            foreach (IShown shown in t.gameObject.m_Components.OfType<IShown>())
+            {
+                if (shown is Behaviour b && !b.enabled) continue;
+                string s = shown.Shown;
+                if (!string.IsNullOrEmpty(s)) line += " " + s;
+            }
+            lines.Add(line);
+            foreach (Transform child in t.m_Children.ToArray())
+            {
+                Add(child, depth + 1, lines);
+            }
+        }
+    }
+}
