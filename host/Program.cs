@@ -69,6 +69,24 @@ namespace Host
                     case "screen":
                         foreach (string shown in SceneDump.Lines()) Engine.Print(shown);
                         break;
+                    case "tap":
+                        Tap(words);
+                        break;
+                    case "drag":
+                        Drag(words);
+                        break;
+                    case "touch":
+                        Touch(words);
+                        break;
+                    case "key":
+                        Key(words[1]);
+                        break;
+                    case "pause":
+                        Engine.Pause(true);
+                        break;
+                    case "resume":
+                        Engine.Pause(false);
+                        break;
                     case "quit":
                         Engine.Quit();
                         break;
@@ -83,11 +101,109 @@ namespace Host
         /// <summary>Runs the frames of the given seconds, stopping if the game quits.</summary>
         public static void Wait(float seconds)
         {
-            int frames = Math.Max(1, (int)Math.Round(seconds / UnityEngine.Time.Step));
-            for (int i = 0; i < frames && !Engine.QuitRequested; i++)
+            Frames(Math.Max(1, (int)Math.Round(seconds / UnityEngine.Time.Step)));
+        }
+
+        private static void Frames(int count)
+        {
+            for (int i = 0; i < count && !Engine.QuitRequested; i++)
             {
                 Engine.Step();
             }
+        }
+
+        private static float Number(string word)
+        {
+            return float.Parse(word, CultureInfo.InvariantCulture);
+        }
+
+        private static bool IsNumber(string word)
+        {
+            return float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out float unused);
+        }
+
+        /// <summary>An object name (it may hold spaces) from words[1] up to the given number of trailing numbers.</summary>
+        private static string NameBefore(string[] words, int numbers)
+        {
+            return string.Join(" ", words, 1, words.Length - 1 - numbers);
+        }
+
+        /// <summary>The screen point of the active object of that name, or null (printed) when there is none.</summary>
+        private static Vector2? PointOf(string name)
+        {
+            GameObject go = GameObject.Find(name);
+            if (go == null)
+            {
+                Engine.Print("[host] no active object named " + name);
+                return null;
+            }
+            Vector2? point = HostInput.ScreenPointOf(go);
+            if (point == null) Engine.Print("[host] no camera sees " + name);
+            return point;
+        }
+
+        /// <summary>`tap NAME` or `tap X Y`: finger 0 goes down, stays a frame, and comes up.</summary>
+        private static void Tap(string[] words)
+        {
+            Vector2? point = words.Length == 3 && IsNumber(words[1]) && IsNumber(words[2])
+                ? new Vector2(Number(words[1]), Number(words[2]))
+                : PointOf(NameBefore(words, 0));
+            if (point == null) return;
+            HostInput.Touch(0, TouchPhase.Began, point.Value);
+            Frames(2);
+            HostInput.Touch(0, TouchPhase.Ended, point.Value);
+            Frames(1);
+        }
+
+        /// <summary>`drag NAME X Y [S]`: finger 0 presses on the object, moves to the point over S seconds and comes up.</summary>
+        private static void Drag(string[] words)
+        {
+            // With three trailing numbers, the last is the time, unless the name then finds nothing.
+            int n = words.Length;
+            bool timed = n >= 5 && IsNumber(words[n - 3]) && GameObject.Find(NameBefore(words, 3)) != null;
+            int numbers = timed ? 3 : 2;
+            Vector2? from = PointOf(NameBefore(words, numbers));
+            if (from == null) return;
+            var to = new Vector2(Number(words[n - numbers]), Number(words[n - numbers + 1]));
+            int steps = Math.Max(1, (int)Math.Round((timed ? Number(words[n - 1]) : 0.5f) / UnityEngine.Time.Step));
+            HostInput.Touch(0, TouchPhase.Began, from.Value);
+            Frames(1);
+            for (int i = 1; i <= steps; i++)
+            {
+                HostInput.Touch(0, TouchPhase.Moved, Vector2.Lerp(from.Value, to, i / (float)steps));
+                Frames(1);
+            }
+            HostInput.Touch(0, TouchPhase.Ended, to);
+            Frames(1);
+        }
+
+        /// <summary>`touch FINGER down|move|up X Y`: one finger of a gesture, applied on the next frame.</summary>
+        private static void Touch(string[] words)
+        {
+            TouchPhase phase;
+            switch (words[2])
+            {
+                case "down": phase = TouchPhase.Began; break;
+                case "move": phase = TouchPhase.Moved; break;
+                case "up": phase = TouchPhase.Ended; break;
+                default:
+                    Engine.Print("[host] touch takes down, move or up, not " + words[2]);
+                    return;
+            }
+            HostInput.Touch(int.Parse(words[1], CultureInfo.InvariantCulture), phase, new Vector2(Number(words[3]), Number(words[4])));
+        }
+
+        /// <summary>`key KEYCODE`: the key is down for a frame and up the next.</summary>
+        private static void Key(string name)
+        {
+            if (!Enum.TryParse(name, true, out KeyCode key))
+            {
+                Engine.Print("[host] unknown key " + name);
+                return;
+            }
+            HostInput.Key(key, true);
+            HostInput.Key(key, false);
+            Frames(2);
         }
     }
 }

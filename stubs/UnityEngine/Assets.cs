@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: art assets as blank placeholders, and JsonUtility.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
@@ -43,9 +44,20 @@ namespace UnityEngine
         public int samples { get { return (int)(length * frequency); } }
     }
 
-    /// <summary>A font placeholder.</summary>
+    /// <summary>A font placeholder; its material holds its (blank) glyph texture.</summary>
     public class Font : Object
     {
+        private Material m_Material;
+
+        public Material material
+        {
+            get
+            {
+                if (m_Material == null) m_Material = new Material(Shader.Find("GUI/Text Shader")) { name = name, mainTexture = new Texture2D(256, 256) { name = name } };
+                return m_Material;
+            }
+            set { m_Material = value; }
+        }
     }
 
     /// <summary>A shader, found by name.</summary>
@@ -54,20 +66,43 @@ namespace UnityEngine
         public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
-    /// <summary>A material: a bag of named properties over a shader.</summary>
+    /// <summary>A material: a bag of named properties and keywords over a shader. The placeholder
+    /// shader has every property.</summary>
     public class Material : Object
     {
+        private readonly Dictionary<string, object> m_Properties = new Dictionary<string, object>();
+        private readonly HashSet<string> m_Keywords = new HashSet<string>();
+
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            color = source.color;
+            mainTexture = source.mainTexture;
+            name = source.name;
+            foreach (var p in source.m_Properties) m_Properties[p.Key] = p.Value;
+            m_Keywords.UnionWith(source.m_Keywords);
+        }
 
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
+
+        public bool HasProperty(string propertyName) { return shader != null; }
+
+        public void SetFloat(string propertyName, float value) { m_Properties[propertyName] = value; }
+        public void SetColor(string propertyName, Color value) { m_Properties[propertyName] = value; }
+        public void SetTexture(string propertyName, Texture value) { m_Properties[propertyName] = value; }
+        public void SetTextureScale(string propertyName, Vector2 value) { m_Properties[propertyName + "_ST.scale"] = value; }
+
+        public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
+        public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
     }
 
     internal static class Art
     {
-        private static readonly Type[] s_Kinds = { typeof(Sprite), typeof(Texture), typeof(Texture2D), typeof(AudioClip), typeof(Material), typeof(Font) };
+        private static readonly Type[] s_Kinds = { typeof(Sprite), typeof(Texture), typeof(Texture2D), typeof(AudioClip), typeof(AnimationClip), typeof(Material), typeof(Font) };
 
         internal static bool IsArt(Type type) { return s_Kinds.Contains(type); }
 

@@ -31,6 +31,7 @@ namespace UnityEngine
         private static int s_NextInstanceId;
 
         internal bool m_Destroyed;
+        internal string m_ResourcePath;
         private string m_Name;
         private readonly int m_InstanceId = ++s_NextInstanceId;
 

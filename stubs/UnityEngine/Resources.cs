@@ -79,6 +79,7 @@ namespace UnityEngine
             if (asset != null)
             {
                 asset.name = Path.GetFileName(path);
+                asset.m_ResourcePath = path;
                 s_Loaded[key] = asset;
             }
             return asset;

@@ -72,7 +72,27 @@ namespace UnityEngine
         }
 
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
+        /// <summary>The object's up axis; setting it turns the object the shortest way to face it.</summary>
+        public Vector3 up
+        {
+            get { return rotation * Vector3.up; }
+            set { rotation = FromTo(Vector3.up, value); }
+        }
+
+        /// <summary>The shortest rotation from one direction to another.</summary>
+        private static Quaternion FromTo(Vector3 from, Vector3 to)
+        {
+            from = from.normalized;
+            to = to.normalized;
+            float d = Mathf.Clamp(Vector3.Dot(from, to), -1f, 1f);
+            Vector3 axis = Vector3.Cross(from, to);
+            if (axis.sqrMagnitude < 1E-12f)
+            {
+                if (d > 0f) return Quaternion.identity;
+                axis = Vector3.Cross(from, Math.Abs(from.x) < 0.9f ? Vector3.right : Vector3.forward);
+            }
+            return Quaternion.AngleAxis((float)Math.Acos(d) * Mathf.Rad2Deg, axis);
+        }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Transform parent
@@ -202,6 +222,12 @@ namespace UnityEngine
     /// <summary>A UI transform: the stand-in keeps its rectangle data as plain values.</summary>
     public class RectTransform : Transform
     {
+        public enum Axis
+        {
+            Horizontal = 0,
+            Vertical = 1
+        }
+
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
@@ -218,6 +244,16 @@ namespace UnityEngine
         public Rect rect
         {
             get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
+        }
+
+        /// <summary>The rectangle's corners in world space: bottom-left, top-left, top-right, bottom-right.</summary>
+        public void GetWorldCorners(Vector3[] fourCornersArray)
+        {
+            Rect r = rect;
+            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
+            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
+            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
+            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
         }
     }
 }

@@ -36,6 +36,12 @@ namespace UnityEngine.StandIn
         private static readonly List<Object> s_Assets = new List<Object>();
         private static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
 
+        static Engine()
+        {
+            FixedStep += Rigidbody.Simulate;
+            EndOfFrame += AudioSource.Advance;
+        }
+
         public static void Print(string line)
         {
             Output(line);
@@ -611,6 +617,7 @@ namespace UnityEngine.StandIn
         {
             Time.Advance();
             BeforeFrame?.Invoke();
+            Input.NextFrame();
             SceneManagement.SceneManager.RunPendingLoads();
             RunStarts();
             CallAll("FixedUpdate");
@@ -618,7 +625,9 @@ namespace UnityEngine.StandIn
             CallAll("Update");
             RunInvokes();
             RunCoroutines(false);
+            Animation.Advance();
             CallAll("LateUpdate");
+            UI.LayoutGroup.RunLayout();
             RunCoroutines(true);
             EndOfFrame?.Invoke();
             foreach (var pending in s_PendingDestroy.ToArray())

@@ -14,6 +14,18 @@ namespace UnityEngine.StandIn
 
     public static class SceneDump
     {
+        /// <summary>How the output names an asset: its Resources path, else its name.</summary>
+        internal static string AssetName(Object asset)
+        {
+            return asset.m_ResourcePath ?? asset.name;
+        }
+
+        /// <summary>A text as one quoted line.</summary>
+        internal static string Quoted(string text)
+        {
+            return "\"" + (text ?? string.Empty).Replace("\n", "\\n") + "\"";
+        }
+
         /// <summary>One line per active object, indented by depth: name, world position, what it shows.</summary>
         public static List<string> Lines()
         {
