@@ -215,7 +215,10 @@ namespace UnityEngine
             return m_Clip != null && Play(States().First(s => s.clip == m_Clip).name);
         }
 
-        /// <summary>Plays the named clip and stops the others; a clip already playing keeps its time.</summary>
+        /// <summary>
+        /// Plays the named clip from the state's time and stops (rewinds) the others. A state is at
+        /// its start unless the caller set its time, as for playing a clip backwards from its end.
+        /// </summary>
         public bool Play(string animation)
         {
             m_Started = true;
@@ -225,7 +228,6 @@ namespace UnityEngine
             {
                 if (other != state) Stop(other);
             }
-            if (!state.enabled) state.time = 0f;
             state.enabled = true;
             Engine.Print("[anim] play " + animation + " on " + name);
             Sample(state);

@@ -160,7 +160,7 @@ namespace UnityEngine
             get
             {
                 Renderer r = GetComponent<Renderer>();
-                return r == null || r.enabled ? "text=" + SceneDump.Quoted(m_Text) : null;
+                return m_Text.Length > 0 && (r == null || r.enabled) ? "text=" + SceneDump.Quoted(m_Text) : null;
             }
         }
     }

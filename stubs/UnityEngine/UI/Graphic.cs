@@ -90,6 +90,6 @@ namespace UnityEngine.UI
             get { return m_Text.Length == 0 ? 0f : m_Text.Split('\n').Length * m_FontSize; }
         }
 
-        string IShown.Shown { get { return "text=" + SceneDump.Quoted(m_Text); } }
+        string IShown.Shown { get { return m_Text.Length > 0 ? "text=" + SceneDump.Quoted(m_Text) : null; } }
     }
 }
