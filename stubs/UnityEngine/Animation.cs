@@ -93,7 +93,6 @@ namespace UnityEngine
         internal float m_Length = -1f;
 
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; } = true;
 
         public float length
         {

@@ -104,19 +104,32 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A box: centre and size in the object's local space.</summary>
+    /// <summary>A box: centre and size in the object's local space; an added box first fits the object's renderer, as in Unity.</summary>
     public class BoxCollider : Collider
     {
         [SerializeField] private Vector3 m_Center = Vector3.zero;
         [SerializeField] private Vector3 m_Size = Vector3.one;
+        [SerializeField] private bool m_Fitted;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+        public Vector3 center { get { Fit(); return m_Center; } set { Fit(); m_Center = value; } }
+        public Vector3 size { get { Fit(); return m_Size; } set { Fit(); m_Size = value; } }
 
-        public override Bounds bounds { get { return WorldBounds(transform, m_Center, m_Size); } }
+        public override Bounds bounds { get { Fit(); return WorldBounds(transform, m_Center, m_Size); } }
+
+        private void Fit()
+        {
+            if (m_Fitted) return;
+            m_Fitted = true;
+            Renderer r = GetComponent<Renderer>();
+            if (r == null) return;
+            Bounds local = r.LocalBounds();
+            m_Center = local.center;
+            m_Size = local.size;
+        }
 
         internal override bool Intersect(Ray ray, out float distance)
         {
+            Fit();
             distance = 0f;
             Vector3 o = transform.InverseTransformPoint(ray.origin);
             Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
@@ -140,6 +153,7 @@ namespace UnityEngine
 
         internal override Vector3 ClosestPoint(Vector3 p)
         {
+            Fit();
             Vector3 local = transform.InverseTransformPoint(p);
             Vector3 lo = m_Center - m_Size * 0.5f, hi = m_Center + m_Size * 0.5f;
             var clamped = new Vector3(Mathf.Clamp(local.x, lo.x, hi.x), Mathf.Clamp(local.y, lo.y, hi.y), Mathf.Clamp(local.z, lo.z, hi.z));
@@ -152,7 +166,7 @@ namespace UnityEngine
     {
         [SerializeField] private Vector3 m_Center = Vector3.zero;
         [SerializeField] private float m_Radius = 0.5f;
-        private bool m_Fitted;
+        [SerializeField] private bool m_Fitted;
 
         public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 
