@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Security;
 
 /// <summary>
@@ -24,5 +25,25 @@ public static class SecurityElementExtensions
             }
         }
         return found;
+    }
+
+    /// <summary>
+    /// The value of a &lt;parameter key="" value="" type=""/&gt; element, as its type says: "int",
+    /// "float", "bool", or a string when no type is given.
+    /// </summary>
+    public static object ParameterValue(this SecurityElement parameter)
+    {
+        string value = parameter.Attribute("value");
+        switch (parameter.Attribute("type"))
+        {
+            case "int":
+                return int.Parse(value, CultureInfo.InvariantCulture);
+            case "float":
+                return float.Parse(value, CultureInfo.InvariantCulture);
+            case "bool":
+                return bool.Parse(value);
+            default:
+                return value;
+        }
     }
 }

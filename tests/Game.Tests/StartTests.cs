@@ -10,7 +10,7 @@ namespace Game.Tests
             var (code, output) = HostRun.Run(HostRun.NewDataDir(), "wait 1", "screen", "quit");
 
             Assert.Equal(0, code);
-            Assert.Contains("> screen\nMain Camera (0, 0)", output.Replace("\r", ""));
+            Assert.Contains("\nMain Camera (0, 0)\n", output.Replace("\r", ""));
         }
     }
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using TelraTia.Configurations;
-using TelraTia.Diagnostics;
-using TelraTia.Internal;
 
 namespace TelraTia.Telemetry
 {

@@ -3,8 +3,10 @@
 // resource uids, each an object of attribute names and values.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
+using UnityEngine.StandIn;
 
 /// <summary>The scene object that holds the SDK; made on first use.</summary>
 public class SwrveComponent : MonoBehaviour
@@ -28,11 +30,17 @@ public class SwrveComponent : MonoBehaviour
     }
 }
 
-/// <summary>The SDK: initialised at once, with the resources of the data folder.</summary>
+/// <summary>The SDK: initialised at once, with the resources of the data folder. Each event prints a line.</summary>
 public class SwrveSDK
 {
     public bool Initialised = true;
     public Swrve.ResourceManager.SwrveResourceManager ResourceManager = new Swrve.ResourceManager.SwrveResourceManager();
+
+    public void NamedEvent(string name, Dictionary<string, string> payload = null)
+    {
+        string shown = payload == null || payload.Count == 0 ? string.Empty : " {" + string.Join(", ", payload.Select(p => p.Key + "=" + p.Value)) + "}";
+        Engine.Print("[swrve] event " + name + shown);
+    }
 }
 
 namespace Swrve.ResourceManager

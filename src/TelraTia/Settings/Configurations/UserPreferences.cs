@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Debudge = TelraTia.Debugging.Debug;
 
 namespace TelraTia.Settings.Configurations
 {
@@ -288,14 +287,14 @@ namespace TelraTia.Settings.Configurations
         {
             Save(m_MusicEnabledKey, isEnabled);
 
-            TelraTia.Audio.AudioManager.Instance.MuteMusic(!isEnabled);
+            AudioManager.Instance.MuteMusic(!isEnabled);
         }
 
         private static void SetSoundEffectsEnabled(bool isEnabled)
         {
             Save(m_SoundEffectsEnabledKey, isEnabled);
 
-            TelraTia.Audio.AudioManager.Instance.MuteSFX(!isEnabled);
+            AudioManager.Instance.MuteSFX(!isEnabled);
         }
 
         /// <summary>
@@ -306,7 +305,7 @@ namespace TelraTia.Settings.Configurations
         {
             Save(m_VoiceoversEnabledKey, isEnabled);
 
-            TelraTia.Audio.AudioManager.Instance.EnableVO(isEnabled);
+            AudioManager.Instance.EnableVO(isEnabled);
             TelraTia.Voiceovers.VoiceoverManager.Instance.IsEnabled = isEnabled;
         }
 

@@ -1,5 +1,3 @@
-using TelraTia.EditorTools;
-using TelraTia.Internal;
 using TelraTia.Swrve;
 using System.Collections.Generic;
 using UnityEngine;

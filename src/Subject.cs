@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A component that observers can subscribe to. An observer is registered once however often it
+/// subscribes, and each notification goes to the observers registered when it was sent.
+/// </summary>
+public class Subject : MonoBehaviour, ISubject
+{
+    private readonly List<IObserver> m_Observers = new List<IObserver>();
+
+    public void RegisterObserver(IObserver aObserver)
+    {
+        if (aObserver != null && !m_Observers.Contains(aObserver))
+        {
+            m_Observers.Add(aObserver);
+        }
+    }
+
+    public void UnregisterObserver(IObserver aObserver)
+    {
+        m_Observers.Remove(aObserver);
+    }
+
+    public void NotifyObservers(object args = null)
+    {
+        foreach (IObserver observer in m_Observers.ToArray())
+        {
+            observer.OnNotify(this, args);
+        }
+    }
+
+    protected virtual void OnDestroy()
+    {
+        m_Observers.Clear();
+    }
+}
