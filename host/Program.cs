@@ -26,6 +26,7 @@ namespace Host
                 {
                     case "--data": dataDir = args[++i]; break;
                     case "--seed": seed = int.Parse(args[++i], CultureInfo.InvariantCulture); break;
+                    case "--locale": SetLocale(args[++i]); break;
                     case "--screen":
                         string[] size = args[++i].Split('x');
                         Screen.SetResolution(int.Parse(size[0], CultureInfo.InvariantCulture), int.Parse(size[1], CultureInfo.InvariantCulture), true);
@@ -39,6 +40,14 @@ namespace Host
             Start();
             TextReader input = script == null ? Console.In : new StreamReader(script);
             return Run(input);
+        }
+
+        /// <summary>The device's locale ("fr_FR") and, from its language part, the system language.</summary>
+        private static void SetLocale(string locale)
+        {
+            NativeLocaleSDK.NativeLocale.Locale = locale;
+            string language = new CultureInfo(locale.Split('_')[0]).EnglishName;
+            Application.systemLanguage = Enum.TryParse(language, out SystemLanguage systemLanguage) ? systemLanguage : SystemLanguage.Unknown;
         }
 
         /// <summary>Registers the builders, runs the initializers and loads the first scene.</summary>

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 
 namespace Host
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         /// <summary>The scene the game starts in.</summary>
         public const string First = "Launch";
@@ -13,12 +13,7 @@ namespace Host
         public static void Register()
         {
             SceneManager.Register(First, BuildLaunch);
-        }
-
-        private static void BuildLaunch()
-        {
-            var camera = new GameObject("Main Camera");
-            camera.tag = "MainCamera";
+            RegisterLaunch();
         }
     }
 }
