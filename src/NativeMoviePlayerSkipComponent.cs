@@ -35,8 +35,6 @@ public class  NativeMoviePlayerSkipComponent : NativeMoviePlayerComponent
         {
             m_Button.transform.SetParent( anchor, false );
         }
-
-        Invoke( "SkipTest", 1f );
     }
 
     protected override void Update()

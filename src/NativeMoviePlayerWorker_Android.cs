@@ -85,12 +85,12 @@ public class NativeMoviePlayerWorker_Android
 
     public static void Close()
     {
-    
+        NativeVideo.NativeVideoPlayer.Close();
     }
     
     public static void Play( string videoPath, string audioPath, string unityObjectName )
     {
-        
+        NativeVideo.NativeVideoPlayer.Play( videoPath, m_UseSeparateAudioFile ? audioPath : null, unityObjectName );
     }
 
     public static void PlayURL( string url, string unityObjectName )
@@ -110,12 +110,12 @@ public class NativeMoviePlayerWorker_Android
 
     public static void Resume()
     {
-  
+        NativeVideo.NativeVideoPlayer.Resume();
     }
 
     public static void Pause()
     {
-
+        NativeVideo.NativeVideoPlayer.Pause();
     }
 
     /// <summary>
@@ -135,10 +135,11 @@ public class NativeMoviePlayerWorker_Android
 
     public static float Alpha
     {
-        get { return 0; }
+        get { return NativeVideo.NativeVideoPlayer.Alpha; }
 
         set
         {
+            NativeVideo.NativeVideoPlayer.Alpha = value;
         }
     }
 
@@ -152,11 +153,11 @@ public class NativeMoviePlayerWorker_Android
 
     public static float Duration
     {
-        get { return 0f; }
+        get { return NativeVideo.NativeVideoPlayer.Duration; }
     }
 
     public static float PlaybackTime
     {
-        get { return 0f; }
+        get { return NativeVideo.NativeVideoPlayer.PlaybackTime; }
     }
 }

@@ -29,7 +29,8 @@ public static class SecurityElementExtensions
 
     /// <summary>
     /// The value of a &lt;parameter key="" value="" type=""/&gt; element, as its type says: "int",
-    /// "float", "bool", or a string when no type is given.
+    /// "float", "bool", "resource" (the asset at that Resources path), or a string when no type
+    /// is given.
     /// </summary>
     public static object ParameterValue(this SecurityElement parameter)
     {
@@ -42,6 +43,8 @@ public static class SecurityElementExtensions
                 return float.Parse(value, CultureInfo.InvariantCulture);
             case "bool":
                 return bool.Parse(value);
+            case "resource":
+                return UnityEngine.Resources.Load(value);
             default:
                 return value;
         }

@@ -9,6 +9,7 @@ namespace Host
         private static void RegisterLaunch()
         {
             SceneManager.Register("TitleScreen", BuildTitleScreen);
+            SceneManager.Register("IntroMovie", BuildIntroMovie);
         }
 
         /// <summary>
@@ -51,6 +52,18 @@ namespace Host
             Build.Sprite("Background", title.transform, new Vector3(0f, 0f, 1f), "UI/TitleScreen/background", Vector2.zero).GetComponent<BoxCollider>().enabled = false;
             Build.Sprite("Logo", title.transform, new Vector3(0f, 2f, 0f), "UI/TitleScreen/logo", Vector2.zero).GetComponent<BoxCollider>().enabled = false;
             title.m_PlayButton = Build.Sprite("Play", title.transform, new Vector3(0f, -2f, 0f), "UI/TitleScreen/play", new Vector2(2f, 1f)).AddComponent<UIButton>();
+        }
+
+        /// <summary>
+        /// The intro movie's view, named as the skip button looks it up, with the skip button over
+        /// the movie.
+        /// </summary>
+        private static void BuildIntroMovie()
+        {
+            var view = Build.Object<NativeMoviePlayerView>("NativeMoviePlayer");
+            var skip = Build.Object<NativeMoviePlayerSkipComponent>("Skip", view.transform);
+            UIButton button = Build.Sprite("SkipButton", skip.transform, new Vector3(4f, -2f, -1f), "UI/Movie/skip", new Vector2(1.5f, 1f)).AddComponent<UIButton>();
+            Build.Set(skip, "m_Button", button);
         }
     }
 }

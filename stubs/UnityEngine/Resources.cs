@@ -88,6 +88,13 @@ namespace UnityEngine
         private static Object Create(string path, Type type)
         {
             string file = FindFile(path);
+            if (file != null && file.EndsWith(".asset") && type.IsAssignableFrom(typeof(ScriptableObject)))
+            {
+                // A .asset file is a ScriptableObject's JSON naming its class under "m_Script".
+                string json = File.ReadAllText(file);
+                var script = Newtonsoft.Json.Linq.JObject.Parse(json).Value<string>("m_Script");
+                return JsonUtility.LoadAsset(json, AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(script)).First(t => t != null));
+            }
             if (typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(ScriptableObject))
             {
                 return file == null ? null : JsonUtility.LoadAsset(File.ReadAllText(file), type);

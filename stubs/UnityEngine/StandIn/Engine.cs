@@ -401,6 +401,20 @@ namespace UnityEngine.StandIn
             return true;
         }
 
+        /// <summary>
+        /// Resumes the coroutines that waited for a scene load that just completed, so that they run
+        /// after the loaded objects' Awake and before their Start, as sceneLoaded handlers do.
+        /// </summary>
+        private static void RunSceneLoadWaiters()
+        {
+            foreach (Coroutine co in s_Coroutines.ToArray())
+            {
+                if (co.m_Done || co.m_Owner.m_Destroyed || !(co.m_Waiting is AsyncOperation op) || !op.isDone) continue;
+                co.m_Waiting = null;
+                Advance(co);
+            }
+        }
+
         private static void RunCoroutines(bool endOfFrame)
         {
             foreach (Coroutine co in s_Coroutines.ToArray())
@@ -619,6 +633,7 @@ namespace UnityEngine.StandIn
             BeforeFrame?.Invoke();
             Input.NextFrame();
             SceneManagement.SceneManager.RunPendingLoads();
+            RunSceneLoadWaiters();
             RunStarts();
             CallAll("FixedUpdate");
             FixedStep?.Invoke();

@@ -39,7 +39,7 @@ namespace UnityEngine.StandIn
 
         private static void Add(Transform t, int depth, List<string> lines)
         {
-            if (!t.gameObject.activeSelf) return;
+            if (!t.gameObject.activeSelf || (t.gameObject.hideFlags & HideFlags.HideInHierarchy) != 0) return;
             Vector3 p = t.position;
             string line = new string(' ', depth * 2) + t.name + string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##})", p.x, p.y);
             foreach (IShown shown in t.gameObject.m_Components.OfType<IShown>())

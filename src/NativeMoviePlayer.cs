@@ -1,0 +1,57 @@
+using UnityEngine;
+
+/// <summary>
+/// The game's side of the native movie player: scaling, pause and resume, stopping, and whether the
+/// last movie was skipped.
+/// </summary>
+public static class NativeMoviePlayer
+{
+    private const string MOVIE_PLAYER_OBJECT_NAME = "NativeMoviePlayer";
+
+    public enum eScaleType
+    {
+        ASPECT_FIT,
+        ASPECT_FILL,
+        FILL
+    }
+
+    public static bool LastMovieSkipped { get; set; }
+
+    public static bool IsPlaying
+    {
+        get { return NativeMoviePlayerWorker_Android.PlaybackTime < NativeMoviePlayerWorker_Android.Duration; }
+    }
+
+    public static void SetScaleType(eScaleType scaleType)
+    {
+        NativeMoviePlayerWorker_Android.SetScaleType(scaleType);
+    }
+
+    public static void Resize()
+    {
+        NativeMoviePlayerWorker_Android.Resize();
+    }
+
+    public static void Pause()
+    {
+        NativeMoviePlayerWorker_Android.Pause();
+    }
+
+    public static void Resume()
+    {
+        NativeMoviePlayerWorker_Android.Resume();
+    }
+
+    /// <summary>
+    /// Ends the movie at once, telling the movie view it was skipped, or completed.
+    /// </summary>
+    public static void Stop(bool skipped)
+    {
+        NativeMoviePlayerWorker_Android.Close();
+        GameObject view = GameObject.Find(MOVIE_PLAYER_OBJECT_NAME);
+        if (view != null)
+        {
+            view.SendMessage(skipped ? "OnMovieSkipped" : "OnMovieCompleted");
+        }
+    }
+}
