@@ -213,7 +213,10 @@ public class SaveManager : MonoBehaviour
     /// Remove singleton instance.
     private void OnDestroy()
     {
-        m_Instance = null;
+        if (m_Instance == this)
+        {
+            m_Instance = null;
+        }
 
         m_CloudKeys.Clear();
         m_CloudKeys = null;
@@ -830,7 +833,6 @@ public class SaveManager : MonoBehaviour
             AndroidFileStorage.InternalFilesPath,
             AndroidFileStorage.ExternalFilesPath,
         #else
-            Application.dataPath,
             Application.persistentDataPath
         #endif
         };

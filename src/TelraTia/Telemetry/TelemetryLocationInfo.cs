@@ -207,8 +207,8 @@ namespace TelraTia.Telemetry
 
         private static class Keys
         {
-            public const string STORE_LOCATION_POST_PURCHASE = "TelemetryLocationInfo_StoreLocation_PrePurchase";
-            public const string STORE_LOCATION_PRE_PURCHASE = "TelemetryLocationInfo_StoreLocation_PostPurchase";
+            public const string STORE_LOCATION_POST_PURCHASE = "TelemetryLocationInfo_StoreLocation_PostPurchase";
+            public const string STORE_LOCATION_PRE_PURCHASE = "TelemetryLocationInfo_StoreLocation_PrePurchase";
         }
 
         #endregion

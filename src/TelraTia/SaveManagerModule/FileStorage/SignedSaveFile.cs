@@ -564,15 +564,15 @@ namespace TelraTia.SaveManagerModule.FileStorage
                             {
                                 // "R" keeps every digit of the double, so a value that round-trips
                                 // through the file hashes the same.
-                                buffer.AppendFormat("{0}{1:R}", kvp.Key, value);
+                                buffer.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0}{1:R}", kvp.Key, value);
                             }
                             else if (value is float)
                             {
-                                buffer.AppendFormat("{0}{1:R}", kvp.Key, (double)((float)value));
+                                buffer.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0}{1:R}", kvp.Key, (double)((float)value));
                             }
                             else
                             {
-                                buffer.AppendFormat("{0}{1}", kvp.Key, value);
+                                buffer.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", kvp.Key, value);
                             }
                         }
                     }
