@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ScriptTests
+    {
+        /// <summary>A scripted object: what each event asked of it.</summary>
+        public class Puppy
+        {
+            public readonly List<string> Calls = new List<string>();
+            public void Say(string word) { Calls.Add(word); }
+            public void Jump(int times, float height) { Calls.Add("jump " + times + " " + height.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+        }
+
+        [Fact]
+        public void EventTreeRunsInOrderAndWaitsAtBlockingEvents()
+        {
+            var puppy = new Puppy();
+            ScriptManager.Instance.RegisterListener("Puppy", puppy);
+            ScriptManager.Instance.m_EventScript = "Scripts/Tree";
+            ScriptManager.Instance.LoadEventScript();
+
+            ScriptManager.Instance.LoadNextEvent();
+            Assert.Equal(new[] { "jump 3 0.5", "wait" }, puppy.Calls);
+
+            ScriptManager.Instance.LoadNextEvent();
+            Assert.Equal(new[] { "jump 3 0.5", "wait", "end" }, puppy.Calls);
+            ScriptManager.Instance.UnregisterListener("Puppy");
+        }
+
+        [Fact]
+        public void SequencesCallTheOwnerAndReportTheirEnd()
+        {
+            var puppy = new Puppy();
+            var loader = new ScriptedEventLoader(puppy);
+            var ended = new List<string>();
+            loader.LoadEventScript("Scripts/Sequences");
+
+            loader.PlayFirstSequence(ended.Add);
+            Assert.Equal(new[] { "hi", "jump 2 1.5" }, puppy.Calls);
+            Assert.Empty(ended);
+
+            loader.LoadNextEvent();
+            Assert.Equal(new[] { "hello" }, ended);
+            Assert.Equal(new[] { "hi", "jump 2 1.5", "bye" }, puppy.Calls);
+            Assert.True(loader.PlaySequenceWithKey("bye", ended.Add));
+            Assert.Equal(new[] { "hello", "bye" }, ended);
+        }
+    }
+}
