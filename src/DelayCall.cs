@@ -45,8 +45,7 @@ public static class DelayCall
 
         private string m_TargetName;
         /// <summary>
-        /// A short counter wraps after 32767 to -32768, so IDs repeat after 65536 new entries. Only
-        /// newly added entries take an ID.
+        /// A short counter wraps after 32767 to -32768, so IDs repeat after 65536 calls.
         /// </summary>
         private static short m_NextID;
         private DelayedDelegate m_Callback;
@@ -111,16 +110,14 @@ public static class DelayCall
     {
         TimeDelayedCall call = new TimeDelayedCall();
         bool wasAddedToReusedCallEntry = false;
-        // Reuses the first complete entry rather than growing the list. A reused entry keeps its
-        // old ID, so the ID of a finished call can be returned again for a new one.
+        // Reuses the first complete entry rather than growing the list. A reused entry takes a new
+        // ID, so cancelling a finished call never cancels the new one.
         for (var i = 0; i < m_TimeDelayedCalls.Count; i++)
         {
             call = m_TimeDelayedCalls[i];
             if (call.IsComplete)
             {
-                call.SecondsRemaining = length;
-                call.SetCallback(callback);
-                call.IsComplete = false;
+                call = new TimeDelayedCall(length, callback);
                 wasAddedToReusedCallEntry = true;
                 // Write back, since call is a copy.
                 m_TimeDelayedCalls[i] = call;
