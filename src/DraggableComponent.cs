@@ -19,7 +19,7 @@ public class DraggableComponent : BaseTouchComponent, ITouchHandler
 	{
 		this.m_DraggableObj = owner;
 		this.m_TouchHandler.m_swallowsTouches = true;
-		this.m_TouchHandler.m_delegate = this;
+		RegisterTouchComponent(TouchHandler.Priority.Medium);
 		// The camera defaults to Camera.main, and the two-argument constructor replaces it.
 		this.m_AssignedCamera = Camera.main;
 	}

@@ -78,6 +78,8 @@ public class TransformableController : Subject, ITouchable
 
 	private static bool m_FingerControllerTaken;
 
+	private bool m_HoldsFingerController;
+
 	public Vector3 CurrentTouchedPosition
 	{
 		get
@@ -174,6 +176,10 @@ public class TransformableController : Subject, ITouchable
 	protected override void OnDestroy()
 	{
 		base.OnDestroy();
+		if (m_HoldsFingerController)
+		{
+			m_FingerControllerTaken = false;
+		}
 		if (m_TouchComponent != null)
 		{
 			m_TouchComponent.UnregisterTouchComponent();
@@ -254,8 +260,8 @@ public class TransformableController : Subject, ITouchable
 	}
 
 	/// <summary>
-	/// Returns the second finger to the shared pool and frees the shared claim so another instance
-	/// can take a touch.
+	/// Returns the second finger to the shared pool and, when this instance holds the shared claim,
+	/// frees it so another instance can take a touch.
 	/// </summary>
 	private void Reset()
 	{
@@ -265,7 +271,11 @@ public class TransformableController : Subject, ITouchable
 			m_SecondFinger = null;
 		}
 		m_FirstFinger = null;
-		m_FingerControllerTaken = false;
+		if (m_HoldsFingerController)
+		{
+			m_FingerControllerTaken = false;
+			m_HoldsFingerController = false;
+		}
 	}
 
 	private void CheckForSecondFinger()
@@ -309,6 +319,7 @@ public class TransformableController : Subject, ITouchable
 			return false;
 		}
 		m_FingerControllerTaken = true;
+		m_HoldsFingerController = true;
 		m_CurrentTouchedPosition = m_Camera.ScreenToWorldPoint(new Vector3(evt.position.x, evt.position.y, 0f));
 		// This is the XY offset from the touch to the object, so dragging keeps the grab point
 		// under the finger. Z is ignored.
