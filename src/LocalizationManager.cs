@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security;
 
+using TelraTia;
 using TelraTia.Configurations;
 using TelraTia.Localization;
 
@@ -857,7 +858,10 @@ public class LocalizationManager
     }
 
     // Load the complete localization string file
-    LoadKeyValuePairs(textAssetToLoad, overwriteVerbose);
+    if (textAssetToLoad != null)
+    {
+      LoadKeyValuePairs(textAssetToLoad, overwriteVerbose);
+    }
   }
 
   private string GetLanguageCode(string detectedLanguageCode)

@@ -17,6 +17,10 @@ public class LocalizedFontText : MonoBehaviour
 
     private BoundedText m_BoundedText = null;
 
+	private float m_InitialCharacterSize = 0f;
+
+	private float m_InitialCharacterSizeMin = 0f;
+
 	//================================================================================================================
 	// PUBLIC
 	//================================================================
@@ -30,6 +34,12 @@ public class LocalizedFontText : MonoBehaviour
 	protected virtual void Awake( )
 	{
 		Initialize( );
+		LocalizationManager.Instance.LocaleChanged += ForceRefresh;
+	}
+
+	protected virtual void OnDestroy( )
+	{
+		LocalizationManager.Instance.LocaleChanged -= ForceRefresh;
 	}
 
 	/// <summary>
@@ -131,6 +141,12 @@ public class LocalizedFontText : MonoBehaviour
 			// Position is captured once, so localized offsets are always applied from the original
 			// position rather than accumulating.
 			m_OriginalPosition = transform.localPosition;
+
+			// Sizes are captured once too, so the font scale applies to them and never compounds.
+			m_TextMesh = GetComponent< TextMesh >( );
+			m_BoundedText = GetComponent< BoundedText >( );
+			m_InitialCharacterSize = m_TextMesh != null ? m_TextMesh.characterSize : 0f;
+			m_InitialCharacterSizeMin = m_BoundedText != null ? m_BoundedText.m_CharacterSizeMin : 0f;
 			
 			UpdateFont( );
 		}
@@ -165,14 +181,14 @@ public class LocalizedFontText : MonoBehaviour
 				m_TextMesh.GetComponent< Renderer >( ).material.mainTexture = fontData.m_LocalizedFont.material.mainTexture;
 
 				// update size
-				m_TextMesh.characterSize *= fontData.m_LocalizedFontScale;
+				m_TextMesh.characterSize = m_InitialCharacterSize * fontData.m_LocalizedFontScale;
 
                 m_BoundedText = GetComponent<BoundedText>();
 
                 // update the bounded text size
                 if (m_BoundedText != null)
                 {
-                    m_BoundedText.m_CharacterSizeMin *= fontData.m_LocalizedFontScale;
+                    m_BoundedText.m_CharacterSizeMin = m_InitialCharacterSizeMin * fontData.m_LocalizedFontScale;
 
                     // update the bounded text now
                     UpdateBoundedText(m_BoundedText, m_TextMesh.text);
@@ -193,6 +209,14 @@ public class LocalizedFontText : MonoBehaviour
 			{
 				// reset m_Position
 				transform.localPosition = m_OriginalPosition;
+
+				// reset the sizes a localized font may have scaled
+				m_TextMesh.characterSize = m_InitialCharacterSize;
+				if( m_BoundedText != null )
+				{
+					m_BoundedText.m_CharacterSizeMin = m_InitialCharacterSizeMin;
+					UpdateBoundedText( m_BoundedText, m_TextMesh.text );
+				}
 
 				// reset m_DefaultObjectScale
 				transform.localScale = m_DefaultObjectScale;

@@ -21,6 +21,12 @@ public class LocalizedText : BoundedText
 	{
 		base.Start( );
 		RefreshText( );
+		LocalizationManager.Instance.LocaleChanged += RefreshText;
+	}
+
+	protected virtual void OnDestroy( )
+	{
+		LocalizationManager.Instance.LocaleChanged -= RefreshText;
 	}
 
 	//================================================================================================================

@@ -4,6 +4,17 @@ public class LocalizedTextArea : TextArea
 {
 	public string localizedKey = "";
 
+	protected override void Start()
+	{
+		base.Start();
+		LocalizationManager.Instance.LocaleChanged += Refresh;
+	}
+
+	protected virtual void OnDestroy()
+	{
+		LocalizationManager.Instance.LocaleChanged -= Refresh;
+	}
+
 	protected override void LoadDefaultText()
 	{
 		m_Text = LocalizationManager.Instance.GetLocalizedString(localizedKey);

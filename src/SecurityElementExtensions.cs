@@ -28,6 +28,26 @@ public static class SecurityElementExtensions
     }
 
     /// <summary>
+    /// The first direct child after position index with the given tag, setting index to its
+    /// position; null when there is none.
+    /// </summary>
+    public static SecurityElement GetNextElementWithTag(this SecurityElement element, string tag, ref int index)
+    {
+        if (element.Children != null)
+        {
+            for (int i = index + 1; i < element.Children.Count; i++)
+            {
+                if (((SecurityElement)element.Children[i]).Tag == tag)
+                {
+                    index = i;
+                    return (SecurityElement)element.Children[i];
+                }
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
     /// The value of a &lt;parameter key="" value="" type=""/&gt; element, as its type says: "int",
     /// "float", "bool", or a string when no type is given.
     /// </summary>

@@ -44,12 +44,22 @@ namespace Host
             Build.Object<Launcher>("Launcher").m_Notice = warning.gameObject;
         }
 
-        /// <summary>The title screen view and its Play button.</summary>
+        /// <summary>The title screen view, the game's name in the player's language, and its Play button.</summary>
         private static void BuildTitleScreen()
         {
             var title = Build.Object<TitleScreen>("TitleScreen");
             Build.Sprite("Background", title.transform, new Vector3(0f, 0f, 1f), "UI/TitleScreen/background", Vector2.zero).GetComponent<BoxCollider>().enabled = false;
             Build.Sprite("Logo", title.transform, new Vector3(0f, 2f, 0f), "UI/TitleScreen/logo", Vector2.zero).GetComponent<BoxCollider>().enabled = false;
+            TextMesh name = Build.Object<TextMesh>("Title", title.transform, new Vector3(0f, 0.5f, 0f));
+            name.font = Resources.Load<Font>(TextFont);
+            name.anchor = TextAnchor.MiddleCenter;
+            name.characterSize = 0.5f;
+            LocalizedText text = name.gameObject.AddComponent<LocalizedText>();
+            text.m_LocalizedKey = "APP_TITLE";
+            text.m_DefaultText = "Puppy Palace";
+            text.m_MaxWidth = 8f;
+            text.m_CharacterSizeMin = 0.3f;
+            name.gameObject.AddComponent<LocalizedFontText>();
             title.m_PlayButton = Build.Sprite("Play", title.transform, new Vector3(0f, -2f, 0f), "UI/TitleScreen/play", new Vector2(2f, 1f)).AddComponent<UIButton>();
         }
     }

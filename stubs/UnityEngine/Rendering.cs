@@ -160,7 +160,8 @@ namespace UnityEngine
             get
             {
                 Renderer r = GetComponent<Renderer>();
-                return m_Text.Length > 0 && (r == null || r.enabled) ? "text=" + SceneDump.Quoted(m_Text) : null;
+                if (m_Text.Length == 0 || (r != null && !r.enabled)) return null;
+                return "text=" + SceneDump.Quoted(m_Text) + (m_Font != null ? " font=" + SceneDump.AssetName(m_Font) : string.Empty);
             }
         }
     }

@@ -73,7 +73,7 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
-            string key = type.FullName + ":" + path;
+            string key = Root + "|" + type.FullName + ":" + path;
             if (s_Loaded.TryGetValue(key, out Object cached) && cached != null) return cached;
             Object asset = Create(path, type);
             if (asset != null)

@@ -10,9 +10,15 @@ namespace Game.Tests
     {
         public static (int code, string output) Run(string dataDir, params string[] script)
         {
+            return Run(new string[0], dataDir, script);
+        }
+
+        /// <summary>The same, with start options such as --locale.</summary>
+        public static (int code, string output) Run(string[] options, string dataDir, params string[] script)
+        {
             string scriptFile = Path.GetTempFileName();
             File.WriteAllLines(scriptFile, script);
-            var info = new ProcessStartInfo("dotnet", $"\"{typeof(Host.Program).Assembly.Location}\" --data \"{dataDir}\" \"{scriptFile}\"")
+            var info = new ProcessStartInfo("dotnet", $"\"{typeof(Host.Program).Assembly.Location}\" {string.Join(" ", options)} --data \"{dataDir}\" \"{scriptFile}\"")
             {
                 RedirectStandardOutput = true,
                 UseShellExecute = false

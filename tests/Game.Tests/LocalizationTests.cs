@@ -1,0 +1,128 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LocalizationTests
+    {
+        private static readonly string[] ToTitle = { "wait 4", "tap Accept", "wait 1", "screen", "quit" };
+        private static bool s_Registered;
+
+        public LocalizationTests()
+        {
+            Application.persistentDataPath = HostRun.NewDataDir();
+            if (!s_Registered) Host.Scenes.Register();
+            s_Registered = true;
+        }
+
+        [Theory]
+        [InlineData("fr_FR", "\"Le Palais des Chiots\" font=Fonts/Text\n")]
+        [InlineData("ja_JP", "\"わんちゃんパレス\" font=Fonts/TextCJK\n")]
+        [InlineData("zh_TW", "\"小狗宮殿\"")]
+        [InlineData("ko_KR", "\"Puppy Palace\"")]
+        public void TitleShowsTheDeviceLanguageItsDialectOrTheDefault(string locale, string shown)
+        {
+            var (code, output) = HostRun.Run(new[] { "--locale", locale }, HostRun.NewDataDir(), ToTitle);
+
+            Assert.Equal(0, code);
+            Assert.Contains("Title (0, ", output);
+            Assert.Contains("text=" + shown, output.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void SavedLanguageWinsOverTheDeviceOnTheNextRun()
+        {
+            string data = HostRun.NewDataDir();
+            HostRun.Run(new[] { "--locale", "fr_FR" }, data, ToTitle);
+
+            var (code, output) = HostRun.Run(new[] { "--locale", "de_DE" }, data, ToTitle);
+
+            Assert.Contains("text=\"Le Palais des Chiots\"", output);
+        }
+
+        [Fact]
+        public void ChangingTheLanguageRefreshesTheShownTitleItsFontAndSize()
+        {
+            LocalizationManager.Instance.ChangeLanguageTo(SystemLanguage.French);
+            SceneManager.LoadScene("TitleScreen");
+            SceneManager.RunPendingLoads();
+            Engine.Step();
+            TextMesh title = GameObject.Find("Title").GetComponent<TextMesh>();
+            Assert.Equal("Le Palais des Chiots", title.text);
+
+            LocalizationManager.Instance.ChangeLanguageTo(SystemLanguage.Spanish);
+            Assert.Equal("El Palacio de los Cachorros", title.text);
+            Assert.InRange(title.characterSize, 0.3f, 0.49f);
+
+            LocalizationManager.Instance.ChangeLanguageTo(SystemLanguage.Japanese);
+            LocalizationManager.Instance.ChangeLanguageTo(SystemLanguage.Japanese);
+            Assert.Equal("わんちゃんパレス", title.text);
+            Assert.Equal("TextCJK", title.font.name);
+            Assert.Equal(0.4f, title.characterSize, 3);
+            Assert.Equal(0.6f, title.transform.localPosition.y, 3);
+
+            LocalizationManager.Instance.ChangeLanguageTo(SystemLanguage.French);
+            Assert.Equal("Text", title.font.name);
+            Assert.Equal(0.5f, title.characterSize, 3);
+            Assert.Equal(0.5f, title.transform.localPosition.y, 3);
+        }
+
+        [Fact]
+        public void MissingKeyShowsTheDefaultTextOrTheKeyAndAreasWrap()
+        {
+            LocalizationManager.Instance.ChangeLanguageTo(SystemLanguage.French);
+            var label = new GameObject("Label").AddComponent<LocalizedText>();
+            label.m_LocalizedKey = "NO_SUCH_KEY";
+            label.m_DefaultText = "Default";
+            var missing = new GameObject("Missing").AddComponent<LocalizedTextArea>();
+            missing.localizedKey = "NO_SUCH_KEY";
+            var area = new GameObject("Area").AddComponent<LocalizedTextArea>();
+            area.localizedKey = "RATE_THIS_APP_MSG";
+            area.m_Width = 10f;
+            Engine.Step();
+
+            Assert.Equal("Default", label.GetComponent<TextMesh>().text);
+            Assert.Equal("NO_SUCH_KEY", missing.GetComponent<TextMesh>().text);
+            string wrapped = area.GetComponent<TextMesh>().text;
+            Assert.Contains("\n", wrapped);
+            Assert.Equal("Vous aimez le Palais des Chiots ? Notez-le !", wrapped.Replace("\n", " "));
+            Object.DestroyImmediate(label.gameObject);
+            Object.DestroyImmediate(missing.gameObject);
+            Object.DestroyImmediate(area.gameObject);
+        }
+
+        [Fact]
+        public void PlatformStringsWinAndJapanesePunctuationGetsASpace()
+        {
+            LocalizationManager manager = LocalizationManager.Instance;
+            manager.ChangeLanguageTo(SystemLanguage.Japanese);
+            manager.AddStringsFromLocalizedXMLFile("<s><LocalizedString><Key>K</Key><Value>plain</Value></LocalizedString>"
+                + "<LocalizedString><Key>K_GOOGLEPLAY</Key><Value>store</Value></LocalizedString>"
+                + "<LocalizedString><Key>K_ANDROID</Key><Value>android</Value></LocalizedString>"
+                + "<LocalizedString><Key>L_ANDROID</Key><Value>a\\nb</Value></LocalizedString></s>");
+
+            Assert.Equal("store", manager.GetLocalizedString("K"));
+            Assert.Equal("a\nb", manager.GetLocalizedString("L"));
+            Assert.EndsWith("ですか？評価してください。 ", manager.GetLocalizedString("RATE_THIS_APP_MSG"));
+        }
+
+        [Fact]
+        public void WithoutStringFilesTheKeysAreShown()
+        {
+            string root = Resources.Root;
+            Resources.Root = HostRun.NewDataDir();
+            try
+            {
+                LocalizationManager.Instance.ChangeLanguageTo(SystemLanguage.German);
+
+                Assert.Equal("APP_TITLE", LocalizationManager.Instance.GetLocalizedString("APP_TITLE"));
+            }
+            finally
+            {
+                Resources.Root = root;
+            }
+        }
+    }
+}
