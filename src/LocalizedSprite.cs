@@ -26,6 +26,12 @@ public class LocalizedSprite : MonoBehaviour
 	{
 		m_Sprite = GetComponent<BudgeSprite>();
 		Localize();
+		LocalizationManager.Instance.LocaleChanged += Localize;
+	}
+
+	protected virtual void OnDestroy ()
+	{
+		LocalizationManager.Instance.LocaleChanged -= Localize;
 	}
 	
 	public void Localize()
