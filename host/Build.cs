@@ -80,7 +80,7 @@ namespace Host
             return go;
         }
 
-        /// <summary>Sets a serialized field, public or private, as the scene file would.</summary>
+        /// <summary>Sets a serialized field, public or private, as the scene file would; an enum by its member's name.</summary>
         public static void Set(object target, string field, object value)
         {
             for (System.Type t = target.GetType(); t != null; t = t.BaseType)
@@ -88,7 +88,7 @@ namespace Host
                 FieldInfo f = t.GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
                 if (f != null)
                 {
-                    f.SetValue(target, value);
+                    f.SetValue(target, value is string name && f.FieldType.IsEnum ? System.Enum.Parse(f.FieldType, name) : value);
                     return;
                 }
             }

@@ -14,7 +14,8 @@ public class ADS_Center : MonoBehaviour
     bool isShow;
     void Awake()
     {
-        // The last instance to awake takes Instance, with no duplicate check.
+        // A copy in a scene loaded again leaves the kept instance alone.
+        if (Instance != null && Instance != this) { DestroyImmediate(gameObject); return; }
         Instance = this;
         DontDestroyOnLoad(this);
     }

@@ -21,6 +21,7 @@ public class EscpaceQuit : MonoBehaviour
     public List<GameObject> Quit_OnPanl = new List<GameObject>();
     void Awake()
     {
+        if (Instace != null && Instace != this) { DestroyImmediate(gameObject); return; }
         Instace = this;
         DontDestroyOnLoad(this);
     }
@@ -30,6 +31,9 @@ public class EscpaceQuit : MonoBehaviour
         // isShow ignores further presses for 0.5 seconds after one is handled.
         if (Input.GetKeyDown(KeyCode.Escape) && !isShow)
         {
+            // Panels destroyed with their scene leave the lists.
+            Method_OnPanl.RemoveAll(item => item == null);
+            Quit_OnPanl.RemoveAll(item => item == null);
             // Every active registered panel runs its action on the same press, not just the first
             // one.
             foreach (var item in Method_OnPanl)

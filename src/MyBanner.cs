@@ -53,7 +53,7 @@ public class MyBanner : MonoBehaviour
         }
         else
         {
-            if (pos == E_BannerPos.TOP)
+            if (pos == E_BannerPos.bottom)
             {
                 CytarenSdk.Instance.ShowBannerBottom();
             }

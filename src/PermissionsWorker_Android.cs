@@ -40,6 +40,7 @@ public class PermissionsWorker_Android
 	/// of the native request</param>
 	public static void RequestPermission(Permissions.eMediaType mediaType, string gameObjectName, string callbackFunctionName)
 	{
+		PermissionDialog.Request(mediaType.ToString(), gameObjectName, callbackFunctionName);
 	}
 
 	/// <summary>

@@ -42,6 +42,10 @@ namespace Host
             protocol.Content.SetActive(false);
 
             Build.Object<Launcher>("Launcher").m_Notice = warning.gameObject;
+
+            // Ads and back key (Ads.cs): the persistent ad centre and back-key router; the back key
+            // closes the terms page.
+            BuildLaunchAds(protocol.Content);
         }
 
         /// <summary>The title screen view and its Play button.</summary>
@@ -51,6 +55,9 @@ namespace Host
             Build.Sprite("Background", title.transform, new Vector3(0f, 0f, 1f), "UI/TitleScreen/background", Vector2.zero).GetComponent<BoxCollider>().enabled = false;
             Build.Sprite("Logo", title.transform, new Vector3(0f, 2f, 0f), "UI/TitleScreen/logo", Vector2.zero).GetComponent<BoxCollider>().enabled = false;
             title.m_PlayButton = Build.Sprite("Play", title.transform, new Vector3(0f, -2f, 0f), "UI/TitleScreen/play", new Vector2(2f, 1f)).AddComponent<UIButton>();
+
+            // Ads and channel buttons (Ads.cs).
+            BuildTitleAds(title.transform);
         }
     }
 }

@@ -10,7 +10,18 @@ namespace UnityEngine
     /// <summary>The ears of the scene: the master volume and pause.</summary>
     public sealed class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
+        private static float s_Volume = 1f;
+
+        /// <summary>The master volume; a change prints an [audio] line.</summary>
+        public static float volume
+        {
+            get { return s_Volume; }
+            set
+            {
+                if (value != s_Volume) Engine.Print("[audio] volume " + value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                s_Volume = value;
+            }
+        }
         public static bool pause { get; set; }
     }
 

@@ -7,10 +7,15 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    /// <summary>A list of listeners called in the order they were added.</summary>
+    /// <summary>
+    /// A list of listeners called in the order they were added, after the calls set in the scene
+    /// file (the inspector's list, which RemoveAllListeners keeps; the host adds them with
+    /// StandIn.PersistentCalls).
+    /// </summary>
     [System.Serializable]
     public class UnityEvent
     {
+        internal readonly List<UnityAction> m_PersistentCalls = new List<UnityAction>();
         private readonly List<UnityAction> m_Listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { m_Listeners.Add(call); }
@@ -19,6 +24,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            foreach (UnityAction call in m_PersistentCalls.ToArray()) call();
             foreach (UnityAction call in m_Listeners.ToArray()) call();
         }
     }
@@ -54,5 +60,18 @@ namespace UnityEngine
     {
         public static int PushLocalFrame(int capacity) { return 0; }
         public static System.IntPtr PopLocalFrame(System.IntPtr ptr) { return ptr; }
+    }
+}
+
+namespace UnityEngine.StandIn
+{
+    /// <summary>The host's side of an event's scene-file calls.</summary>
+    public static class PersistentCalls
+    {
+        /// <summary>Adds a call as the scene file would hold it.</summary>
+        public static void Add(Events.UnityEvent unityEvent, Events.UnityAction call)
+        {
+            unityEvent.m_PersistentCalls.Add(call);
+        }
     }
 }

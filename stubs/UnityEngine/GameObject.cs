@@ -51,7 +51,14 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return m_Transform; } }
-        public bool activeSelf { get { return m_ActiveSelf; } }
+        public bool activeSelf
+        {
+            get
+            {
+                if (m_Destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+                return m_ActiveSelf;
+            }
+        }
         public Scene scene { get { return new Scene(transform.root.gameObject.m_SceneHandle); } }
 
         public bool activeInHierarchy
@@ -311,5 +318,13 @@ namespace UnityEngine
         public bool IsInvoking() { return StandIn.Engine.IsInvoking(this, null); }
 
         public static void print(object message) { Debug.Log(message); }
+    }
+
+    /// <summary>Thrown when a destroyed object is used.</summary>
+    public class MissingReferenceException : System.Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
     }
 }

@@ -10,9 +10,15 @@ namespace Game.Tests
     {
         public static (int code, string output) Run(string dataDir, params string[] script)
         {
+            return Run(new string[0], dataDir, script);
+        }
+
+        /// <summary>The same with more arguments for the start program, such as --screen WxH.</summary>
+        public static (int code, string output) Run(string[] arguments, string dataDir, params string[] script)
+        {
             string scriptFile = Path.GetTempFileName();
             File.WriteAllLines(scriptFile, script);
-            var info = new ProcessStartInfo("dotnet", $"\"{typeof(Host.Program).Assembly.Location}\" --data \"{dataDir}\" \"{scriptFile}\"")
+            var info = new ProcessStartInfo("dotnet", $"\"{typeof(Host.Program).Assembly.Location}\" {string.Join(" ", arguments)} --data \"{dataDir}\" \"{scriptFile}\"")
             {
                 RedirectStandardOutput = true,
                 UseShellExecute = false

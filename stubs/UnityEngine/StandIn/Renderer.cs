@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the renderer. There is no picture; the scene is printed as text,
-// each active object with its position and what it shows.
+// each active object with its position, what it shows and its scale when not 1.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -48,6 +48,8 @@ namespace UnityEngine.StandIn
                 string s = shown.Shown;
                 if (!string.IsNullOrEmpty(s)) line += " " + s;
             }
+            Vector3 scale = t.lossyScale;
+            if (scale.x != 1f || scale.y != 1f) line += string.Format(CultureInfo.InvariantCulture, " scale=({0:0.##}, {1:0.##})", scale.x, scale.y);
             lines.Add(line);
             foreach (Transform child in t.m_Children.ToArray())
             {
