@@ -15,6 +15,7 @@ namespace Host
             SceneManager.Register(First, BuildLaunch);
             RegisterLaunch();
             RegisterLocalization();
+            RegisterAds();
         }
     }
 }

@@ -43,6 +43,10 @@ namespace Host
             protocol.Content.SetActive(false);
 
             Build.Object<Launcher>("Launcher").m_Notice = warning.gameObject;
+
+            // Ads and back key (Ads.cs): the persistent ad centre and back-key router; the back key
+            // closes the terms page.
+            BuildLaunchAds(protocol.Content);
         }
 
         /// <summary>The title screen view, the game's name in the player's language, and its Play button.</summary>
@@ -62,6 +66,9 @@ namespace Host
             text.m_CharacterSizeMin = 0.3f;
             name.gameObject.AddComponent<LocalizedFontText>();
             title.m_PlayButton = Build.Sprite("Play", title.transform, new Vector3(0f, -2f, 0f), "UI/TitleScreen/play", new Vector2(2f, 1f)).AddComponent<UIButton>();
+
+            // Ads and channel buttons (Ads.cs).
+            BuildTitleAds(title.transform);
         }
 
         /// <summary>

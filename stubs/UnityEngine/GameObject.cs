@@ -51,7 +51,14 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return m_Transform; } }
-        public bool activeSelf { get { return m_ActiveSelf; } }
+        public bool activeSelf
+        {
+            get
+            {
+                if (m_Destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+                return m_ActiveSelf;
+            }
+        }
         public Scene scene { get { return new Scene(transform.root.gameObject.m_SceneHandle); } }
 
         public bool activeInHierarchy
