@@ -32,6 +32,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SwrveResourceOverridesAShownString()
+        {
+            string data = HostRun.NewDataDir();
+            System.IO.File.WriteAllText(System.IO.Path.Combine(data, "SwrveResources.json"), "{\"LocalizationManager\": {\"EN_APP_TITLE\": \"Puppy Castle\"}}");
+
+            var (code, output) = HostRun.Run(data, ToTitle);
+
+            Assert.Contains("text=\"Puppy Castle\"", output);
+        }
+
+        [Fact]
         public void SavedLanguageWinsOverTheDeviceOnTheNextRun()
         {
             string data = HostRun.NewDataDir();
