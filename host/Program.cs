@@ -9,6 +9,7 @@ using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
+using TelraTia.Utilities;
 
 namespace Host
 {
@@ -27,6 +28,7 @@ namespace Host
                     case "--data": dataDir = args[++i]; break;
                     case "--seed": seed = int.Parse(args[++i], CultureInfo.InvariantCulture); break;
                     case "--locale": SetLocale(args[++i]); break;
+                    case "--uptime": Device.SetUptime(double.Parse(args[++i], CultureInfo.InvariantCulture)); break;
                     case "--screen":
                         string[] size = args[++i].Split('x');
                         Screen.SetResolution(int.Parse(size[0], CultureInfo.InvariantCulture), int.Parse(size[1], CultureInfo.InvariantCulture), true);
@@ -54,6 +56,7 @@ namespace Host
         public static void Start()
         {
             Scenes.Register();
+            NativeNetwork.Start();
             Assembly[] game = { typeof(TelraTia.ProgressionCalculator).Assembly };
             Engine.RunInitializers(game, RuntimeInitializeLoadType.BeforeSceneLoad);
             SceneManager.LoadScene(Scenes.First);
@@ -98,6 +101,16 @@ namespace Host
                         break;
                     case "quit":
                         Engine.Quit();
+                        break;
+                    case "url":
+                        NativeApp.OpenUrl(string.Join(" ", words, 1, words.Length - 1));
+                        break;
+                    case "time":
+                        Engine.Print(string.Format(CultureInfo.InvariantCulture, "[time] {0:yyyy-MM-dd HH:mm:ss} valid={1} internet={2}",
+                            ValidatedTime.CurrentTime, ValidatedTime.IsValid, ValidatedTime.HasInternetTime));
+                        break;
+                    case "swrve":
+                        SwrveMessage(words);
                         break;
                     default:
                         Engine.Print("[host] unknown command: " + words[0]);
@@ -200,6 +213,24 @@ namespace Host
                     return;
             }
             HostInput.Touch(int.Parse(words[1], CultureInfo.InvariantCulture), phase, new Vector2(Number(words[3]), Number(words[4])));
+        }
+
+        /// <summary>`swrve show` or `swrve dismiss`: Swrve shows an in-app message, or the player closes it.</summary>
+        private static void SwrveMessage(string[] words)
+        {
+            string what = words.Length > 1 ? words[1] : string.Empty;
+            if (what == "show")
+            {
+                SwrveComponent.Instance.SDK.ShowMessage();
+            }
+            else if (what == "dismiss")
+            {
+                SwrveComponent.Instance.SDK.DismissMessage();
+            }
+            else
+            {
+                Engine.Print("[host] swrve takes show or dismiss, not " + what);
+            }
         }
 
         /// <summary>`key KEYCODE`: the key is down for a frame and up the next.</summary>

@@ -91,7 +91,7 @@ public class BudgeCommonDeepLinkHandler : IDeepLinkHandler
     [DeepLink(DeepLinks.OPEN_URL, true)]
     private static void OpenUrlHandler(string url)
     {
-        var splitUrl = url.Split(SPLIT_CHARS, System.StringSplitOptions.RemoveEmptyEntries);
+        var splitUrl = url.Split(SPLIT_CHARS, 2, System.StringSplitOptions.RemoveEmptyEntries);
 
         if (splitUrl != null && splitUrl.Length > 1)
         {
@@ -105,7 +105,7 @@ public class BudgeCommonDeepLinkHandler : IDeepLinkHandler
     [DeepLink(DeepLinks.OPEN_URL_WITH_AGE_GATE, true)]
     private static void OpenUrlWithAgeGateHandler(string url)
     {
-        var splitUrl = url.Split(SPLIT_CHARS, System.StringSplitOptions.RemoveEmptyEntries);
+        var splitUrl = url.Split(SPLIT_CHARS, 2, System.StringSplitOptions.RemoveEmptyEntries);
 
         if (splitUrl.Length > 1)
         {

@@ -13,6 +13,14 @@ public class CustomMessageListener : ISwrveMessageListener
     private bool disabledTouchesBySwrve = false;
     private bool isPausedBySwrve = false;
 
+    /// <summary>
+    /// Registers a listener with the Swrve SDK once the first scene is loaded.
+    /// </summary>
+    [UnityEngine.RuntimeInitializeOnLoadMethod(UnityEngine.RuntimeInitializeLoadType.AfterSceneLoad)]
+    private static void RegisterWithSwrve()
+    {
+        SwrveComponent.Instance.SDK.GlobalMessageListener = new CustomMessageListener();
+    }
 
     #region ISwrveMessageListener Definition
 

@@ -353,7 +353,7 @@ public sealed class Utils
 	public static long GetDeviceUptime ()
 	{
 
-		return 0;
+		return UnityEngine.StandIn.Device.UptimeMilliseconds;
 	}
     
 	/// <summary>

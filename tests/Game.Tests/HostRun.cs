@@ -10,13 +10,23 @@ namespace Game.Tests
     {
         public static (int code, string output) Run(string dataDir, params string[] script)
         {
+            return RunOn(null, string.Empty, dataDir, script);
+        }
+
+        /// <summary>The same with more start flags and, unless null, the device's time zone (TZ).</summary>
+        public static (int code, string output) RunOn(string timeZone, string flags, string dataDir, params string[] script)
+        {
             string scriptFile = Path.GetTempFileName();
             File.WriteAllLines(scriptFile, script);
-            var info = new ProcessStartInfo("dotnet", $"\"{typeof(Host.Program).Assembly.Location}\" --data \"{dataDir}\" \"{scriptFile}\"")
+            var info = new ProcessStartInfo("dotnet", $"\"{typeof(Host.Program).Assembly.Location}\" {flags} --data \"{dataDir}\" \"{scriptFile}\"")
             {
                 RedirectStandardOutput = true,
                 UseShellExecute = false
             };
+            if (timeZone != null)
+            {
+                info.Environment["TZ"] = timeZone;
+            }
             using (Process p = Process.Start(info))
             {
                 string output = p.StandardOutput.ReadToEnd();

@@ -3,6 +3,7 @@ using UnityEngine;
 using TelraTia.UnityIAP;
 using TelraTia.UnityIAP.Products;
 using TelraTia.UnityIAP.Localization;
+using NativeLocaleSDK;
 
 namespace TelraTia.Telemetry
 {

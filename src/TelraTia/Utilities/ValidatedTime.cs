@@ -192,7 +192,7 @@ namespace TelraTia.Utilities
 		/// <summary>
 		/// Uptime lower than the saved anchor means the device restarted, so the anchor is cleared
 		/// and the offset-corrected device clock is used. Otherwise, with server time 10:00 saved
-		/// at uptime 5000 and uptime now 5600, the result is 10:10 (uptime is treated as seconds).
+		/// at uptime 5000000 and uptime now 5600000, the result is 10:10 (uptime is in milliseconds).
 		/// </summary>
 		private static DateTime GetBestEstimateTime()
 		{
@@ -209,7 +209,7 @@ namespace TelraTia.Utilities
 
 			if ((elapsedTime > 0) || (result != default(DateTime)))
 			{
-				result = result.AddSeconds(elapsedTime);
+				result = result.AddMilliseconds(elapsedTime);
 			}
 
 			return result;
@@ -219,14 +219,14 @@ namespace TelraTia.Utilities
 		{
 			var offset = new TimeSpan();
 
-			// Device 12:05 saved against server 12:00 gives +5 minutes, which is added to
+			// Device 12:05 saved against server 12:00 gives +5 minutes, which is taken off
 			// DateTime.Now.
 			if (LastKnownDeviceTime != default(DateTime) && LastKnownServerTime != default(DateTime))
 			{
 				offset = (LastKnownDeviceTime - LastKnownServerTime);
 			}
 
-			return DateTime.Now + offset;
+			return DateTime.Now - offset;
 		}
 
 		private static long GetDeviceUptime() { return m_CachedDeviceUptime; }
@@ -309,7 +309,7 @@ namespace TelraTia.Utilities
 
 			// Until Update clears the flag, only a newer server time replaces the anchor. The
 			// anchor uptime is the value cached when the request was sent.
-			if (internetTime > LastKnownServerTime || !m_InternetBecameAvailable)
+			if (internetTime.ToLocalTime() > LastKnownServerTime || !m_InternetBecameAvailable)
 			{
 				LastKnownServerTime = internetTime.ToLocalTime();
 				LastKnownDeviceUptime = GetDeviceUptime();

@@ -1,5 +1,6 @@
 // Stand-in for the Swrve SDK's in-app message types (namespace Swrve.Messaging) that the game's
-// message listener implements. Not served by any registry. No in-app message ever shows here.
+// message listener implements. Not served by any registry. The SDK stand-in (SwrveComponent.cs)
+// shows and dismisses messages.
 namespace Swrve.Messaging
 {
     /// <summary>Told when an in-app message shows, on each frame while it shows, and when it is dismissed.</summary>

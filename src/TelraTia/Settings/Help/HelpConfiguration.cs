@@ -5,7 +5,7 @@ using TelraTia.Configurations;
 using TelraTia.Configurations.JSON;
 using TelraTia.JsonUtilities;
 using UnityEngine;
-using Debug = TelraTia.Debugging.Debug;
+using Debug = Debudge;
 
 namespace TelraTia.Settings.Help
 {

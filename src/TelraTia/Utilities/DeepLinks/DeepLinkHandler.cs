@@ -1,4 +1,3 @@
-using TelraTia.Utilities.DeepLinks.Exceptions;
 using TelraTia.Utilities.DeepLinks.Extensions;
 using TelraTia.Utilities.DeepLinks.Types;
 using System;

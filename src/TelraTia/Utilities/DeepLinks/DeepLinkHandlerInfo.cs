@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine.Assertions;
-using static TelraTia.Debugging.BudgeDebug;
+using static Debudge;
 
 namespace TelraTia.Utilities.DeepLinks
 {

@@ -1,9 +1,8 @@
 using System.Collections;
-using TelraTia.Debugging;
 using TelraTia.Utilities.DeepLinks;
 using TelraTia.JsonUtilities;
 using UnityEngine;
-using static TelraTia.Debugging.BudgeDebug;
+using static Debudge;
 
 namespace TelraTia.Utilities.DeepLinks
 {
@@ -15,6 +14,12 @@ namespace TelraTia.Utilities.DeepLinks
         const string DEBUG_TAG = "DeepLinkManager";
         const string URL_KEY = "url";
         bool m_IsInitialized;
+
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.AfterSceneLoad)]
+        private static void PrewarmDeepLinkManager()
+        {
+            PrewarmInstance();
+        }
             
         protected override void Initialize()
         {

@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using TelraTia.Swrve;
+using TelraTia.Telemetry.Services;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The telemetry services as the game calls them: Flurry's timed events, Swrve's user properties.
+    /// </summary>
+    public class TelemetryTests
+    {
+        private static List<string> Capture()
+        {
+            var lines = new List<string>();
+            Engine.Output = lines.Add;
+            return lines;
+        }
+
+        [Fact]
+        public void ATimedEventPrintsItsParametersThenItsDuration()
+        {
+            var lines = Capture();
+            var service = new GameObject("FlurryService").AddComponent<FlurryTelemetryService>();
+            service.Initialize("Telemetry");
+            service.StartTimedEvent("Grooming", new Dictionary<string, string> { { "Dog", "Rex" } });
+            for (int i = 0; i < 45; i++)
+            {
+                Engine.Step();
+            }
+            service.EndTimedEvent("Grooming");
+            Engine.Output = System.Console.WriteLine;
+
+            Assert.Contains("[flurry] start Grooming {Dog=Rex}", lines);
+            Assert.Contains("[flurry] end Grooming after 1.5 s", lines);
+        }
+
+        [Fact]
+        public void UserPropertiesSetOnTheSwrveServiceReachSwrveAndReadBackLive()
+        {
+            var lines = Capture();
+            var service = new GameObject("SwrveService").AddComponent<SwrveTelemetryService>();
+            service.SetUserProperty("Language", "EN");
+            service.UpdateUserProperties();
+            Engine.Output = System.Console.WriteLine;
+
+            Assert.Contains("[swrve] user {Language=EN}", lines);
+            Dictionary<string, string> info = UserProperties.UserInfo;
+            service.RemoveUserProperty("Language");
+            Assert.False(info.ContainsKey("Language"));
+        }
+    }
+}
