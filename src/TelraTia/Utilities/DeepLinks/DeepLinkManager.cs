@@ -15,6 +15,10 @@ namespace TelraTia.Utilities.DeepLinks
         const string URL_KEY = "url";
         bool m_IsInitialized;
 
+        /// <summary>
+        /// Makes the manager, which listens for the links the OS opens the app with, once the
+        /// first scene is loaded.
+        /// </summary>
         [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.AfterSceneLoad)]
         private static void PrewarmDeepLinkManager()
         {
