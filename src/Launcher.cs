@@ -2,8 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The first scene's script: once the start-up notice is gone, asks for the privacy consent until
-/// it is given, then starts the flow at its first view.
+/// The first scene's script: starts the analytics session; once the start-up notice is gone, asks
+/// for the privacy consent until it is given, then starts the flow at its first view.
 /// </summary>
 public class Launcher : MonoBehaviour
 {
@@ -13,6 +13,7 @@ public class Launcher : MonoBehaviour
 
     private IEnumerator Start()
     {
+        Telemetry.Initialize();
         while (m_Notice != null && m_Notice.activeSelf)
         {
             yield return null;
