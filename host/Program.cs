@@ -46,6 +46,7 @@ namespace Host
         private static void SetLocale(string locale)
         {
             NativeLocaleSDK.NativeLocale.Locale = locale;
+            UnityEngine.Purchasing.BillingService.StoreLocale = locale;
             string language = new CultureInfo(locale.Split('_')[0]).EnglishName;
             Application.systemLanguage = Enum.TryParse(language, out SystemLanguage systemLanguage) ? systemLanguage : SystemLanguage.Unknown;
         }

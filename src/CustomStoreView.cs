@@ -47,6 +47,7 @@ public class CustomStoreView : StoreView
     {
         // Stopped before the base sequence so narration does not run past the close.
         PersistantObjetManager.Instance.VOWindow.StopVO(true);
+        Store.Instance.PurchaseSucceeded -= OnPurchaseSucceeded;
 
         base.StartClosingSequence();
     }

@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using TelraTia.StoreFront.Views;
+using TelraTia.UnityIAP;
+using TelraTia.UnityIAP.Configurations;
+using TelraTia.UnityIAP.Localization;
+using TelraTia.UnityIAP.Products;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The store as the game calls it, on a fresh device (data folder) each test: the billing
+    /// answers unpaid unless the test marks a product paid; a run ends with the managers destroyed.
+    /// </summary>
+    public class StoreTests : IDisposable
+    {
+        private readonly Action<string> m_Output = Engine.Output;
+        private readonly List<string> m_Lines = new List<string>();
+        private readonly List<string> m_Events = new List<string>();
+
+        public StoreTests()
+        {
+            Application.persistentDataPath = HostRun.NewDataDir();
+            Engine.Output = m_Lines.Add;
+            StartRun();
+        }
+
+        public void Dispose()
+        {
+            Engine.Output = m_Output;
+            BillingService.StoreLocale = "en_US";
+        }
+
+        /// <summary>Fresh save manager and store on the current data folder, their events recorded.</summary>
+        private void StartRun()
+        {
+            if (!Store.IsInstanceNull)
+            {
+                UnityEngine.Object.DestroyImmediate(Store.Instance.gameObject);
+            }
+            if (!SaveManager.IsInstanceNull)
+            {
+                UnityEngine.Object.DestroyImmediate(SaveManager.Instance.gameObject);
+            }
+            SaveManager.m_Loaded = false;
+            Store store = Store.Instance;
+            store.PurchaseTransactionStarted += p => m_Events.Add("started " + p?.ID);
+            store.PurchaseTransactionEnded += p => m_Events.Add("ended " + p?.ID);
+            store.PurchaseSucceeded += p => m_Events.Add("succeeded " + p.ID);
+            store.PurchaseFailed += (p, reason) => m_Events.Add("failed " + p?.ID + " " + reason);
+            store.PurchaseRestoreSucceeded += () => m_Events.Add("restored");
+            store.PurchaseRestoreFailed += () => m_Events.Add("restore failed");
+        }
+
+        /// <summary>Runs the second of frames after which the billing answers.</summary>
+        private static void AnswerBilling()
+        {
+            for (int i = 0; i < 31; i++)
+            {
+                Engine.Step();
+            }
+        }
+
+        [Fact]
+        public void AnUnpaidPurchaseFailsAndThePackStaysLocked()
+        {
+            Store.Instance.Purchase("PuppiesPack");
+            AnswerBilling();
+
+            Assert.Contains("[billing] purchase PuppiesPack: failed (PaymentDeclined)", m_Lines);
+            Assert.Equal(new[] { "started PuppiesPack", "ended PuppiesPack", "failed PuppiesPack PaymentDeclined" }, m_Events);
+            Assert.False(Store.Instance.GetProduct("PuppiesPack").IsPurchased);
+            Assert.True(StoreUtility.IsAnyProductLocked());
+            Assert.Equal(0, StoreUtility.ProductsPurchased());
+        }
+
+        [Fact]
+        public void ARestoreWithNothingPaidRestoresNothing()
+        {
+            Store.Instance.RestorePurchases();
+            AnswerBilling();
+
+            Assert.Contains("[billing] restore: nothing to restore", m_Lines);
+            Assert.Equal(new[] { "started ", "ended ", "restored" }, m_Events);
+            Assert.Equal(Store.Instance.ProductsPurchasedBeforeTransaction, StoreUtility.ProductsPurchased());
+        }
+
+        [Fact]
+        public void APurchasePaidByTheTestSucceedsAndIsRememberedInTheSecureFileNextRun()
+        {
+            Billing.MarkPaidForTest("ActivitiesPack");
+            Store.Instance.Purchase("ActivitiesPack");
+            AnswerBilling();
+            Assert.Equal(new[] { "started ActivitiesPack", "ended ActivitiesPack", "succeeded ActivitiesPack" }, m_Events);
+
+            StartRun();
+            Assert.True(Store.Instance.GetProduct("ActivitiesPack").IsPurchased);
+            Assert.True(SaveManager.Instance.ContainsEncryptedKey("UnityIAP_Purchased_ActivitiesPack"));
+            Assert.True(StoreUtility.IsAnyProductLocked());
+            Assert.Equal(1, StoreUtility.ProductsPurchased());
+        }
+
+        [Fact]
+        public void ARestoreGivesBackAPaidPackThatTheSaveLost()
+        {
+            Billing.MarkPaidForTest("PuppiesPack");
+            Store.Instance.RestorePurchases();
+            AnswerBilling();
+
+            Assert.Contains("[billing] restore: PuppiesPack", m_Lines);
+            Assert.True(Store.Instance.GetProduct("PuppiesPack").IsPurchased);
+            Assert.NotEqual(Store.Instance.ProductsPurchasedBeforeTransaction, StoreUtility.ProductsPurchased());
+        }
+
+        [Fact]
+        public void RequestsDuringATransactionAndUnlistedProductsFailWithoutAskingTheBilling()
+        {
+            Store.Instance.Purchase("PuppiesPack");
+            Store.Instance.Purchase("ActivitiesPack");
+            Store.Instance.RestorePurchases();
+            Store.Instance.Purchase("UnlockAll");
+            AnswerBilling();
+
+            Assert.Equal(new[] { "started PuppiesPack", "failed ActivitiesPack ExistingPurchasePending", "restore failed", "failed  MissingStoreProduct", "ended PuppiesPack", "failed PuppiesPack PaymentDeclined" }, m_Events);
+            Assert.Single(m_Lines, line => line.StartsWith("[billing] purchase"));
+        }
+
+        [Fact]
+        public void TheStoreListsItsPricesInTheAccountsCurrencyAndReadsThem()
+        {
+            BillingService.StoreLocale = "fr_FR";
+            StoreLocale changed = null;
+            Action<StoreLocale> onChanged = locale => changed = locale;
+            StoreLocalization.LocaleChanged += onChanged;
+            StartRun();
+            StoreLocalization.LocaleChanged -= onChanged;
+
+            StoreProduct product = Store.Instance.GetProduct("PuppiesPack");
+            Assert.Equal("2,99 €", product.PriceString);
+            Assert.Equal(2.99m, product.Price);
+            Assert.Equal("EUR", product.Locale.CurrencyCode);
+            Assert.Equal("FR", changed.CountryCode);
+        }
+
+        [Theory]
+        [InlineData("$1,234.50", "US", "1234.50")]
+        [InlineData("1.234,50 €", "DE", "1234.50")]
+        [InlineData("1\u202f234,50\u00a0€", "FR", "1234.50")]
+        [InlineData("CHF 1’234.50", "CH", "1234.50")]
+        [InlineData("R$ 12,90", "BR", "12.90")]
+        [InlineData("abc", "US", "0")]
+        [InlineData(null, "US", "0.01")]
+        public void PriceStringsParseWithTheStoreCountrysSeparators(string price, string country, string expected)
+        {
+            Assert.Equal(decimal.Parse(expected, System.Globalization.CultureInfo.InvariantCulture), CurrencyUtility.ParseCurrencyWithSymbol(price, country));
+        }
+
+        [Theory]
+        [InlineData("club.3months.trial7", 90, 7)]
+        [InlineData("club.1month", 30, 0)]
+        [InlineData("PuppiesPack", 0, 0)]
+        public void SubscriptionIdsGiveTheirDurationAndTrial(string productId, int days, int trialDays)
+        {
+            var subscriptions = new SubscriptionsConfiguration();
+            Assert.Equal(TimeSpan.FromDays(days), subscriptions.ParseDuration(productId));
+            Assert.Equal(TimeSpan.FromDays(trialDays), subscriptions.ParseTrialDuration(productId));
+        }
+
+        [Fact]
+        public void TheStoreScreenPricesAndHidesBoughtPacksAndItsButtonsBuyAndRestore()
+        {
+            Billing.MarkPaidForTest("ActivitiesPack");
+            Store.Instance.RestorePurchases();
+            AnswerBilling();
+            var view = new GameObject("Store").AddComponent<StoreView>();
+            UIButton puppies = AddButton(view, "PuppiesPack");
+            UIButton activities = AddButton(view, "ActivitiesPack");
+            UIButton restore = AddButton(view, "RestoreButton");
+
+            view.OnViewLoaded(new Dictionary<string, object>());
+            view.OnNotify(puppies, ButtonComponent.ButtonState.ButtonFire);
+            AnswerBilling();
+            view.OnNotify(restore, ButtonComponent.ButtonState.ButtonFire);
+            AnswerBilling();
+
+            Assert.Equal("$2.99", puppies.GetComponentInChildren<Text>().text);
+            Assert.False(activities.gameObject.activeSelf);
+            Assert.Contains("[billing] purchase PuppiesPack: failed (PaymentDeclined)", m_Lines);
+            Assert.Equal(2, m_Lines.FindAll(line => line == "[billing] restore: ActivitiesPack").Count);
+            UnityEngine.Object.DestroyImmediate(view.gameObject);
+        }
+
+        private static UIButton AddButton(StoreView view, string name)
+        {
+            var button = new GameObject(name).AddComponent<UIButton>();
+            button.transform.SetParent(view.transform);
+            new GameObject("Label").AddComponent<Text>().transform.SetParent(button.transform);
+            return button;
+        }
+    }
+}
