@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The first scene's script: starts the analytics session; once the start-up notice is gone, asks
+/// The first scene's script: starts the analytics session and its store location; once the start-up notice is gone, asks
 /// for the privacy consent until it is given, then starts the flow at its first view.
 /// </summary>
 public class Launcher : MonoBehaviour
@@ -14,6 +14,7 @@ public class Launcher : MonoBehaviour
     private IEnumerator Start()
     {
         Telemetry.Initialize();
+        TelraTia.Telemetry.TelemetryLocationInfo.Initialize();
         while (m_Notice != null && m_Notice.activeSelf)
         {
             yield return null;

@@ -51,5 +51,15 @@ namespace Game.Tests
             service.RemoveUserProperty("Language");
             Assert.False(info.ContainsKey("Language"));
         }
+    
+        [Fact]
+        public void TheStoreLocationIsSavedFromTheStoreCurrencyAtLaunch()
+        {
+            string data = HostRun.NewDataDir();
+            HostRun.Run(new[] { "--locale", "fr_FR" }, data, "wait 1", "quit");
+
+            string prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(data, "PlayerPrefs.json"));
+            Assert.Contains("\"TelemetryLocationInfo_StoreLocation_PrePurchase\":{\"string\":\"EUR\"}", prefs);
+        }
     }
 }
