@@ -7,6 +7,7 @@ using UnityEngine;
 public static class NativeMoviePlayer
 {
     private const string MOVIE_PLAYER_OBJECT_NAME = "NativeMoviePlayer";
+    private const string PLAY_ACTION = "GO_TO_NATIVE_MOVIE_PLAYER";
 
     public enum eScaleType
     {
@@ -20,6 +21,20 @@ public static class NativeMoviePlayer
     public static bool IsPlaying
     {
         get { return NativeMoviePlayerWorker_Android.PlaybackTime < NativeMoviePlayerWorker_Android.Duration; }
+    }
+
+    /// <summary>
+    /// Opens the movie player over the current view with the resource; the callback hears how the
+    /// player closed.
+    /// </summary>
+    public static void Play(TelraTia.VideoResources.VideoResource resource, System.Action<string> callback)
+    {
+        var parameters = new System.Collections.Generic.Dictionary<string, object>
+        {
+            { NativeMoviePlayerView.VIDEO_RESOURCE_PARAMETER_KEY, resource },
+            { NativeMoviePlayerView.CALLBACK_KEY, callback }
+        };
+        FlowManager.Instance.TriggerAction(PLAY_ACTION, parameters, null, UnityEngine.SceneManagement.LoadSceneMode.Additive);
     }
 
     public static void SetScaleType(eScaleType scaleType)
