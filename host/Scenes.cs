@@ -14,6 +14,7 @@ namespace Host
         {
             SceneManager.Register(First, BuildLaunch);
             RegisterLaunch();
+            RegisterMenu();
         }
     }
 }

@@ -1,8 +1,6 @@
 #region Imports
 
 using System.Collections.Generic;
-using TelraTia.History;
-using TelraTia.Manipulation;
 
 #endregion
 
@@ -189,7 +187,7 @@ public abstract class ActivityView : View
         // teardown from touching the manager when no instance exists.
         if(!AudioManager.IsInstanceNull)
         {
-            AudioManager.Instance.StopSFX("Menus/PP_SFX_ButtonTap");
+            AudioManager.Instance.StopSFX(PuppyPalaceSFXs.GetSFXName("Menus/PP_SFX_ButtonTap"));
         }
 
         // Core Destroy if not completing automatically
@@ -480,9 +478,12 @@ public abstract class ActivityView : View
             {
                 PersistantObjetManager.Instance.OpenTray();
 
-                // Move to the right position in the tray
-                PersistantObjetManager.Instance.SetTrayTopItem(m_DogData.HappinessData.WishValue.ToString());
-                PersistantObjetManager.Instance.PulseTrayItem(m_DogData.HappinessData.WishValue.ToString());
+                // Move to the right position in the tray, if the dog wishes for something
+                if(m_DogData.HappinessData.WishActivity != null)
+                {
+                    PersistantObjetManager.Instance.SetTrayTopItem(m_DogData.HappinessData.WishValue.ToString());
+                    PersistantObjetManager.Instance.PulseTrayItem(m_DogData.HappinessData.WishValue.ToString());
+                }
             }
         }
         else
@@ -562,7 +563,7 @@ public abstract class ActivityView : View
     protected virtual T SetupActivityData<T>() where T : ActivityData, new()
     {
         // Load or create the activity data for this dog
-        ActivityData activityData = m_DogData.ActivityData;
+        ActivityData activityData = m_DogData != null ? m_DogData.ActivityData : null;
         // Existing data is reused when it is a T or derives from it. Any other type is replaced by
         // a fresh T, which discards the earlier activity's data.
         if(m_DogData != null)

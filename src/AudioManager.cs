@@ -5,13 +5,15 @@ using UnityEngine;
 /// <summary>
 /// Plays the game's sounds on its channels: music, sound effects (tracked by name, the last
 /// segment of their path), looping effects (by tag), voice-overs, UI sounds and the toy channel.
-/// Effects load from Resources "Audio/SFX/&lt;path&gt;", voice-overs from "Audio/VO/&lt;path&gt;".
+/// Music loads from Resources "Audio/Music/&lt;path&gt;", effects from "Audio/SFX/&lt;path&gt;",
+/// voice-overs from "Audio/VO/&lt;path&gt;".
 /// Lives on its own object that survives scene loads.
 /// </summary>
 public class AudioManager : MonoBehaviour
 {
     private const string SFX_RESOURCES_PATH = "Audio/SFX/";
     private const string VO_RESOURCES_PATH = "Audio/VO/";
+    private const string MUSIC_RESOURCES_PATH = "Audio/Music/";
     private const float MUSIC_FADE_DURATION = 0.5f;
 
     private static AudioManager m_Instance;
@@ -70,6 +72,19 @@ public class AudioManager : MonoBehaviour
     }
 
     #region Music
+    /// <summary>
+    /// Loops the music at the path, unless it already plays.
+    /// </summary>
+    public void PlayMusic(string path)
+    {
+        AudioClip clip = Resources.Load<AudioClip>(MUSIC_RESOURCES_PATH + path);
+        if (m_MusicSource.clip != clip || !m_MusicSource.isPlaying)
+        {
+            m_MusicSource.clip = clip;
+            m_MusicSource.Play();
+        }
+    }
+
     public void StopMusic(bool fadeOut = true)
     {
         if (fadeOut && m_MusicSource.isPlaying)

@@ -217,6 +217,14 @@ public class BudgeAnimatedSprite : BudgeSprite
     }
 
 	/// <summary>
+    /// Play the current clip from its start.
+    /// </summary>
+    public void Play()
+    {
+        Play(m_ClipId);
+    }
+
+	/// <summary>
     /// Play an animation clip by its index.
     /// </summary>
     /// <param name="clipId">Id of animation clip</param>
@@ -324,14 +332,13 @@ public class BudgeAnimatedSprite : BudgeSprite
     /// </summary>
     public void OnAnimationCompleted()
     {
+        // Cleared before the callback, so a handler that starts another Play keeps its new clip.
+        m_CurrentClip = null;
+
         if(m_AnimationCompleteDelegate != null)
         {
             m_AnimationCompleteDelegate.Invoke(this, m_ClipId);
         }
-
-        // Cleared after the callback, so a handler that starts another Play keeps its new clip
-        // only if that Play does not complete at once.
-        m_CurrentClip = null;
     }
     #endregion //Public_Methods
 

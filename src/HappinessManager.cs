@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using TelraTia.DataManagementTools;
 using TelraTia.PackDefinitionModule;
 
 public class HappinessManager : MonoBehaviour {
@@ -420,7 +419,7 @@ public class HappinessManager : MonoBehaviour {
                 }
             }
             // Gender VO part
-            if (dogData.Gender == PuppyPalaceEnums.eGender.FEMALE) {
+            if (dogData.Gender == PuppyPalaceEnums.eDogGender.FEMALE) {
                 voToPlay.Add("Happiness/Unhappy/Unhappy_Female_Part2");
             }
             else {
@@ -440,7 +439,7 @@ public class HappinessManager : MonoBehaviour {
         if (PersistantObjetManager.Instance.CurrentDog != null) {
             string voToPlay = string.Empty;
             DogData dogData = DogManager.Instance.GetDogData(PersistantObjetManager.Instance.CurrentDog.DogType);
-            if (dogData.Gender == PuppyPalaceEnums.eGender.FEMALE) {
+            if (dogData.Gender == PuppyPalaceEnums.eDogGender.FEMALE) {
                 switch (wishActivity) {
                     case PuppyPalaceEnums.eActivity.GROOMING:
                     case PuppyPalaceEnums.eActivity.DRESS_UP: {
@@ -511,7 +510,7 @@ public class HappinessManager : MonoBehaviour {
             List<string> voToPlay = new List<string>();
             float neutralHappinessValue = ConfigurationManager.Instance.GetFloatValue("VisualState_Neutral_Meter", 0.25f);
             DogData dogData = DogManager.Instance.GetDogData(PersistantObjetManager.Instance.CurrentDog.DogType);
-            if (dogData.Gender == PuppyPalaceEnums.eGender.FEMALE) {
+            if (dogData.Gender == PuppyPalaceEnums.eDogGender.FEMALE) {
                 if (dogData.HappinessData.DidLastActionIncreaseHappiness()) {
                     voToPlay.Add("Happiness/Happiness/Happiness_Increase_Female1");
                 }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security;
 
+using TelraTia;
 using TelraTia.Configurations;
 using TelraTia.Localization;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using TelraTia.Extensions;
-using TelraTia.GameServicesModule;
 using TelraTia.MoreApps;
 using TelraTia.PackDefinitionModule;
 using UnityEngine;
@@ -651,8 +650,6 @@ public class MainMenuView : View
                 }
             }
 
-            // May run again on every UpdateDogs.
-            m_DogButtons[i].RegisterObserver(this);
         }
     }
 

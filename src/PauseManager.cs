@@ -174,12 +174,12 @@ public class PauseManager
 	/// <summary>
 	/// I changed this OnApplicationPause event from OnApplicationFocus, because of
 	/// a bug in android where an ad caused and extra focus event.
-	/// Handles the on application pause.
+	/// Handles the on application pause; the persistent objects' component forwards it here.
 	/// </summary>
 	/// <param name='paused'>
 	/// If set to <c>true</c> paused.
 	/// </param>
-	void OnApplicationPause(bool paused)
+	public void OnApplicationPause(bool paused)
 	{
 		if(paused)
 		{

@@ -81,7 +81,7 @@ public class PayoffView : View
 				// afterwards and the outer check then fails.
 				FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU", null, null, LoadSceneMode.Additive);
 				print("<color=red>CloseBigBanner</color>");
-				SochoSdk.Instance.CloseBigNative();
+				CytarenSdk.Instance.CloseBigNative();
 			}
 		}
 	}

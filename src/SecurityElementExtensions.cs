@@ -49,4 +49,34 @@ public static class SecurityElementExtensions
                 return value;
         }
     }
+
+    /// <summary>
+    /// The next element with the tag, in document order, after the one at index (-1 to start);
+    /// index becomes its position, and null is returned after the last one.
+    /// </summary>
+    public static SecurityElement GetNextElementWithTag(this SecurityElement element, string tag, ref int index)
+    {
+        ArrayList all = new ArrayList();
+        AddDescendants(element, all);
+        for (index++; index < all.Count; index++)
+        {
+            if (((SecurityElement)all[index]).Tag == tag)
+            {
+                return (SecurityElement)all[index];
+            }
+        }
+        return null;
+    }
+
+    private static void AddDescendants(SecurityElement element, ArrayList all)
+    {
+        if (element.Children != null)
+        {
+            foreach (SecurityElement child in element.Children)
+            {
+                all.Add(child);
+                AddDescendants(child, all);
+            }
+        }
+    }
 }

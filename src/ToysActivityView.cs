@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Turbulence.TouchFramework;
 
 
 // ------------------------------------------------------------------------
@@ -307,7 +306,7 @@ public class ToysActivityView : ActivityView
     private void PlayToyRelatedVO( PuppyPalaceEnums.eToys toyId)
     {
         // The time gate is keyed by the toy name.
-        if ( GenericFunctions.CanPlayVO_TimeBased( PuppyPalaceEnums.eActivity.PHOTOS, toyId.ToString(), 180f ) )
+        if ( GenericFunctions.CanPlayVO_TimeBased( PuppyPalaceEnums.eActivity.TOYS, toyId.ToString(), 180f ) )
         {
             switch ( toyId )
             {

@@ -39,6 +39,12 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>An error of the engine, or one that game code raises as such.</summary>
+    public class UnityException : Exception
+    {
+        public UnityException(string message) : base(message) { }
+    }
+
     /// <summary>Log output: each call prints one [log], [warning] or [error] line.</summary>
     public static class Debug
     {

@@ -36,10 +36,14 @@ namespace UnityEngine
     public class Collider : Component
     {
         [SerializeField] private bool m_Enabled = true;
+        [SerializeField] private bool m_IsTrigger;
         [SerializeField] private PhysicMaterial m_SharedMaterial;
         private PhysicMaterial m_Material;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+
+        /// <summary>A trigger is hit by rays but bodies pass through it.</summary>
+        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 
         public PhysicMaterial sharedMaterial
         {

@@ -176,7 +176,7 @@ namespace UnityEngine
             Rigidbody[] bodies = StandIn.Engine.AllObjects().Where(go => go.activeInHierarchy)
                 .SelectMany(go => go.m_Components.OfType<Rigidbody>()).Where(b => !b.m_Destroyed).ToArray();
             if (bodies.Length == 0) return;
-            Collider[] colliders = Physics.LiveColliders().Where(c => c is BoxCollider || c is SphereCollider).ToArray();
+            Collider[] colliders = Physics.LiveColliders().Where(c => !c.isTrigger && (c is BoxCollider || c is SphereCollider)).ToArray();
             var messages = new List<(GameObject to, string message, Collision collision)>();
             foreach (Rigidbody body in bodies)
             {
