@@ -15,6 +15,8 @@ namespace Host
             SceneManager.Register(First, BuildLaunch);
             RegisterLaunch();
             RegisterMenu();
+            RegisterActivities();
+            RegisterToys();
         }
     }
 }

@@ -193,11 +193,14 @@ public class HappinessData : BaseSubject, IPuppyPalaceSerializable
 	}
 
 	/// <summary>
-	/// The app goes to the background or quits.
+	/// The app goes to the background or quits; a fully paused dog loses nothing.
 	/// </summary>
 	public void AddAppClosePenalty()
 	{
-		ChangeHappiness(-Config("Happiness_AppClosePenalty", 0.05f));
+		if (!IsHappinessFullyPaused)
+		{
+			ChangeHappiness(-Config("Happiness_AppClosePenalty", 0.05f));
+		}
 	}
 
 	/// <summary>

@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Puts an activity's items in its scrolling list and turns touches on them into the activity's
-/// calls: a sticker dragged out of the list is dropped, else a tap on it is a tap. While the list
-/// scrolls under a finger, the items take no taps; a dragged sticker follows the finger.
+/// calls: a sticker dragged out of the list is dropped, a touch that ends on the sticker it began
+/// on is a tap. While the list scrolls under a finger, the items take no taps; a dragged sticker
+/// follows the finger.
 /// </summary>
 public class BaseItemController : MonoBehaviour, IObserver
 {
@@ -74,11 +75,11 @@ public class BaseItemController : MonoBehaviour, IObserver
 			{
 				m_DraggedItem = null;
 				item.Item.transform.position = m_DraggedItemPosition;
-				if (!IsInList(item.CurrentTouchedPosition))
+				if (!IsOn(m_ScrollView, item.CurrentTouchedPosition))
 				{
 					m_View.OnGameTrayUIStickerDropped(item);
 				}
-				else if (item.TouchSubState == ItemContainer.TouchSubStates.TouchTap)
+				else if (item.TouchSubState == ItemContainer.TouchSubStates.TouchTap && IsOn(item, item.CurrentTouchedPosition))
 				{
 					m_View.OnGameTrayUIStickerTapped(item);
 				}
@@ -91,9 +92,12 @@ public class BaseItemController : MonoBehaviour, IObserver
 		return m_Items.Find(item => item.m_ItemId == itemId);
 	}
 
-	private bool IsInList(Vector3 position)
+	/// <summary>
+	/// Is the point over the object's collider, whatever its depth?
+	/// </summary>
+	private static bool IsOn(Component target, Vector3 position)
 	{
-		Bounds list = m_ScrollView.GetComponent<Collider>().bounds;
-		return list.Contains(new Vector3(position.x, position.y, list.center.z));
+		Bounds bounds = target.GetComponent<Collider>().bounds;
+		return bounds.Contains(new Vector3(position.x, position.y, bounds.center.z));
 	}
 }

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A crank that a finger turns round the crank's centre. It turns with the finger, and tells its
-/// observers the eStates value each time the way it turns changes.
+/// observers the eStates value each time the way it turns changes; a finger that rests a moment
+/// or lifts stops it.
 /// </summary>
 public class CrankingBehaviour : Subject, ITouchable
 {
@@ -13,14 +14,26 @@ public class CrankingBehaviour : Subject, ITouchable
 		MOVING_COUNTER_CLOCKWISE
 	}
 
+	private const float STILL_TIME = 0.25f;
+
 	private TouchableComponent m_TouchComponent;
 	private float m_LastAngle;
 	private eStates m_State = eStates.STOPPED;
+	private float m_StillTime;
 
 	private void Start()
 	{
 		m_TouchComponent = new TouchableComponent(this, true);
 		m_TouchComponent.RegisterTouchComponent(TouchHandler.Priority.Medium);
+	}
+
+	private void Update()
+	{
+		m_StillTime += Time.deltaTime;
+		if (m_StillTime > STILL_TIME)
+		{
+			SetState(eStates.STOPPED);
+		}
 	}
 
 	protected override void OnDestroy()
@@ -42,6 +55,7 @@ public class CrankingBehaviour : Subject, ITouchable
 		m_LastAngle = angle;
 		if (turn != 0f)
 		{
+			m_StillTime = 0f;
 			transform.localEulerAngles += new Vector3(0f, 0f, turn);
 			SetState(turn < 0f ? eStates.MOVING_CLOCKWISE : eStates.MOVING_COUNTER_CLOCKWISE);
 		}

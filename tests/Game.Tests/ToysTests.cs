@@ -1,0 +1,101 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The toys activity: the tray, and each toy with the puppy's reaction.
+    /// </summary>
+    public class ToysTests
+    {
+        /// <summary>From the menu, a puppy picked, then the toys activity from the navigation.</summary>
+        private static string Run(params string[] lines)
+        {
+            string[] toToys = { "tap PUPCAKEButton", "wait 2", "tap TOYSButton", "wait 2" };
+            return MenuTests.After(MenuTests.Run(MenuTests.Data(), toToys.Concat(lines).ToArray()), "> tap TOYSButton");
+        }
+
+        [Fact]
+        public void TheTrayTapPutsTheGuitarOutWhichStrumsAgainOnceItsClipEnded()
+        {
+            string output = Run("screen", "tap TOY_GUITAR", "wait 1", "tap Guitar", "wait 2", "tap Guitar", "wait 1");
+
+            Assert.Contains("[scene] loaded Toys", output);
+            Assert.Contains("sprite=UI/Tray/TOY_BALL", output);
+            Assert.Contains("[audio] play Audio/VO/Toys/Toys_Intro", output);
+            Assert.Contains("[anim] play vibrate on Guitar", output);
+            Assert.Contains("[anim] play reaction on PUPCAKE(Clone)", After(output, "> tap Guitar"));
+            Assert.Equal(2, Regex.Matches(output, @"\[audio\] play Audio/SFX/Toys/PP_SFX_GuitarSfx\d").Count);
+        }
+
+        [Fact]
+        public void TheRadioChangesChannelAndThePuppyDances()
+        {
+            string output = After(Run("tap TOY_RADIO", "wait 1", "tap Radio", "wait 3"), "> tap Radio");
+
+            Assert.Contains("[anim] play change_channel on Radio", output);
+            Assert.Contains("[anim] play dance on PUPCAKE(Clone)", output);
+            Assert.Matches(@"\[audio\] play Audio/SFX/Toys/PP_SFX_Toys_Radio_Loop[123] ", output);
+        }
+
+        [Fact]
+        public void TheJackInTheBoxTunePlaysWhileCrankedAndPopsAtItsEnd()
+        {
+            string output = After(Run("tap JACK_IN_THE_BOX", "wait 1", "drag Crank 760 100 1", "wait 1", "drag Crank 700 252 3", "wait 1"), "> drag Crank");
+
+            string first = output.Substring(0, output.IndexOf("> wait 1"));
+            Assert.Contains("[audio] play Audio/SFX/Toys/PP_SFX_Toys_JackInTheBox", first);
+            Assert.Contains("[audio] play Audio/VO/Toys/Toys_JackBox", first);
+            Assert.DoesNotContain("stop Audio/SFX/Toys/PP_SFX_Toys_JackInTheBox", first);
+            Assert.Contains("[audio] stop Audio/SFX/Toys/PP_SFX_Toys_JackInTheBox", After(output, "> drag Crank 700 252 3"));
+            Assert.Contains("[anim] play reaction on PUPCAKE(Clone)", After(output, "> drag Crank 700 252 3"));
+        }
+
+        [Fact]
+        public void ASwipeOnTheStickMakesThePuppyRunAndFetchIt()
+        {
+            string output = After(Run("tap TOY_STICK", "wait 1", "drag TOY_STICK(Clone) 900 300 0.3", "wait 3"), "> drag TOY_STICK");
+
+            Assert.Contains("[audio] play Audio/SFX/Toys/PP_SFX_Toys_Stick_Throw", output);
+            Assert.Contains("[audio] play Audio/SFX/Toys/PP_SFX_Toys_Stick_Chase", output);
+            Assert.True(output.IndexOf("play DogRunAway") < output.IndexOf("play DogRunBack"));
+            Assert.Contains("[anim] play joy on PUPCAKE(Clone)", After(output, "play DogRunBack"));
+        }
+
+        [Fact]
+        public void TheThrownBallFliesBouncesAndComesBackIntoPlay()
+        {
+            string output = After(Run("tap TOY_BALL", "wait 3", "drag Ball 700 600 0.3", "wait 1", "screen", "wait 4", "screen"), "> drag Ball");
+
+            Assert.Matches(@"Ball \([-\d.]+, ([3-9]|1\d)\.?\d*\)", After(output, "> screen"));
+            Assert.Contains("PP_SFX_Toys_BallBounce_Random_", After(output, "> wait 4"));
+            Match ball = Regex.Match(After(output, "> wait 4"), @"Ball \((-?[\d.]+), (-?[\d.]+)\)");
+            Assert.InRange(float.Parse(ball.Groups[1].Value), -8f, 8.9f);
+            Assert.InRange(float.Parse(ball.Groups[2].Value), -4.3f, 5f);
+        }
+
+        [Fact]
+        public void ADroppedStickerPutsItsToyOutAndAStickerLeftInTheTrayDoesNot()
+        {
+            string output = Run("drag TOY_RADIO 50 250 0.3", "wait 1", "screen", "drag TOY_GUITAR 640 360 0.3", "wait 1", "screen");
+
+            Assert.DoesNotContain("Radio (", output);
+            Assert.Contains("Guitar (", After(output, "> drag TOY_GUITAR"));
+        }
+
+        [Fact]
+        public void ALockedToyStaysInTheTrayAndOpensNoStore()
+        {
+            string output = After(Run("tap TOY_BEACH_BALL", "wait 2", "screen"), "> tap TOY_BEACH_BALL");
+
+            Assert.DoesNotContain("ToyBall", output);
+            Assert.DoesNotContain("Store", output);
+        }
+
+        private static string After(string output, string marker)
+        {
+            return MenuTests.After(output, marker);
+        }
+    }
+}
