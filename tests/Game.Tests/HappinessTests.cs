@@ -22,13 +22,13 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Pupcake's saved data: happiness, and a wish for the guitar with 60 s left.</summary>
+        /// <summary>Pupcake's saved data: last played in grooming, happiness, a wish for the guitar with 60 s left.</summary>
         private static string PupcakeWishingForTheGuitar(string happiness)
         {
-            string data = "{\\\"HappinessData\\\":\\\"{\\\\\\\"Happiness\\\\\\\":" + happiness + ",\\\\\\\"WishActivity\\\\\\\":\\\\\\\"TOYS\\\\\\\",\\\\\\\"WishType\\\\\\\":\\\\\\\"eToys\\\\\\\",\\\\\\\"WishValue\\\\\\\":\\\\\\\"TOY_GUITAR\\\\\\\",\\\\\\\"WishTimeout\\\\\\\":60}\\\"}";
-            return ", \"DogData_PUPCAKE\": {\"string\": \"" + data + "\"}";
+            return MenuTests.SavedDog("PUPCAKE", "GROOMING", "{\"Happiness\":" + happiness + ",\"WishActivity\":\"TOYS\",\"WishType\":\"eToys\",\"WishValue\":\"TOY_GUITAR\",\"WishTimeout\":60}");
         }
 
+        /// <summary>The puppy picked goes to grooming, then to the toys, where its guitar is strummed.</summary>
         private static string StrumTheGuitar(string dir, params string[] lines)
         {
             var toGuitar = new List<string> { "tap PUPCAKEButton", "wait 2", "tap TOYSButton", "wait 3", "tap TOY_GUITAR", "wait 1", "tap Guitar" };
@@ -132,6 +132,19 @@ namespace Game.Tests
             Assert.Equal(PuppyPalaceEnums.eClothing.CROWN, loaded.WishValue);
             Assert.Equal(60f, loaded.CurrentWishTimeout, 3);
             Assert.Equal(0.3f, loaded.HappinessValue, 3);
+        }
+
+        [Fact]
+        public void ResumingReloadsTheSavedDataIntoEveryDogsData()
+        {
+            UnityEngine.Application.persistentDataPath = HostRun.NewDataDir();
+            DogData pupcake = DogManager.Instance.GetDogData(PuppyPalaceEnums.eDog.PUPCAKE);
+            SaveManager.Instance.Save("DogData_PUPCAKE", "{\"HappinessData\":\"{\\\"Happiness\\\":0.8}\"}");
+
+            DogManager.Instance.LoadAllDogData();
+
+            Assert.Same(pupcake, DogManager.Instance.GetDogData(PuppyPalaceEnums.eDog.PUPCAKE));
+            Assert.Equal(0.8f, pupcake.HappinessData.HappinessValue, 3);
         }
 
         [Fact]

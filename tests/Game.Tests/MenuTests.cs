@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using Xunit;
 
 namespace Game.Tests
@@ -19,6 +20,13 @@ namespace Game.Tests
             string dir = HostRun.NewDataDir();
             File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"YinSi\": {\"int\": 1}" + preferences + "}");
             return dir;
+        }
+
+        /// <summary>A saved dog's data as preferences for Data: its fields, the nested JSON ones given as text.</summary>
+        internal static string SavedDog(string dog, string activityType, string happinessData)
+        {
+            string data = "{\"ActivityType\":\"" + activityType + "\",\"ActivityData\":\"{}\",\"HappinessData\":" + JsonSerializer.Serialize(happinessData) + "}";
+            return ", \"DogData_" + dog + "\": {\"string\": " + JsonSerializer.Serialize(data) + "}";
         }
 
         /// <summary>Runs the start to the menu, then the lines.</summary>
@@ -86,13 +94,15 @@ namespace Game.Tests
         [Fact]
         public void AnotherActivityOpensWithThePuppyAndTheHomeButtonClosesItToTheMenu()
         {
-            string output = After(Run(Data(), "tap Settings", "tap PUPCAKEButton", "wait 2", "tap PHOTOSButton", "wait 2", "screen", "tap HomeButton", "wait 2"), "> tap Settings");
+            string output = After(Run(Data(), "tap Settings", "tap PUPCAKEButton", "wait 2", "tap PHOTOSButton", "wait 2", "screen", "tap HomeButton", "wait 2", "tap PUPCAKEButton", "wait 2"), "> tap Settings");
 
             Assert.Contains("[flurry] event Homescreen_Settings_Button_Clicked", output);
             Assert.Contains("[scene] unloaded Grooming", output);
             Assert.Contains("  Dog(Clone) (2.5, -1.5)", After(output, "[scene] loaded Photos"));
-            Assert.Contains("[scene] loaded MainMenu", After(output, "> tap HomeButton"));
-            Assert.Contains("[sdk] ShowInterstitial", After(output, "> tap HomeButton"));
+            string home = After(output, "> tap HomeButton");
+            Assert.Contains("[scene] loaded MainMenu", home);
+            Assert.Contains("[sdk] ShowInterstitial", home);
+            Assert.Contains("[scene] loaded Photos", After(home, "> tap PUPCAKEButton"));
         }
     }
 }

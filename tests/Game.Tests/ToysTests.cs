@@ -9,11 +9,11 @@ namespace Game.Tests
     /// </summary>
     public class ToysTests
     {
-        /// <summary>From the menu, a puppy picked, then the toys activity from the navigation.</summary>
+        /// <summary>From the menu, the puppy last played with toys picked.</summary>
         private static string Run(params string[] lines)
         {
-            string[] toToys = { "tap PUPCAKEButton", "wait 2", "tap TOYSButton", "wait 2" };
-            return MenuTests.After(MenuTests.Run(MenuTests.Data(), toToys.Concat(lines).ToArray()), "> tap TOYSButton");
+            string toys = MenuTests.SavedDog("PUPCAKE", "TOYS", "{\"Happiness\":0.3}");
+            return MenuTests.After(MenuTests.Run(MenuTests.Data(toys), new[] { "tap PUPCAKEButton", "wait 2" }.Concat(lines).ToArray()), "> tap PUPCAKEButton");
         }
 
         [Fact]
@@ -76,12 +76,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ADroppedStickerPutsItsToyOutAndAStickerLeftInTheTrayDoesNot()
+        public void ADroppedStickerPutsItsToyOutAStickerLeftInTheTrayDoesNotAndTheTrayCloses()
         {
-            string output = Run("drag TOY_RADIO 50 250 0.3", "wait 1", "screen", "drag TOY_GUITAR 640 360 0.3", "wait 1", "screen");
+            string output = Run("drag TOY_RADIO 50 250 0.3", "wait 1", "screen", "drag TOY_GUITAR 640 360 0.3", "wait 1", "screen", "tap TrayButton", "wait 1", "screen");
 
             Assert.DoesNotContain("Radio (", output);
             Assert.Contains("Guitar (", After(output, "> drag TOY_GUITAR"));
+            Assert.Contains("Tray (-8.1, 0)", output);
+            Assert.Contains("Tray (-10.2, 0)", After(output, "> tap TrayButton"));
         }
 
         [Fact]
