@@ -16,6 +16,9 @@ namespace Host
             RegisterLaunch();
             RegisterLocalization();
             RegisterAds();
+            RegisterMenu();
+            RegisterActivities();
+            RegisterToys();
         }
     }
 }
