@@ -61,5 +61,15 @@ namespace Game.Tests
             string prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(data, "PlayerPrefs.json"));
             Assert.Contains("\"TelemetryLocationInfo_StoreLocation_PrePurchase\":{\"string\":\"EUR\"}", prefs);
         }
+    
+        [Fact]
+        public void ASwrveMessageBlocksTouchesUntilDismissed()
+        {
+            var (_, output) = HostRun.Run(HostRun.NewDataDir(), "wait 3", "tap Accept", "wait 1", "swrve show", "tap Play", "wait 1", "swrve dismiss", "tap Play", "wait 1");
+
+            int dismissed = output.IndexOf("[swrve] message dismissed");
+            Assert.DoesNotContain("Title_Screen_Button_Click_Play", output.Substring(0, dismissed));
+            Assert.Contains("Title_Screen_Button_Click_Play", output.Substring(dismissed));
+        }
     }
 }
