@@ -30,6 +30,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AScriptWaitHoldsTheTreeForItsSeconds()
+        {
+            var puppy = new Puppy();
+            ScriptManager.Instance.RegisterListener("Puppy", puppy);
+            Assert.False(ScriptHelper.Instance == null);
+            ScriptManager.Instance.m_EventScript = "Scripts/Waits";
+            ScriptManager.Instance.LoadEventScript();
+
+            ScriptManager.Instance.LoadNextEvent();
+            for (int i = 0; i < 12; i++) UnityEngine.StandIn.Engine.Step();
+            Assert.Equal(new[] { "sit" }, puppy.Calls);
+            for (int i = 0; i < 6; i++) UnityEngine.StandIn.Engine.Step();
+            Assert.Equal(new[] { "sit", "good" }, puppy.Calls);
+            ScriptManager.Instance.UnregisterListener("Puppy");
+        }
+
+        [Fact]
         public void SequencesCallTheOwnerAndReportTheirEnd()
         {
             var puppy = new Puppy();
