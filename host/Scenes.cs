@@ -19,6 +19,7 @@ namespace Host
             RegisterMenu();
             RegisterActivities();
             RegisterToys();
+            RegisterStore();
         }
     }
 }

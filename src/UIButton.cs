@@ -8,7 +8,8 @@ public delegate void UIButtonResponse();
 
 /// <summary>
 /// A button pressed by touch on its collider. Observers hear its states; a press released on it
-/// fires, and a press that something cancels (a list that starts scrolling) does not.
+/// fires, and a press that something cancels (a list that starts scrolling) does not. A button
+/// given a flow action in its scene triggers it when it fires.
 /// </summary>
 public class UIButton : ButtonComponent, IButton, ITouchable
 {
@@ -16,6 +17,8 @@ public class UIButton : ButtonComponent, IButton, ITouchable
     public bool m_IsEnabled = true;
     [SerializeField]
     private TouchHandler.Priority m_TouchPriority = TouchHandler.Priority.Interface1;
+    [SerializeField]
+    private string m_FlowAction;
 
     private TouchableComponent m_TouchComponent;
 
@@ -92,6 +95,10 @@ public class UIButton : ButtonComponent, IButton, ITouchable
     public virtual void OnButtonFire()
     {
         SetState(ButtonState.ButtonFire);
+        if (!string.IsNullOrEmpty(m_FlowAction))
+        {
+            FlowManager.Instance.TriggerAction(m_FlowAction, null, null, UnityEngine.SceneManagement.LoadSceneMode.Additive);
+        }
     }
 
     public virtual void OnButtonCancel()

@@ -202,5 +202,22 @@ namespace Game.Tests
             new GameObject("Label").AddComponent<Text>().transform.SetParent(button.transform);
             return button;
         }
+    
+        [Fact]
+        public void StoreOpensFromTheMenuAndFromALockedPuppyAndAnUnpaidPurchaseUnlocksNothing()
+        {
+            string output = MenuTests.Run(MenuTests.Data(), "tap MainMenu/Store", "wait 2", "tap PuppiesPack", "wait 2", "tap RestoreButton", "wait 2",
+                "tap CloseButton", "wait 1", "tap SCOUTYButton", "wait 3", "screen");
+
+            Assert.Contains("[flurry] event Homescreen_Store_Button_Clicked\n", output);
+            Assert.Contains("[audio] play Audio/VO/Store/Store_UnlockAll1", output);
+            Assert.Contains("[billing] purchase PuppiesPack: failed (PaymentDeclined)", output);
+            Assert.Contains("[billing] restore: nothing to restore", output);
+            string fromPuppy = MenuTests.After(output, "> tap SCOUTYButton");
+            Assert.Contains("[scene] loaded Store", fromPuppy);
+            Assert.Contains("[audio] play Audio/VO/Store/Store_Scouty", fromPuppy);
+            Assert.Contains("  PuppiesPack (", fromPuppy);
+            Assert.DoesNotContain("[scene] loaded Grooming", output);
+        }
     }
 }

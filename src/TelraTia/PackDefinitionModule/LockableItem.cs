@@ -7,9 +7,9 @@ namespace TelraTia.PackDefinitionModule
 
 	/// <summary>
 	/// The game's items (puppies, toys, foods, clothing, photo backgrounds and props) that packs
-	/// lock. The packs and their items come from Configs/Packs (pack name: item names). An item in
-	/// no pack is free; an item in a pack stays locked, since no pack is bought here (the billing
-	/// answers unpaid). A locked item's action opens the store on it.
+	/// lock. The packs and their items come from Configs/Packs (pack name: item names), and each
+	/// pack is sold as the store product of its name. An item in no pack is free; an item in a
+	/// pack is unlocked once its pack is bought. A locked item's action opens the store on it.
 	/// </summary>
 	public static class LockableItem
 	{
@@ -37,7 +37,9 @@ namespace TelraTia.PackDefinitionModule
 
 		public static bool IsItemUnlocked(string itemName)
 		{
-			return GetPack(itemName) == null;
+			Pack pack = GetPack(itemName);
+			TelraTia.UnityIAP.Products.StoreProduct product = pack == null ? null : TelraTia.UnityIAP.Store.Instance.GetProduct(pack.Name);
+			return pack == null || (product != null && product.IsPurchased);
 		}
 
 		/// <summary>
