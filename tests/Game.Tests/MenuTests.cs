@@ -86,9 +86,9 @@ namespace Game.Tests
         {
             string output = After(Run(Data(), "tap SCOUTYButton", "wait 2"), "> tap SCOUTYButton");
 
-            Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "'Store'"));
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, @"\[scene\] loaded "));
+            Assert.Contains("[scene] loaded Store", output);
             Assert.DoesNotContain("Bark", output);
-            Assert.DoesNotContain("[scene] loaded", output);
         }
 
         [Fact]
