@@ -150,6 +150,16 @@ namespace Game.Tests
         [Fact]
         public void OnlyItemsInNoPackAreUnlocked()
         {
+            UnityEngine.Application.persistentDataPath = HostRun.NewDataDir();
+            if (!TelraTia.UnityIAP.Store.IsInstanceNull)
+            {
+                UnityEngine.Object.DestroyImmediate(TelraTia.UnityIAP.Store.Instance.gameObject);
+            }
+            if (!SaveManager.IsInstanceNull)
+            {
+                UnityEngine.Object.DestroyImmediate(SaveManager.Instance.gameObject);
+            }
+            SaveManager.m_Loaded = false;
             Assert.True(LockableItem.IsItemUnlocked("PUPCAKE"));
             Assert.True(LockableItem.IsItemUnlocked("TOY_GUITAR"));
             Assert.False(LockableItem.IsItemUnlocked("SCOUTY"));
