@@ -20,6 +20,7 @@ namespace Host
             RegisterActivities();
             RegisterToys();
             RegisterStore();
+            RegisterStickers();
         }
     }
 }

@@ -33,7 +33,7 @@ namespace UnityEngine
         internal bool m_Destroyed;
         internal string m_ResourcePath;
         private string m_Name;
-        private readonly int m_InstanceId = ++s_NextInstanceId;
+        private int m_InstanceId = ++s_NextInstanceId;
 
         public virtual string name
         {
@@ -46,6 +46,15 @@ namespace UnityEngine
         public int GetInstanceID()
         {
             return m_InstanceId;
+        }
+
+        /// <summary>A copy of an asset (a texture, a clip...) under the name "(Clone)".</summary>
+        internal Object CloneAsset()
+        {
+            var copy = (Object)MemberwiseClone();
+            copy.m_InstanceId = ++s_NextInstanceId;
+            copy.name = name + "(Clone)";
+            return copy;
         }
 
         private static bool IsNull(Object o)

@@ -469,6 +469,10 @@ namespace UnityEngine.StandIn
                 copy.name = so.name + "(Clone)";
                 return copy;
             }
+            if (!(original is GameObject) && !(original is Component))
+            {
+                return original.CloneAsset();
+            }
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
             bool wasBuildingAsset = BuildingAsset;
