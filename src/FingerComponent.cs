@@ -19,13 +19,21 @@ public class FingerComponent
     public int FingerId { get; private set; }
 
     /// <summary>
-    /// The world position under the finger, through the main camera.
+    /// The world position under the finger this frame, through the main camera.
     /// </summary>
     public Vector3 Position
     {
         get
         {
-            Vector3 world = CameraManager.Instance.MainCamera.ScreenToWorldPoint(m_ScreenPosition);
+            Vector2 screenPosition = m_ScreenPosition;
+            for (int i = 0; i < Input.touchCount; i++)
+            {
+                if (Input.GetTouch(i).fingerId == FingerId)
+                {
+                    screenPosition = Input.GetTouch(i).position;
+                }
+            }
+            Vector3 world = CameraManager.Instance.MainCamera.ScreenToWorldPoint(screenPosition);
             return new Vector3(world.x, world.y, 0f);
         }
     }

@@ -1,6 +1,6 @@
 // The start's builders for the sticker game sample: its scene (camera, background, stage, the
 // save/load/delete/choose-texture buttons wired to the sample, two background textures) and the
-// sticker prefabs.
+// sticker prefabs, which a finger drags and two fingers pinch and turn.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -13,7 +13,7 @@ namespace Host
             SceneManager.Register("StickerSample", BuildStickerSample);
             foreach (string sticker in new[] { "Star", "Heart" })
             {
-                Resources.RegisterPrefab("Prefabs/Stickers/" + sticker, () => Build.Sprite(sticker, null, Vector3.zero, "Stickers/" + sticker, Vector2.one));
+                Resources.RegisterPrefab("Prefabs/Stickers/" + sticker, () => Build.Sprite(sticker, null, Vector3.zero, "Stickers/" + sticker, Vector2.one).AddComponent<TransformableController>().gameObject);
             }
         }
 
