@@ -15,6 +15,8 @@ namespace Host
 {
     public static class Program
     {
+        private static string s_FirstScene = Scenes.First;
+
         public static int Main(string[] args)
         {
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
@@ -28,6 +30,7 @@ namespace Host
                     case "--data": dataDir = args[++i]; break;
                     case "--seed": seed = int.Parse(args[++i], CultureInfo.InvariantCulture); break;
                     case "--locale": SetLocale(args[++i]); break;
+                    case "--scene": s_FirstScene = args[++i]; break;
                     case "--uptime": Device.SetUptime(double.Parse(args[++i], CultureInfo.InvariantCulture)); break;
                     case "--screen":
                         string[] size = args[++i].Split('x');
@@ -60,7 +63,7 @@ namespace Host
             NativeNetwork.Start();
             Assembly[] game = { typeof(TelraTia.ProgressionCalculator).Assembly };
             Engine.RunInitializers(game, RuntimeInitializeLoadType.BeforeSceneLoad);
-            SceneManager.LoadScene(Scenes.First);
+            SceneManager.LoadScene(s_FirstScene);
             SceneManager.RunPendingLoads();
             Engine.RunInitializers(game, RuntimeInitializeLoadType.AfterSceneLoad);
         }

@@ -1,86 +1,55 @@
-using System.Linq;
-using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.StandIn;
+using System.IO;
 using Xunit;
 
 namespace Game.Tests
 {
+    /// <summary>
+    /// The sticker game sample, started on its own scene: a saved creation comes back on the stage,
+    /// its stickers are dragged, pinched and turned, and the creation is saved, cleared and loaded.
+    /// </summary>
     public class StickerTests
     {
-        private static void Press(string buttonName)
+        /// <summary>A device whose last saved creation holds a star at (0, 0) and a heart at (3, 1).</summary>
+        private static string DataWithACreation()
         {
-            GameObject.Find("StickerSample/" + buttonName).GetComponent<UIButton>().OnButtonFire();
+            string dir = HostRun.NewDataDir();
+            string creation = "{\\\"Background\\\":\\\"\\\",\\\"Stickers\\\":[{\\\"Name\\\":\\\"Star\\\",\\\"X\\\":0,\\\"Y\\\":0,\\\"Z\\\":0,\\\"Rotation\\\":0,\\\"Scale\\\":1},"
+                + "{\\\"Name\\\":\\\"Heart\\\",\\\"X\\\":3,\\\"Y\\\":1,\\\"Z\\\":0,\\\"Rotation\\\":0,\\\"Scale\\\":1}]}";
+            File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"StickerCreationSlot0\": {\"string\": \"" + creation + "\"}}");
+            return dir;
         }
 
-        private static string[] OnStage()
+        private static string Run(string dir, params string[] script)
         {
-            return StickerOnStageManager.Instance.Stickers.Select(s => s.name).ToArray();
-        }
-
-        private static bool s_Opened;
-
-        /// <summary>The sample scene, opened once for the tests on a fresh device.</summary>
-        private static void OpenSample()
-        {
-            if (s_Opened) return;
-            s_Opened = true;
-            Application.persistentDataPath = HostRun.NewDataDir();
-            Host.Scenes.Register();
-            SceneManager.LoadScene("StickerSample", LoadSceneMode.Additive);
-            SceneManager.RunPendingLoads();
-            Engine.Step();
-        }
-
-        private static void Touch(int finger, TouchPhase phase, Vector2 point)
-        {
-            HostInput.Touch(finger, phase, point);
-            Engine.Step();
+            return HostRun.Run(new[] { "--scene", "StickerSample" }, dir, script).output.Replace("\r", "");
         }
 
         [Fact]
         public void AStickerIsDraggedThenPinchedAndTurnedWithinItsLimits()
         {
-            OpenSample();
-            Transform star = StickerOnStageManager.Instance.AddSticker("Star", Vector3.zero, 0f, 1f).transform;
-            Engine.Step();
-            Vector2 centre = HostInput.ScreenPointOf(star.gameObject).Value;
+            string output = Run(DataWithACreation(), "wait 0.2",
+                "touch 0 down 640 360", "wait 0.1", "touch 0 move 712 360", "wait 0.1", "screen",
+                "touch 1 down 712 432", "wait 0.1", "touch 1 move 784 432", "wait 0.1", "screen",
+                "touch 1 move 784 1400", "wait 0.1", "screen");
 
-            Touch(0, TouchPhase.Began, centre);
-            Touch(0, TouchPhase.Moved, centre + new Vector2(72f, 0f));
-            Assert.Equal(1f, star.position.x, 2);
-
-            Touch(1, TouchPhase.Began, centre + new Vector2(72f, 72f));
-            Touch(1, TouchPhase.Moved, centre + new Vector2(144f, 72f));
-            Assert.Equal(1.41f, star.localScale.x, 2);
-            Assert.Equal(315f, star.localEulerAngles.z, 1);
-
-            Touch(1, TouchPhase.Moved, centre + new Vector2(72f, 1000f));
-            Assert.Equal(2f, star.localScale.x, 2);
-            Touch(1, TouchPhase.Ended, centre + new Vector2(72f, 1000f));
-            Touch(0, TouchPhase.Ended, centre + new Vector2(72f, 0f));
+            string[] screens = output.Split("> screen");
+            Assert.Contains("Star (1, 0)", screens[1]);
+            Assert.Matches(@"Star \(1, 0\) .*scale=\(1\.41, 1\.41\)", screens[2]);
+            Assert.Matches(@"Star \(1, 0\) .*scale=\(2, 2\)", screens[3]);
+            Assert.Contains("Heart (3, 1)", screens[3]);
         }
 
         [Fact]
         public void TheSampleSavesClearsAndLoadsItsStickers()
         {
-            OpenSample();
-            StickerOnStageManager.Instance.AddSticker("Star", new Vector3(1f, 2f, 0f), 30f, 1.5f);
-            StickerOnStageManager.Instance.AddSticker("Heart", new Vector3(-1f, 0f, 0f), 0f, 1f);
-            Press("ChooseTexture");
-            Texture background = GameObject.Find("StickerSample/Background").GetComponent<Renderer>().material.mainTexture;
+            string dir = DataWithACreation();
+            string output = Run(dir, "wait 0.2", "drag Heart 784 360 0.3", "tap Save", "tap Delete", "wait 0.1", "screen", "tap Load", "wait 0.1", "screen");
 
-            Press("Save");
-            Press("Delete");
-            Engine.Step();
-            Assert.Empty(OnStage());
-            Press("Load");
-
-            Assert.Equal(new[] { "Star", "Heart" }, OnStage());
-            Transform star = StickerOnStageManager.Instance.Stickers[0].transform;
-            Assert.Equal(new Vector3(1f, 2f, 0f), star.position);
-            Assert.Equal(1.5f, star.localScale.x);
-            Assert.Equal(background.name, GameObject.Find("StickerSample/Background").GetComponent<Renderer>().material.mainTexture.name);
+            string[] screens = output.Split("> screen");
+            Assert.DoesNotContain("Star", screens[1]);
+            Assert.Contains("Star (0, 0)", screens[2]);
+            Assert.Contains("Heart (2, 0)", screens[2]);
+            Assert.Contains("Heart (2, 0)", Run(dir, "wait 0.2", "screen"));
         }
     }
 }

@@ -37,11 +37,17 @@ namespace UnityEngine.StandIn
             return lines;
         }
 
+        /// <summary>The value as the screen shows it: two decimals, no minus zero.</summary>
+        private static float Shown(float value)
+        {
+            return (float)System.Math.Round(value, 2) + 0f;
+        }
+
         private static void Add(Transform t, int depth, List<string> lines)
         {
             if (!t.gameObject.activeSelf || (t.gameObject.hideFlags & HideFlags.HideInHierarchy) != 0) return;
             Vector3 p = t.position;
-            string line = new string(' ', depth * 2) + t.name + string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##})", p.x, p.y);
+            string line = new string(' ', depth * 2) + t.name + string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##})", Shown(p.x), Shown(p.y));
             foreach (IShown shown in t.gameObject.m_Components.OfType<IShown>())
             {
                 if (shown is Behaviour b && !b.enabled) continue;
