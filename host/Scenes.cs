@@ -16,6 +16,7 @@ namespace Host
             RegisterLaunch();
             RegisterLocalization();
             RegisterAds();
+            RegisterGrownUps();
         }
     }
 }

@@ -21,11 +21,12 @@ namespace Game.Tests
         /// <summary>Runs the commands and returns what the game printed since the last run.</summary>
         public static string Run(params string[] commands)
         {
+            // Taken back each time: other tests point the output elsewhere.
+            Engine.Output = s_Output.Add;
             if (!s_Started)
             {
                 s_Started = true;
                 Application.persistentDataPath = HostRun.NewDataDir();
-                Engine.Output = s_Output.Add;
                 Program.Start();
             }
             Program.Run(new StringReader(string.Join("\n", commands)));

@@ -57,7 +57,7 @@ namespace Game.Tests
         public void ChangingTheLanguageRefreshesTheShownTitleItsFontAndSize()
         {
             LocalizationManager.Instance.ChangeLanguageTo(SystemLanguage.French);
-            SceneManager.LoadScene("TitleScreen");
+            SceneManager.LoadScene("TitleScreen", LoadSceneMode.Additive);
             SceneManager.RunPendingLoads();
             Engine.Step();
             TextMesh title = GameObject.Find("Title").GetComponent<TextMesh>();
@@ -78,6 +78,9 @@ namespace Game.Tests
             Assert.Equal("Text", title.font.name);
             Assert.Equal(0.5f, title.characterSize, 3);
             Assert.Equal(0.5f, title.transform.localPosition.y, 3);
+            // Unloaded, so that the in-process game of other tests has no title screen left.
+            SceneManager.UnloadSceneAsync("TitleScreen");
+            SceneManager.RunPendingLoads();
         }
 
         [Fact]

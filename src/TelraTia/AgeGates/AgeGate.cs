@@ -124,9 +124,9 @@ namespace TelraTia.AgeGates
 		{
 			m_Keypad = GetComponentInChildren<IAgeGateKeypad>(true);
 			m_Labels = GetComponentInChildren<IAgeGateLabels>(true);
-			SetChallengeType(this.m_ChallengeType);
 			AgeGateInitializer.ConfigurationUpdated += OnConfigurationUpdated;
 			OnConfigurationUpdated(AgeGateInitializer.Configuration);
+			SetChallengeType(this.m_ChallengeType);
 		}
 
 		private void OnConfigurationUpdated(AgeGateConfiguration config)

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TelraTia.BudgeUI.Styles;
+using TelraTia.BelnoTra.Styles;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

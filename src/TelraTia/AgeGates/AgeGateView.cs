@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using TelraTia.AgeGates.Initialization;
 using TelraTia.AgeGates.Telemetry;
 using TelraTia.AgeGates.UI;
-using TelraTia.BudgeUI.Styles;
-using TelraTia.BudgeUI.Views;
+using TelraTia.BelnoTra.Styles;
+using TelraTia.BelnoTra.Views;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -258,14 +258,19 @@ namespace TelraTia.AgeGates
 				{FlowParameterKeys.RESULT, result}, 
 			};
 
-			// Only SUCCESS takes its own flow action. FAILED and CANCELLED both close.
+			// Only SUCCESS takes its own flow action. FAILED and CANCELLED both close, unless the
+			// view is already closed (a cancel reported from CloseView), which would close the
+			// view underneath.
 			string flowAction = FlowActionKeys.CLOSE;
 			if(result == AgeGate.eResult.SUCCESS)
 			{
 				flowAction = FlowActionKeys.SUCCESS;
 			}
 
-			TriggerFlowAction(flowAction, parameters);
+			if(!IsClosed)
+			{
+				TriggerFlowAction(flowAction, parameters);
+			}
 		}
 
 		private void OnCloseButtonReleased()

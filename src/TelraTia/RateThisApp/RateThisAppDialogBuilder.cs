@@ -4,9 +4,9 @@ using UnityEngine.SceneManagement;
 
 namespace TelraTia.RateThisApp
 {
-    using BudgeUI;
-    using BudgeUI.Views;
-    using BudgeUI.Views.Dialogs;
+    using BelnoTra;
+    using BelnoTra.Views;
+    using BelnoTra.Views.Dialogs;
     using AgeGates;
 
     /// <summary>

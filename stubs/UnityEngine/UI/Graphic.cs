@@ -42,7 +42,20 @@ namespace UnityEngine.UI
         public virtual float flexibleHeight { get { return -1f; } }
         public virtual int layoutPriority { get { return 0; } }
 
-        string IShown.Shown { get { return m_Sprite != null ? "sprite=" + SceneDump.AssetName(m_Sprite) : null; } }
+        /// <summary>The sprite, and its tint when not white (a grey tint as one value).</summary>
+        string IShown.Shown
+        {
+            get
+            {
+                if (m_Sprite == null) return null;
+                Color c = color;
+                string tint = c.r == 1f && c.g == 1f && c.b == 1f ? string.Empty
+                    : " color=" + (c.r == c.g && c.g == c.b ? F(c.r) : "(" + F(c.r) + ", " + F(c.g) + ", " + F(c.b) + ")");
+                return "sprite=" + SceneDump.AssetName(m_Sprite) + tint;
+            }
+        }
+
+        private static string F(float value) { return value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture); }
     }
 
     /// <summary>

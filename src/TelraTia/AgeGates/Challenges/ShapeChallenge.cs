@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using TelraTia.AgeGates.UI;
-using TelraTia.BudgeUI;
+using TelraTia.BelnoTra;
 using UnityEngine;
 using UnityEngine.UI;
 

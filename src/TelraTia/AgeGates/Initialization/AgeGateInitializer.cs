@@ -20,7 +20,7 @@ namespace TelraTia.AgeGates.Initialization
             get { return m_Configuration; }
         }
 
-        public static event Action<AgeGateConfiguration> ConfigurationUpdated;
+        public static event Action<AgeGateConfiguration> ConfigurationUpdated { add { m_ConfigurationUpdated += value; } remove { m_ConfigurationUpdated -= value; } }
 
         private static event Action<AgeGateConfiguration> m_ConfigurationUpdated;
 

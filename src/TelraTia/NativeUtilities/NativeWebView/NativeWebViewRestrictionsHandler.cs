@@ -2,7 +2,7 @@ namespace TelraTia.NativeUtilities.NativeWebView
 {
     using System.Collections.Generic;
     using TelraTia;
-    using TelraTia.BudgeUI.Views.Dialogs;
+    using TelraTia.BelnoTra.Views.Dialogs;
     using TelraTia.Utilities;
     using UnityEngine;
     using UnityEngine.SceneManagement;
@@ -53,7 +53,7 @@ namespace TelraTia.NativeUtilities.NativeWebView
         /// </summary>
         private void BuildDialogBox( string confirmationButtonText, string message )
         {
-            TelraTia.BudgeUI.Views.Dialogs.DialogBuilder dialogBuilder = new TelraTia.BudgeUI.Views.Dialogs.DialogBuilder();
+            TelraTia.BelnoTra.Views.Dialogs.DialogBuilder dialogBuilder = new TelraTia.BelnoTra.Views.Dialogs.DialogBuilder();
             dialogBuilder.IsLocalized = true;
             dialogBuilder.ConfirmButtonText = confirmationButtonText;
             dialogBuilder.MessageText = message;

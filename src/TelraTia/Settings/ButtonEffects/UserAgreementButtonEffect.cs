@@ -1,5 +1,5 @@
 using UnityEngine;
-using TelraTia.BudgeUI.Views.Dialogs;
+using TelraTia.BelnoTra.Views.Dialogs;
 
 namespace TelraTia.Settings.ButtonEffects
 {

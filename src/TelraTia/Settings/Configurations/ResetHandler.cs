@@ -1,4 +1,4 @@
-using TelraTia.BudgeUI.Views.Dialogs;
+using TelraTia.BelnoTra.Views.Dialogs;
 
 namespace TelraTia.Settings.Configurations
 {

@@ -22,9 +22,9 @@ namespace TelraTia.Settings.Configurations
         private static event Action<string, object> m_PreferenceLoaded;
         private static event Action<string, object> m_PreferenceSaved;
 
-        public static event Action<string> PreferenceDeleted;
-        public static event Action<string, object> PreferenceLoaded;
-        public static event Action<string, object> PreferenceSaved;
+        public static event Action<string> PreferenceDeleted { add { m_PreferenceDeleted += value; } remove { m_PreferenceDeleted -= value; } }
+        public static event Action<string, object> PreferenceLoaded { add { m_PreferenceLoaded += value; } remove { m_PreferenceLoaded -= value; } }
+        public static event Action<string, object> PreferenceSaved { add { m_PreferenceSaved += value; } remove { m_PreferenceSaved -= value; } }
 
         /// <summary>
         /// Reads true if either promo key is true, and writes both keys, so this one switch covers

@@ -25,7 +25,7 @@ namespace TelraTia.Settings.Initialization
             }
         }
 
-        public static event Action<SettingsConfiguration> ConfigurationUpdated;
+        public static event Action<SettingsConfiguration> ConfigurationUpdated { add { m_ConfigurationUpdated += value; } remove { m_ConfigurationUpdated -= value; } }
 
         // Private Methods
 
@@ -80,9 +80,13 @@ namespace TelraTia.Settings.Initialization
 
         private static void LaunchActions()
         {
-            // The configuration is loaded and hooked up before preferences are restored.
-            // UserPreferences.Load relies on its key properties being assigned before this point.
+            // The configuration is loaded and hooked up, and names the preference keys, before
+            // preferences are restored.
             m_Configuration = Load<SettingsConfiguration>(OVERRIDE_CONFIG_PATH);
+            UserPreferences.MusicEnabledKey = m_Configuration.MusicEnabledKey;
+            UserPreferences.SoundEffectsEnabledKey = m_Configuration.SoundEffectsEnabledKey;
+            UserPreferences.VoiceoversEnabledKey = m_Configuration.VoiceoversEnabledKey;
+            UserPreferences.MobileDataEnabledKey = m_Configuration.MobileDataEnabledKey;
 
             if (m_Configuration != null)
             {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using TelraTia.BudgeUI.Views;
+using TelraTia.BelnoTra.Views;
 using TelraTia.Settings.Configurations;
 using TelraTia.Settings.Initialization;
 using TelraTia.Settings.Views.Sections;

@@ -1,4 +1,4 @@
-using TelraTia.BudgeUI;
+using TelraTia.BelnoTra;
 using UnityEngine;
 
 namespace TelraTia.Settings.Views.Sections

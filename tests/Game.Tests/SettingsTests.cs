@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using TelraTia.Settings.Configurations;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SettingsTests
+    {
+        /// <summary>The settings button's flow action: the age gate, then, passed, the settings screen.</summary>
+        private static string OpenSettings()
+        {
+            Gate.Start();
+            FlowManager.Instance.TriggerAction("GO_TO_SETTINGS", null, null, LoadSceneMode.Additive);
+            return Gate.Pass();
+        }
+
+        [Fact]
+        public void SettingsWaitBehindTheGateAndSaveTheVoiceOverSwitchWhichTheNextLaunchGivesTheAudioManager()
+        {
+            Gate.Start();
+            FlowManager.Instance.TriggerAction("GO_TO_SETTINGS", null, null, LoadSceneMode.Additive);
+            Assert.DoesNotContain("SettingsTitle", InProcessGame.Run("wait 0.1", "screen"));
+            Assert.Contains("VoiceoversSwitch (840, 560) on", Gate.Pass());
+            var saved = new List<string>();
+            UserPreferences.PreferenceSaved += (key, value) => saved.Add(key + "=" + value);
+
+            Assert.Contains("VoiceoversSwitch (840, 560) off", InProcessGame.Run("tap VoiceoversSwitch", "screen"));
+            Assert.Equal(new[] { "VoiceoversEnabled=False" }, saved);
+            Assert.False(SaveManager.Instance.Load("VoiceoversEnabled", true));
+            UserPreferences.Load();
+            AudioManager.Instance.PlayVOSFX("Menu/Menu_GameTitle");
+            Assert.DoesNotContain("[audio] play", InProcessGame.Run("wait 0.1"));
+
+            InProcessGame.Run("tap VoiceoversSwitch");
+            Assert.Contains("[scene] unloaded Settings\n", InProcessGame.Run("tap SettingsClose", "wait 0.5"));
+        }
+
+        [Fact]
+        public void ResetAsksFirstAndClearsThePreferencesOnlyOnConfirm()
+        {
+            OpenSettings();
+            InProcessGame.Run("tap VoiceoversSwitch");
+
+            string asked = InProcessGame.Run("tap Reset", "wait 0.1", "screen");
+            Assert.Equal("Reset all progress?", Gate.Text(asked, "DialogMessage"));
+            Assert.Contains("Label (820, 200) text=\"OK\"", asked);
+            Assert.Contains("Label (460, 200) text=\"Cancel\"", asked);
+            string cancelled = InProcessGame.Run("tap DialogCancel", "wait 0.5", "screen");
+            Assert.Contains("[scene] unloaded Dialog\n", cancelled);
+            Assert.Contains("VoiceoversSwitch (840, 560) off", cancelled);
+            Assert.False(UserPreferences.VoiceoversEnabled);
+
+            string confirmed = InProcessGame.Run("tap Reset", "wait 0.1", "tap DialogConfirm", "wait 0.5", "screen");
+            Assert.Contains("[scene] unloaded Dialog\n", confirmed);
+            Assert.Contains("SettingsTitle", confirmed);
+            Assert.True(UserPreferences.VoiceoversEnabled);
+            InProcessGame.Run("tap SettingsClose", "wait 0.5");
+        }
+
+        [Fact]
+        public void HelpPrivacyAndAgreementOpenTheirPagesInTheWebView()
+        {
+            OpenSettings();
+
+            string output = InProcessGame.Run("tap Help", "tap Privacy", "tap Agreement", "tap SettingsClose", "wait 0.5");
+
+            Assert.Contains("[webview] open https://example.com/help\n[webview] script var budgeFormData='", output);
+            Assert.Contains("[webview] open https://example.com/privacy\n> tap Agreement\n[webview] open https://example.com/terms\n", output);
+        }
+    }
+}
