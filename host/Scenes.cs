@@ -21,6 +21,7 @@ namespace Host
             RegisterToys();
             RegisterStore();
             RegisterStickers();
+            RegisterGrownUps();
         }
     }
 }

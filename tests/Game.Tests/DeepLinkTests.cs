@@ -75,7 +75,7 @@ namespace Game.Tests
             Assert.Contains("Invalid Uri Format", errors);
         }
 
-        [Fact(Skip = "BudgeCommonDeepLinkHandler joins the build with AgeGateBuilder (issue 8) and RateThisAppManager (helper A)")]
+        [Fact]
         public void BudgeLinksOpenAPageWithItsPathAndTriggerAFlowAction()
         {
             var (_, output) = HostRun.Run(HostRun.NewDataDir(), "wait 3", "tap Accept", "wait 1",
