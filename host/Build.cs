@@ -80,6 +80,17 @@ namespace Host
             return go;
         }
 
+        /// <summary>
+        /// A screen-wide collider in front of the world that takes every touch first and does
+        /// nothing with it, so that an overlay's world below it can't be touched.
+        /// </summary>
+        public static void TouchBlocker(Transform parent)
+        {
+            GameObject blocker = Object("TouchBlocker", parent, new Vector3(0f, 0f, -9f));
+            blocker.AddComponent<BoxCollider>().size = new Vector3(40f, 40f, 0.1f);
+            Set(blocker.AddComponent<UIButton>(), "m_TouchPriority", TouchHandler.Priority.Interface6);
+        }
+
         /// <summary>Sets a serialized field, public or private, as the scene file would; an enum by its member's name.</summary>
         public static void Set(object target, string field, object value)
         {

@@ -1,19 +1,18 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Asks the player to rate the game: after every third completed payoff, until the player chose to
-/// rate it, the rate-this-app view opens over the menu. Rating opens the game's store page.
+/// rate it, the rate-this-app dialog opens over the menu (its confirm goes through the age gate).
+/// Rating opens the game's store page.
 /// </summary>
 public class RateThisAppManager : SingletonComponent<RateThisAppManager>
 {
 	private const int LEVELS_BETWEEN_POPUPS = 3;
 	private const string RATED_KEY = "RateThisApp_Rated";
-	private const string POPUP_ACTION = "GO_TO_RATE_THIS_APP";
 	private const string STORE_PAGE_URL = "market://details?id=";
 
 	/// <summary>
-	/// Opens the rate-this-app view when it is due; true when it opened.
+	/// Opens the rate-this-app dialog when it is due; true when it opened.
 	/// </summary>
 	public bool TriggerPopup()
 	{
@@ -22,7 +21,7 @@ public class RateThisAppManager : SingletonComponent<RateThisAppManager>
 		{
 			return false;
 		}
-		FlowManager.Instance.TriggerAction(POPUP_ACTION, null, null, LoadSceneMode.Additive);
+		new TelraTia.RateThisApp.RateThisAppDialogBuilder().Show();
 		return true;
 	}
 

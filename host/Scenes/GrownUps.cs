@@ -39,6 +39,7 @@ namespace Host
         private static void BuildAgeGate()
         {
             Canvas canvas = Build.Canvas("AgeGateCanvas");
+            Build.TouchBlocker(null);
             canvas.sortingOrder = 50;
             RectTransform root = Build.Rect("AgeGate", canvas.transform, new Vector2(640f, 360f), new Vector2(1280f, 720f));
             var ui = root.gameObject.AddComponent<AgeGateViewUI>();
@@ -87,6 +88,7 @@ namespace Host
         private static void BuildSettings()
         {
             Canvas canvas = Build.Canvas("SettingsCanvas");
+            Build.TouchBlocker(null);
             canvas.sortingOrder = 40;
             RectTransform root = Build.Rect("Settings", canvas.transform, new Vector2(640f, 360f), new Vector2(1280f, 720f));
             root.gameObject.AddComponent<Image>();
@@ -124,6 +126,7 @@ namespace Host
         private static void BuildDialog()
         {
             Canvas canvas = Build.Canvas("DialogCanvas");
+            Build.TouchBlocker(null);
             canvas.sortingOrder = 45;
             RectTransform root = Build.Rect("Dialog", canvas.transform, new Vector2(640f, 360f), new Vector2(1280f, 720f));
             root.gameObject.AddComponent<Image>();

@@ -107,6 +107,7 @@ namespace Host
             }
             UIButton settings = Build.Sprite("Settings", menu.transform, new Vector3(-8f, 4.2f, 0f), "UI/Menu/settings", Vector2.one).AddComponent<UIButton>();
             settings.gameObject.AddComponent<MainMenuTelemetryButtonHook>().m_Type = MainMenuTelemetryButtonHook.eType.SETTINGS;
+            Build.Set(settings, "m_FlowAction", "GO_TO_SETTINGS");
             UIButton store = Build.Sprite("Store", menu.transform, new Vector3(8f, 4.2f, 0f), "UI/Menu/store", Vector2.one).AddComponent<UIButton>();
             store.gameObject.AddComponent<MainMenuTelemetryButtonHook>().m_Type = MainMenuTelemetryButtonHook.eType.STORE;
             Build.Set(store, "m_FlowAction", "GO_TO_STORE");

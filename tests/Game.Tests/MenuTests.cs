@@ -94,15 +94,25 @@ namespace Game.Tests
         [Fact]
         public void AnotherActivityOpensWithThePuppyAndTheHomeButtonClosesItToTheMenu()
         {
-            string output = After(Run(Data(), "tap Settings", "tap PUPCAKEButton", "wait 2", "tap PHOTOSButton", "wait 2", "screen", "tap HomeButton", "wait 2", "tap PUPCAKEButton", "wait 2"), "> tap Settings");
+            string output = After(Run(Data(), "tap PUPCAKEButton", "wait 2", "tap PHOTOSButton", "wait 2", "screen", "tap HomeButton", "wait 2", "tap PUPCAKEButton", "wait 2"), "> tap PUPCAKEButton");
 
-            Assert.Contains("[flurry] event Homescreen_Settings_Button_Clicked", output);
             Assert.Contains("[scene] unloaded Grooming", output);
             Assert.Contains("  Dog(Clone) (2.5, -1.5)", After(output, "[scene] loaded Photos"));
             string home = After(output, "> tap HomeButton");
             Assert.Contains("[scene] loaded MainMenu", home);
             Assert.Contains("[sdk] ShowInterstitial", home);
             Assert.Contains("[scene] loaded Photos", After(home, "> tap PUPCAKEButton"));
+        }
+    
+        [Fact]
+        public void TheSettingsButtonOpensTheGateOverTheMenuWhichTakesNoTouch()
+        {
+            string output = After(Run(Data(), "tap MainMenu/Settings", "wait 2", "tap PUPCAKEButton", "wait 2", "screen"), "> tap MainMenu/Settings");
+
+            Assert.Contains("[flurry] event Homescreen_Settings_Button_Clicked", output);
+            Assert.Contains("[scene] loaded AgeGate", output);
+            Assert.DoesNotContain("Bark", output);
+            Assert.Contains("AgeGatePrompt", output);
         }
     }
 }
