@@ -190,9 +190,8 @@ public class PauseManager
 		}
 		else
 		{
-			//restore the last pause state.
-			isPaused = m_IsPausedOnFocusLost;
-			if(!isPaused)
+			//restore the last pause state: a game that was not paused before resumes.
+			if(!m_IsPausedOnFocusLost)
 			{
 				Resume();
 			}

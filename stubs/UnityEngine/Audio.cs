@@ -90,9 +90,17 @@ namespace UnityEngine
             if (was) Engine.Print("[audio] stop " + (stopped != null ? SceneDump.AssetName(stopped) : "nothing") + " on " + name);
         }
 
-        public void Pause() { m_Paused = m_Playing || m_OneShots.Count > 0; }
+        public void Pause()
+        {
+            m_Paused = m_Playing || m_OneShots.Count > 0;
+            if (m_Paused) Engine.Print("[audio] pause " + SceneDump.AssetName(m_Clip) + " on " + name);
+        }
 
-        public void UnPause() { m_Paused = false; }
+        public void UnPause()
+        {
+            if (m_Paused) Engine.Print("[audio] resume " + SceneDump.AssetName(m_Clip) + " on " + name);
+            m_Paused = false;
+        }
 
         private void Sound()
         {

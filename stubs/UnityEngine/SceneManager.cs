@@ -173,7 +173,7 @@ namespace UnityEngine.SceneManagement
                 Engine.Deferring = false;
                 Engine.SceneForNewObjects = previous;
             }
-            foreach (GameObject go in new Scene(handle).GetRootGameObjects()) Engine.OnActiveChanged(go, false);
+            Engine.WakeDeferred();
             if (mode == LoadSceneMode.Single || s_Active == 0)
             {
                 s_Active = handle;

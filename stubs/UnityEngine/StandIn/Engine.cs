@@ -29,6 +29,7 @@ namespace UnityEngine.StandIn
         internal static int SceneForNewObjects;
 
         private static readonly List<GameObject> s_Objects = new List<GameObject>();
+        private static readonly List<GameObject> s_Deferred = new List<GameObject>();
         private static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         private static readonly List<(MonoBehaviour owner, string method, float at, float repeat)> s_Invokes = new List<(MonoBehaviour, string, float, float)>();
@@ -51,7 +52,23 @@ namespace UnityEngine.StandIn
 
         internal static void Register(GameObject go)
         {
-            if (!go.m_IsAsset) s_Objects.Add(go);
+            if (go.m_IsAsset) return;
+            s_Objects.Add(go);
+            if (Deferring) s_Deferred.Add(go);
+        }
+
+        /// <summary>
+        /// Wakes the objects made while a scene was being built, once it is built: those of the
+        /// scene, and those moved out of it meanwhile (kept through scene loads).
+        /// </summary>
+        internal static void WakeDeferred()
+        {
+            GameObject[] made = s_Deferred.ToArray();
+            s_Deferred.Clear();
+            foreach (GameObject go in made)
+            {
+                if (!go.m_Destroyed && go.transform.parent == null) OnActiveChanged(go, false);
+            }
         }
 
         internal static IEnumerable<GameObject> AllObjects()
