@@ -82,7 +82,7 @@ namespace Host
             return tray.gameObject;
         }
 
-        /// <summary>An activity view with its background, the dog's anchor and its tray items.</summary>
+        /// <summary>An activity view with its background, the dog's anchor, its tray items and its banner.</summary>
         private static T Activity<T>(string name) where T : ActivityView
         {
             var view = Build.Object<T>(name);
@@ -90,10 +90,11 @@ namespace Host
             view.m_DogAnchor = Build.Object("DogAnchor", view.transform, new Vector3(2.5f, -1.5f, 2f)).transform;
             view.m_DogAnchor.localScale = Vector3.one * 2.5f;
             view.m_ScrollDataPrefabPath = SCROLL_DATA + name;
+            Build.Object<Banner_Start>("Banner", view.transform);
             return view;
         }
 
-        /// <summary>The payoff: the puppy's picture (a sprite of the payoff atlas), the hearts and their sound.</summary>
+        /// <summary>The payoff: the puppy's picture (a sprite of the payoff atlas), the hearts and their sound, the big native ad for its first seconds.</summary>
         private static void BuildPayoff()
         {
             var payoff = Build.Object<PayoffView>("Payoff");
@@ -103,6 +104,7 @@ namespace Host
             Build.Set(payoff.m_Character, "m_SpriteAtlas", Array.ConvertAll(dogs, dog => Resources.Load<Sprite>("UI/Payoff/payoff_screen_" + dog)));
             payoff.m_Hearts = Animated(Build.Object("Hearts", payoff.transform, new Vector3(0f, 2f, -1f)), "hearts", false);
             payoff.m_SFX = Resources.Load<AudioClip>("Audio/SFX/Payoff/PP_SFX_Payoff");
+            Build.Object<Native_Complete>("BigNative", payoff.transform).LoadTime = 2f;
         }
     }
 }

@@ -95,6 +95,7 @@ namespace Host
         private static void BuildMainMenu()
         {
             var menu = Build.Object<MainMenuView>("MainMenu");
+            Build.Object<Banner_Start>("Banner", menu.transform).Main_isScene = true;
             Art("Background", menu.transform, new Vector3(0f, 0f, 5f), "UI/Menu/background");
             for (int i = 0; i < 8; i++)
             {

@@ -63,6 +63,11 @@ namespace Game.Tests
             Assert.Contains("Character (0, 0) sprite=UI/Payoff/payoff_screen_pupcake", output);
             Assert.Contains("[audio] play Audio/VO/Happiness/Happiness/Happiness_Full_Pupcake", output);
             Assert.Contains("[scene] loaded MainMenu", MenuTests.After(output, "> wait 6"));
+            string payoff = MenuTests.After(output, "[scene] loaded Payoff");
+            Assert.Contains("[sdk] ShowBigNative bottom", payoff);
+            Assert.Contains("[audio] volume 0", payoff);
+            Assert.Contains("[sdk] CloseBigNative", payoff);
+            Assert.Contains("[sdk] ShowInterstitial", MenuTests.After(payoff, "[scene] loaded MainMenu"));
             Assert.Contains("\"LEVELCOMPLETE_COUNT\":{\"int\":1}", File.ReadAllText(Path.Combine(dir, "PlayerPrefs.json")));
         }
 

@@ -97,6 +97,7 @@ namespace Game.Tests
             string output = After(Run(Data(), "tap PUPCAKEButton", "wait 2", "tap PHOTOSButton", "wait 2", "screen", "tap HomeButton", "wait 2", "tap PUPCAKEButton", "wait 2"), "> tap PUPCAKEButton");
 
             Assert.Contains("[scene] unloaded Grooming", output);
+            Assert.Contains("[sdk] ShowBanner bottom", After(output, "[scene] loaded Photos"));
             Assert.Contains("  Dog(Clone) (2.5, -1.5)", After(output, "[scene] loaded Photos"));
             string home = After(output, "> tap HomeButton");
             Assert.Contains("[scene] loaded MainMenu", home);
