@@ -77,6 +77,7 @@ public sealed class Utils
 	public static void ShowSpinner (bool show, bool useOverlay = false, string callbackObjectName = null)
 	{
 		SingletonComponent<TouchManager>.Instance.IsHandlingTouches = !show;
+		UnityEngine.StandIn.Engine.Print (show ? "[spinner] shown" : "[spinner] hidden");
 	}
 
 	private const string NATIVE_POPUP_BUTTON_NAME_SEPARATOR = "__-__";

@@ -1,5 +1,6 @@
-// The start's builder for the store scene: the store view over the menu, a button per product
-// (named after it, with its price text), the restore and close buttons.
+// The start's builder for the store scene: the store view over the menu, its background taking the
+// taps that would reach the menu, a button per product (named after it, with its price text), the
+// restore and close buttons.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -16,7 +17,7 @@ namespace Host
         private static void BuildStore()
         {
             var view = Build.Object<CustomStoreView>("StoreView", null, new Vector3(0f, 0f, -4f));
-            Build.Sprite("Background", view.transform, new Vector3(0f, 0f, 0.5f), "UI/Store/background", new Vector2(18f, 10f)).AddComponent<UIButton>().m_IsEnabled = false;
+            Build.Sprite("Background", view.transform, new Vector3(0f, 0f, 0.5f), "UI/Store/background", new Vector2(18f, 10f)).AddComponent<UIButton>();
             string[] buttons = { "PuppiesPack", "ActivitiesPack", "RestoreButton", "CloseButton" };
             Vector3[] places = { new Vector3(-3f, 0f, 0f), new Vector3(3f, 0f, 0f), new Vector3(-6f, -3.5f, 0f), new Vector3(7.5f, 4f, 0f) };
             for (int i = 0; i < buttons.Length; i++)

@@ -7,6 +7,7 @@ using TelraTia.UnityIAP.Localization;
 using TelraTia.UnityIAP.Products;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -204,20 +205,59 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void StoreOpensFromTheMenuAndFromALockedPuppyAndAnUnpaidPurchaseUnlocksNothing()
+        public void StoreOpensFromTheMenuAndFromALockedPuppy()
         {
-            string output = MenuTests.Run(MenuTests.Data(), "tap MainMenu/Store", "wait 2", "tap PuppiesPack", "wait 2", "tap RestoreButton", "wait 2",
-                "tap CloseButton", "wait 1", "tap SCOUTYButton", "wait 3", "screen");
+            string output = MenuTests.Run(MenuTests.Data(), "tap MainMenu/Store", "wait 2", "tap CloseButton", "wait 1", "tap SCOUTYButton", "wait 3", "screen");
 
             Assert.Contains("[flurry] event Homescreen_Store_Button_Clicked\n", output);
             Assert.Contains("[audio] play Audio/VO/Store/Store_UnlockAll1", output);
-            Assert.Contains("[billing] purchase PuppiesPack: failed (PaymentDeclined)", output);
-            Assert.Contains("[billing] restore: nothing to restore", output);
             string fromPuppy = MenuTests.After(output, "> tap SCOUTYButton");
             Assert.Contains("[scene] loaded Store", fromPuppy);
             Assert.Contains("[audio] play Audio/VO/Store/Store_Scouty", fromPuppy);
             Assert.Contains("  PuppiesPack (", fromPuppy);
             Assert.DoesNotContain("[scene] loaded Grooming", output);
+        }
+
+        [Fact]
+        public void BuyingShowsTheSpinnerThenThePurchaseFailedDialogAndRestoringTheNothingRestoredDialog()
+        {
+            string output = MenuTests.Run(MenuTests.Data(), "tap MainMenu/Store", "wait 2", "tap PuppiesPack", "wait 0.5", "tap ActivitiesPack",
+                "wait 1", "screen", "tap DialogConfirm", "wait 1", "tap RestoreButton", "wait 2", "screen", "tap DialogClose", "wait 1",
+                "tap CloseButton", "wait 1", "screen");
+
+            string bought = MenuTests.After(output, "> tap PuppiesPack");
+            Assert.Contains("[spinner] shown\n> wait 0.5\n> tap ActivitiesPack\n> wait 1\n[billing] purchase PuppiesPack: failed (PaymentDeclined)\n[spinner] hidden\n", bought);
+            Assert.Equal("Purchase failed", Gate.Text(bought, "DialogTitle"));
+            Assert.Equal("The purchase did not go through. Please try again later.", Gate.Text(bought, "DialogMessage"));
+            string restored = MenuTests.After(output, "> tap DialogConfirm");
+            Assert.Contains("[scene] unloaded Dialog\n> tap RestoreButton\n[spinner] shown\n", restored);
+            Assert.Equal("There are no purchases to restore.", Gate.Text(restored, "DialogMessage"));
+            string closed = MenuTests.After(output, "> tap DialogClose");
+            Assert.Contains("[scene] unloaded Dialog\n> tap CloseButton\n> wait 1\n[scene] unloaded Store\n", closed);
+            Assert.Contains("Padlock(Clone)", MenuTests.After(closed, "SCOUTYButton"));
+            Assert.DoesNotContain("Store_Buy_Clicked_ActivitiesPack", output);
+        }
+
+        [Fact]
+        public void APaidPurchaseThanksThePlayerClosesTheStoreAfterTheDialogAndWakesTheLockedPuppy()
+        {
+            Gate.Start();
+            FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU", null, null, LoadSceneMode.Additive);
+            InProcessGame.Run("wait 3", "tap MainMenu/Store", "wait 2");
+            Billing.MarkPaidForTest("PuppiesPack");
+
+            string bought = InProcessGame.Run("tap PuppiesPack", "wait 1.5", "screen");
+            Assert.Contains("[billing] purchase PuppiesPack: paid\n[spinner] hidden\n", bought);
+            Assert.Equal("Thank you!", Gate.Text(bought, "DialogTitle"));
+            Assert.DoesNotContain("[scene] unloaded Store", bought);
+            string closed = InProcessGame.Run("tap DialogConfirm", "wait 1", "screen");
+            FlowManager.Instance.TriggerAction("CLOSE", null, null, LoadSceneMode.Additive);
+            InProcessGame.Run("wait 1");
+
+            Assert.Contains("[scene] unloaded Dialog\n[scene] unloaded Store\n", closed);
+            string scouty = MenuTests.After(closed, "SCOUTYButton");
+            Assert.StartsWith("SCOUTYButton (-2, 1.2)\n    Dog(Clone)", scouty);
+            Assert.DoesNotContain("Padlock", scouty.Substring(0, scouty.IndexOf("CINNAPUPButton")));
         }
     }
 }

@@ -6,6 +6,7 @@ using TelraTia.UnityIAP.Debugging;
 using TelraTia.UnityIAP.Localization;
 using TelraTia.UnityIAP.Products;
 using TelraTia.UnityIAP.Services;
+using TelraTia.UnityIAP.UI;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
@@ -15,7 +16,8 @@ namespace TelraTia.UnityIAP
     /// The game's in-app store over the platform billing, made at launch. It lists the products of
     /// the IAP configuration, buys and restores them one transaction at a time, remembers bought
     /// non-consumables in the secure save file and raises an event at each step: transaction
-    /// started, transaction ended, then the result.
+    /// started, transaction ended, then the result. Its events reach the store event notifications
+    /// (dialogs and busy indicator), which it lets show from launch.
     /// </summary>
     public class Store : SingletonComponent<Store>
     {
@@ -73,6 +75,7 @@ namespace TelraTia.UnityIAP
         private static void OnApplicationLaunch()
         {
             PrewarmInstance();
+            StoreEventNotifications.CanShowNotifications = true;
         }
 
         protected override void Initialize()
@@ -93,6 +96,7 @@ namespace TelraTia.UnityIAP
                 GetProduct(product.id).SetListing(product.localizedPriceString, locale);
             }
             StoreLocalization.Locale = locale;
+            StoreEventNotifications.RegisterDelegates(this);
         }
 
         /// <summary>
