@@ -238,6 +238,7 @@ namespace Game.Tests
             Assert.DoesNotContain("Store_Buy_Clicked_ActivitiesPack", output);
         }
 
+        /// <summary>In the in-process game on this test's fresh device (store, save); the menu is closed after, as other tests find the flow.</summary>
         [Fact]
         public void APaidPurchaseThanksThePlayerClosesTheStoreAfterTheDialogAndWakesTheLockedPuppy()
         {
