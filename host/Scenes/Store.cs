@@ -1,5 +1,6 @@
-// The start's builder for the store scene: the store view over the menu, a button per product
-// (named after it, with its price text), the restore and close buttons.
+// The start's builder for the store scene: the store view over the menu, its background taking the
+// taps that would reach the menu, a button per product (named after it, with its price text), the
+// restore and close buttons.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
