@@ -213,7 +213,7 @@ public class ScrollableView : Subject, ITouchable
 		{
 			m_IsAutoMoving = false;
 			Vector3 position = m_ScrollingObject.transform.position;
-			position.x = base.transform.position.x + ((!m_IsVertical) ? (m_BoxCollider.center.x - m_BoxCollider.bounds.extents.x + m_ScrollingObjectHalfSize.x + m_ScrollingObjectBoundCenter.x) : 0f);
+			position.x = base.transform.position.x + ((!m_IsVertical) ? (m_BoxCollider.center.x - m_BoxCollider.bounds.extents.x + m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x) : 0f);
 			position.y = base.transform.position.y + ((!m_IsVertical) ? 0f : (m_BoxCollider.center.y + m_BoxCollider.bounds.extents.y - m_ScrollingObjectBoundCenter.y - m_ScrollingObjectHalfSize.y));
 			m_ScrollingObject.transform.position = position;
 		}
@@ -225,7 +225,7 @@ public class ScrollableView : Subject, ITouchable
 		{
 			m_IsAutoMoving = false;
 			Vector3 position = m_ScrollingObject.transform.position;
-			position.x = base.transform.position.x + ((!m_IsVertical) ? (m_BoxCollider.center.x + m_BoxCollider.bounds.extents.x - m_ScrollingObjectHalfSize.x + m_ScrollingObjectBoundCenter.x) : 0f);
+			position.x = base.transform.position.x + ((!m_IsVertical) ? (m_BoxCollider.center.x + m_BoxCollider.bounds.extents.x - m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x) : 0f);
 			position.y = base.transform.position.y + ((!m_IsVertical) ? 0f : (m_BoxCollider.center.y - m_BoxCollider.bounds.extents.y + m_ScrollingObjectHalfSize.y - m_ScrollingObjectBoundCenter.y));
 			m_ScrollingObject.transform.position = position;
 		}
@@ -240,7 +240,7 @@ public class ScrollableView : Subject, ITouchable
 		}
 		else
 		{
-			result = m_ScrollingObject.transform.position.x - m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x;
+			result = m_ScrollingObject.transform.position.x - m_ScrollingObjectHalfSize.x + m_ScrollingObjectBoundCenter.x;
 		}
 		return result;
 	}
@@ -254,7 +254,7 @@ public class ScrollableView : Subject, ITouchable
 		}
 		else
 		{
-			result = m_ScrollingObject.transform.position.x + m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x;
+			result = m_ScrollingObject.transform.position.x + m_ScrollingObjectHalfSize.x + m_ScrollingObjectBoundCenter.x;
 		}
 		return result;
 	}

@@ -68,7 +68,10 @@ namespace Host
             var list = Build.Object<ScrollableView>("List", tray.m_Tray);
             list.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.5f, 9.6f, 0.1f);
             list.m_ScrollingObject = Build.Object("Content", list.transform);
-            list.m_ScrollingObject.AddComponent<BoxCollider>().size = new Vector3(1.2f, 9.2f, 0.1f);
+            // The list runs on past the view's bottom, so that it scrolls.
+            var content = list.m_ScrollingObject.AddComponent<BoxCollider>();
+            content.size = new Vector3(1.2f, 16f, 0.1f);
+            content.center = new Vector3(0f, -3.2f, 0f);
             tray.m_ScrollView = list;
             tray.m_HomeButton = WorldButton("HomeButton", tray.transform, new Vector3(8.2f, 4.3f, -2f));
             tray.m_TrayButton = WorldButton("TrayButton", tray.transform, new Vector3(-6.7f, 4.3f, -2f));

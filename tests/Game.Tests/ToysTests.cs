@@ -95,6 +95,18 @@ namespace Game.Tests
             Assert.DoesNotContain("[scene] loaded Store", output);
         }
 
+        [Fact]
+        public void TheTrayListStopsWhereASlowFingerLeftItAndAFlickCarriesItOnToItsEnd()
+        {
+            // Below the last toy, inside the list: 2 px at 1 px a frame, then 2 px in one frame.
+            string output = Run("touch 0 down 57 25", "touch 0 move 57 37", "touch 0 move 57 38", "touch 0 move 57 39", "touch 0 up 57 39", "wait 1", "screen",
+                "touch 0 down 57 25", "touch 0 move 57 37", "touch 0 move 57 39", "touch 0 up 57 39", "wait 1", "screen");
+
+            string[] screens = output.Split("> screen");
+            Assert.Contains("Content (-8.1, 2)", screens[1]);
+            Assert.Contains("Content (-8.1, 6.4)", screens[2]);
+        }
+
         private static string After(string output, string marker)
         {
             return MenuTests.After(output, marker);

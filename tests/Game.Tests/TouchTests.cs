@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using Host;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The touch components that no screen places, under a finger: a draggable object, a
+    /// scrollbar thumb and a sideways list.
+    /// </summary>
+    public class TouchTests
+    {
+        /// <summary>An object that a finger drags.</summary>
+        public class Draggable : MonoBehaviour, ITouchable
+        {
+            public DraggableComponent m_Drag;
+            private void Start() { m_Drag = new DraggableComponent(this); }
+            public bool OnTouchBegan(TouchEvent evt) { return true; }
+            public void OnTouchMoved(TouchEvent evt) { }
+            public void OnTouchEnded(TouchEvent evt) { }
+        }
+
+        /// <summary>What the thumb told its observers.</summary>
+        public class Heard : IObserver
+        {
+            public readonly List<object> m_Args = new List<object>();
+            public void OnNotify(ISubject subject, object args) { m_Args.Add(args); }
+        }
+
+        private static Camera NewCamera()
+        {
+            Camera camera = Build.Camera();
+            if (!TouchManager.Instance.HasCamera(camera)) TouchManager.Instance.AddCamera(camera);
+            return camera;
+        }
+
+        /// <summary>One finger at a world point, applied on the next frame.</summary>
+        private static void Finger(Camera camera, TouchPhase phase, float x, float y)
+        {
+            HostInput.Touch(0, phase, camera.WorldToScreenPoint(new Vector3(x, y, 0f)));
+            Engine.Step();
+        }
+
+        [Fact]
+        public void ADraggedObjectFollowsTheFingerOnItsAxisOnly()
+        {
+            Camera camera = NewCamera();
+            Draggable box = Build.Object<Draggable>("Box", null, new Vector3(1f, 1f, 0f));
+            box.gameObject.AddComponent<BoxCollider>();
+            Engine.Step();
+            box.m_Drag.Axis = DraggableComponent.eDragAxis.X_AXIS;
+
+            Finger(camera, TouchPhase.Began, 1.2f, 1f);
+            Finger(camera, TouchPhase.Moved, 3.2f, 2f);
+            Finger(camera, TouchPhase.Ended, 3.2f, 2f);
+            Vector3 position = box.transform.position;
+            box.m_Drag.UnregisterTouchComponent();
+            Object.DestroyImmediate(box.gameObject);
+            Object.DestroyImmediate(camera.gameObject);
+
+            Assert.Equal(3f, position.x, 3);
+            Assert.Equal(1f, position.y, 3);
+        }
+
+        [Fact]
+        public void AScrollbarThumbStaysBetweenItsEndsAndWrapsOnceUnclamped()
+        {
+            Camera camera = NewCamera();
+            CustomScrollBarComponent thumb = Build.Sprite("Thumb", null, Vector3.zero, "UI/thumb", new Vector2(0.5f, 0.5f)).AddComponent<CustomScrollBarComponent>();
+            thumb.m_TopRightPosition = Build.Object("Top", null, new Vector3(0f, 4f, 0f));
+            thumb.m_BottomLeftPosition = Build.Object("Bottom", null, new Vector3(0f, -4f, 0f));
+            var heard = new Heard();
+            thumb.RegisterObserver(heard);
+            Engine.Step();
+            float atStart = thumb.GetPositionRatio();
+
+            Finger(camera, TouchPhase.Began, 0f, 4f);
+            Finger(camera, TouchPhase.Moved, 0f, 2f);
+            float dragged = thumb.GetPositionRatio();
+            Finger(camera, TouchPhase.Moved, 0f, -9f);
+            Finger(camera, TouchPhase.Ended, 0f, -9f);
+            float pastTheEnd = thumb.GetPositionRatio();
+            int byTheFinger = heard.m_Args.FindAll(args => args != null).Count;
+            thumb.SetPositionRatio(1.25f, false);
+            float wrapped = thumb.GetPositionRatio();
+            foreach (string name in new[] { "Thumb", "Top", "Bottom" }) Object.DestroyImmediate(GameObject.Find(name));
+            Object.DestroyImmediate(camera.gameObject);
+
+            Assert.Equal(0f, atStart, 3);
+            Assert.Equal(0.25f, dragged, 3);
+            Assert.Equal(1f, pastTheEnd, 3);
+            Assert.Equal(0.25f, wrapped, 3);
+            Assert.Equal(4, byTheFinger);
+            Assert.Null(heard.m_Args[heard.m_Args.Count - 1]);
+        }
+
+        [Fact]
+        public void ASidewaysListStartsWithItsContentsLeftEdgeAtTheViewsLeft()
+        {
+            ScrollableView list = Build.Object<ScrollableView>("SidewaysList");
+            list.m_IsVertical = false;
+            list.gameObject.AddComponent<BoxCollider>().size = new Vector3(4f, 1f, 0.1f);
+            list.m_ScrollingObject = Build.Object("Content", list.transform);
+            BoxCollider content = list.m_ScrollingObject.AddComponent<BoxCollider>();
+            content.size = new Vector3(10f, 1f, 0.1f);
+            content.center = new Vector3(3f, 0f, 0f);
+            Engine.Step();
+            float left = content.bounds.min.x;
+            Object.DestroyImmediate(list.gameObject);
+
+            Assert.Equal(-2f, left, 3);
+        }
+    }
+}
