@@ -45,14 +45,18 @@ namespace Game.Tests
         public void PlayOpensTheIntroWhichEndsByPlayingThroughOrBySkip()
         {
             string dir = HostRun.NewDataDir();
-            var (_, skipped) = HostRun.Run(dir, "wait 3", "tap Accept", "wait 1", "tap Play", "wait 1", "tap SkipButton", "wait 1");
+            var (_, skipped) = HostRun.Run(dir, "wait 3", "tap Accept", "wait 1", "tap Play", "wait 1", "tap SkipButton", "wait 2");
             Assert.Contains("[flurry] event Title_Screen_Button_Click_Play", skipped);
             Assert.Contains("[scene] loaded IntroMovie", skipped);
             Assert.Contains("[flurry] event Movie_Playback_Skipped {Video=Intro}", skipped);
+            // The menu, told that the player came from the intro, says the title.
+            Assert.Contains("[scene] loaded MainMenu", skipped);
+            Assert.Contains("[audio] play Audio/VO/Menu/Menu_GameTitle", skipped);
 
-            var (_, completed) = HostRun.Run(dir, "wait 3", "tap Play", "wait 7");
+            var (_, completed) = HostRun.Run(dir, "wait 3", "tap Play", "wait 8");
             Assert.Contains("[flurry] event Movie_Playback_Completed {Video=Intro}", completed);
             Assert.Contains("[scene] unloaded IntroMovie", completed);
+            Assert.Contains("[audio] play Audio/VO/Menu/Menu_GameTitle", completed);
         }
     }
 }
