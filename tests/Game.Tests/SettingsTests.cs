@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TelraTia.Settings.Configurations;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -16,7 +17,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SettingsWaitBehindTheGateAndSaveTheVoiceOverSwitchWhichTheNextLaunchGivesTheAudioManager()
+        public void SettingsWaitBehindTheGateAndSaveTheVoiceOverSwitch()
         {
             Gate.Start();
             FlowManager.Instance.TriggerAction("GO_TO_SETTINGS", null, null, LoadSceneMode.Additive);
@@ -28,9 +29,6 @@ namespace Game.Tests
             Assert.Contains("VoiceoversSwitch (840, 560) off", InProcessGame.Run("tap VoiceoversSwitch", "screen"));
             Assert.Equal(new[] { "VoiceoversEnabled=False" }, saved);
             Assert.False(SaveManager.Instance.Load("VoiceoversEnabled", true));
-            UserPreferences.Load();
-            AudioManager.Instance.PlayVOSFX("Menu/Menu_GameTitle");
-            Assert.DoesNotContain("[audio] play", InProcessGame.Run("wait 0.1"));
 
             InProcessGame.Run("tap VoiceoversSwitch");
             Assert.Contains("[scene] unloaded Settings\n", InProcessGame.Run("tap SettingsClose", "wait 0.5"));
@@ -56,6 +54,18 @@ namespace Game.Tests
             Assert.Contains("SettingsTitle", confirmed);
             Assert.True(UserPreferences.VoiceoversEnabled);
             InProcessGame.Run("tap SettingsClose", "wait 0.5");
+        }
+
+        [Fact]
+        public void VoiceOversSwitchedOffFromTheMenusSettingsStaySilentOnTheNextLaunch()
+        {
+            // With seed 1 the gate asks for "six, eight, zero".
+            string dir = MenuTests.Data();
+            HostRun.Run(new[] { "--seed", "1" }, dir, MenuTests.ToMenu.Concat(new[] { "tap Settings", "wait 1", "tap Key6", "tap Key8", "tap Key0", "wait 2", "tap VoiceoversSwitch", "tap SettingsClose", "wait 1" }).ToArray());
+
+            string next = MenuTests.Run(dir);
+            Assert.Contains("[scene] loaded MainMenu", next);
+            Assert.DoesNotContain("Audio/VO/", next);
         }
 
         [Fact]
