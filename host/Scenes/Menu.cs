@@ -95,6 +95,8 @@ namespace Host
         private static void BuildMainMenu()
         {
             var menu = Build.Object<MainMenuView>("MainMenu");
+            // While the menu shows, the back key asks the SDK to quit.
+            menu.gameObject.AddComponent<AddPanlToEscpaceQuit>().panlType = PanlType.Quit_OnPanl;
             Build.Object<Banner_Start>("Banner", menu.transform).Main_isScene = true;
             Art("Background", menu.transform, new Vector3(0f, 0f, 5f), "UI/Menu/background");
             for (int i = 0; i < 8; i++)

@@ -78,13 +78,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BackKeyClosesTheTermsPageAndAsksTheSdkToQuitOnTheTitle()
+        public void BackKeyClosesTheTermsPageAndAsksTheSdkToQuitOnTheTitleAndTheMenu()
         {
             var (_, output) = HostRun.Run(HostRun.NewDataDir(), "wait 3", "tap Terms", "screen", "key Escape", "screen",
                 "tap Accept", "wait 1", "key Escape", "wait 1");
 
             Assert.Single(output.Split('\n'), line => line.StartsWith("    Content ("));
             Assert.Contains("[sdk] QuitGame\n[quit]\n", output);
+            Assert.Contains("> key Escape\n[sdk] QuitGame\n", MenuTests.Run(MenuTests.Data(), "key Escape"));
         }
 
         [Fact]
