@@ -1,5 +1,6 @@
 // Stand-in for the Flurry analytics SDK, which no registry serves. Each event it receives prints
-// one line; a timed event prints its duration when it ends.
+// one line (line breaks in values, such as an exception's stack, written as \n); a timed event
+// prints its duration when it ends.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -44,7 +45,7 @@ namespace FlurrySDK
             {
                 return string.Empty;
             }
-            return " {" + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value)) + "}";
+            return " {" + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value?.Replace("\r", string.Empty).Replace("\n", "\\n"))) + "}";
         }
     }
 }
