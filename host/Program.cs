@@ -47,12 +47,17 @@ namespace Host
             return Run(input);
         }
 
-        /// <summary>The device's locale ("fr_FR") and, from its language part, the system language.</summary>
+        /// <summary>
+        /// The device's locale ("fr_FR") and, from its language part, the system language; Chinese is
+        /// simplified or traditional by the locale's script, as a phone reports it.
+        /// </summary>
         private static void SetLocale(string locale)
         {
             NativeLocaleSDK.NativeLocale.Locale = locale;
             UnityEngine.Purchasing.BillingService.StoreLocale = locale;
-            string language = new CultureInfo(locale.Split('_')[0]).EnglishName;
+            var culture = new CultureInfo(locale.Replace('_', '-'));
+            string language = culture.TwoLetterISOLanguageName != "zh" ? new CultureInfo(culture.TwoLetterISOLanguageName).EnglishName
+                : culture.Parent.Name == "zh-Hans" ? "ChineseSimplified" : "ChineseTraditional";
             Application.systemLanguage = Enum.TryParse(language, out SystemLanguage systemLanguage) ? systemLanguage : SystemLanguage.Unknown;
         }
 

@@ -20,7 +20,7 @@ namespace Game.Tests
         [Theory]
         [InlineData("fr_FR", "\"Le Palais des Chiots\" font=Fonts/Text\n")]
         [InlineData("ja_JP", "\"わんちゃんパレス\" font=Fonts/TextCJK\n")]
-        [InlineData("zh_TW", "\"小狗宮殿\"")]
+        [InlineData("zh_CN", "\"小狗宫殿\"")]
         [InlineData("ko_KR", "\"Puppy Palace\"")]
         public void TitleShowsTheDeviceLanguageItsDialectOrTheDefault(string locale, string shown)
         {
