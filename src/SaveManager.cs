@@ -277,10 +277,13 @@ public class SaveManager : MonoBehaviour
         }
     }
 
-    /// Saves all the data in the instantiated file object.
+    /// Saves all the data in the instantiated file object, if the signed file was not rejected.
     public void Save()
     {
-        SaveFile(m_SecureSaveFile);
+        if (m_SecureSaveFile != null)
+        {
+            SaveFile(m_SecureSaveFile);
+        }
     }
 
     /// This services sync is invalid for windows store app - there won't be any changes

@@ -74,12 +74,14 @@ namespace Game.Tests
                 StartRun(dir);
                 SaveManager.Instance.AddEncryptedKey("Gems");
                 Assert.Equal(0, SaveManager.Instance.Load("Gems", 0));
+                QuitRun();
             }
             finally
             {
                 Engine.Output = System.Console.WriteLine;
             }
             Assert.Contains(output, l => l.StartsWith("[flurry] event ") && l.Contains("MISMATCHED_HASH"));
+            Assert.DoesNotContain(output, l => l.Contains("SAVE_FILE_WRITE_EXCEPTION"));
         }
 
         [Fact]
