@@ -38,10 +38,7 @@ namespace Host
         /// </summary>
         private static void BuildAgeGate()
         {
-            Canvas canvas = Build.Canvas("AgeGateCanvas");
-            Build.TouchBlocker(null);
-            canvas.sortingOrder = 50;
-            RectTransform root = Build.Rect("AgeGate", canvas.transform, new Vector2(640f, 360f), new Vector2(1280f, 720f));
+            RectTransform root = Overlay("AgeGate", 50);
             var ui = root.gameObject.AddComponent<AgeGateViewUI>();
             AgeGate gate = root.gameObject.AddComponent<AgeGate>();
             Build.Set(root.gameObject.AddComponent<TelraTia.AgeGates.AgeGateView>(), "m_AgeGate", gate);
@@ -87,10 +84,7 @@ namespace Host
         /// </summary>
         private static void BuildSettings()
         {
-            Canvas canvas = Build.Canvas("SettingsCanvas");
-            Build.TouchBlocker(null);
-            canvas.sortingOrder = 40;
-            RectTransform root = Build.Rect("Settings", canvas.transform, new Vector2(640f, 360f), new Vector2(1280f, 720f));
+            RectTransform root = Overlay("Settings", 40);
             root.gameObject.AddComponent<Image>();
             var view = root.gameObject.AddComponent<SettingsView>();
             Build.Text("SettingsTitle", root, new Vector2(0f, 320f), "Settings");
@@ -112,6 +106,18 @@ namespace Host
             Build.Set(credits.gameObject.AddComponent<Credits>(), "m_Text", credits);
         }
 
+        /// <summary>
+        /// A full-screen overlay's root: its canvas at that sorting order, with a blocker keeping taps
+        /// from what is behind it.
+        /// </summary>
+        private static RectTransform Overlay(string name, int sortingOrder)
+        {
+            Canvas canvas = Build.Canvas(name + "Canvas");
+            Build.TouchBlocker(null);
+            canvas.sortingOrder = sortingOrder;
+            return Build.Rect(name, canvas.transform, new Vector2(640f, 360f), new Vector2(1280f, 720f));
+        }
+
         /// <summary>A settings row whose button opens a document's page.</summary>
         private static void PageButton<T>(string name, string row, Transform content, float y, string url) where T : OpenUrlButtonEffect
         {
@@ -125,10 +131,7 @@ namespace Host
         /// </summary>
         private static void BuildDialog()
         {
-            Canvas canvas = Build.Canvas("DialogCanvas");
-            Build.TouchBlocker(null);
-            canvas.sortingOrder = 45;
-            RectTransform root = Build.Rect("Dialog", canvas.transform, new Vector2(640f, 360f), new Vector2(1280f, 720f));
+            RectTransform root = Overlay("Dialog", 45);
             root.gameObject.AddComponent<Image>();
             var view = root.gameObject.AddComponent<BUIDialogView>();
             RectTransform panel = Build.Rect("DialogPanel", root, Vector2.zero, new Vector2(800f, 480f));
