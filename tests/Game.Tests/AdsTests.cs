@@ -9,40 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>
-    /// The game started once in this process and left at the consent dialog, for the calls that no
-    /// start command makes (the tip panel, the permission guide).
-    /// </summary>
-    internal static class InProcessGame
-    {
-        private static readonly List<string> s_Output = new List<string>();
-        private static bool s_Started;
-
-        /// <summary>Runs the commands and returns what the game printed since the last run.</summary>
-        public static string Run(params string[] commands)
-        {
-            // Taken back each time: other tests point the output elsewhere.
-            Engine.Output = s_Output.Add;
-            if (!s_Started)
-            {
-                s_Started = true;
-                Application.persistentDataPath = HostRun.NewDataDir();
-                Program.Start();
-            }
-            Program.Run(new StringReader(string.Join("\n", commands)));
-            string output = string.Join("\n", s_Output) + "\n";
-            s_Output.Clear();
-            return output;
-        }
-
-        /// <summary>Sets the channel ad SDK's channel and no-ads flag.</summary>
-        public static void SetChannel(string channel, bool noAds = false)
-        {
-            File.WriteAllText(Path.Combine(Application.persistentDataPath, "CytarenSdk.json"), $"{{\"channel\": \"{channel}\", \"noAds\": {(noAds ? "true" : "false")}}}");
-        }
-    }
-
-    public class AdsTests
+    public class AdsTests : InProcessTest
     {
         private static readonly string[] ToTitle = { "wait 3", "tap Accept", "wait 1" };
 
@@ -91,7 +58,6 @@ namespace Game.Tests
         [Fact]
         public void TipPanelsYesPlaysARewardedVideoOverTheMutedBigNativeAdThenRunsTheAction()
         {
-            InProcessGame.Run();
             int rewarded = 0;
             ADS_Center.Instance.TipPanl(() => rewarded++, "Watch a video?", true);
             string open = InProcessGame.Run("screen");
@@ -109,7 +75,6 @@ namespace Game.Tests
         [Fact]
         public void BackKeyRunsTheOpenPanelsActionAndSkipsPanelsDestroyedWithTheirScene()
         {
-            InProcessGame.Run();
             var gone = new GameObject("Gone");
             gone.AddComponent<AddPanlToEscpaceQuit>();
             InProcessGame.Run("wait 0.6");
@@ -127,7 +92,6 @@ namespace Game.Tests
         [Fact]
         public void AdCentreAndBackKeyRouterStayOneWhenTheirSceneLoadsAgain()
         {
-            InProcessGame.Run();
             ADS_Center center = ADS_Center.Instance;
             EscpaceQuit router = EscpaceQuit.Instace;
 
@@ -146,7 +110,6 @@ namespace Game.Tests
         [Fact]
         public void CameraPermissionGuideAsksGetsTheAnswerAndCloses()
         {
-            InProcessGame.Run();
             FlowManager.Instance.TriggerAction("GO_TO_PERMISSIONS_GUIDE", null, null, LoadSceneMode.Additive);
 
             string asked = InProcessGame.Run("wait 0.1");
@@ -163,7 +126,6 @@ namespace Game.Tests
         [Fact]
         public void InterstitialBannerAndButtonsFollowTheChannel()
         {
-            InProcessGame.Run();
             InProcessGame.SetChannel("PANGOLIN");
             ADS_Center.Instance.ShowInterstitial();
             InProcessGame.SetChannel("VIVO");
@@ -187,7 +149,6 @@ namespace Game.Tests
         [Fact]
         public void BigNativeOnALoadingPanelClosesItselfAfterItsTime()
         {
-            InProcessGame.Run();
             var loading = new GameObject("Loading");
             loading.SetActive(false);
             loading.AddComponent<Native_Complete>().LoadTime = 1f;

@@ -14,13 +14,6 @@ namespace Game.Tests
     {
         private static readonly string[] Numbers = { "zero", "one", "two", "three", "four", "five", "six", "seven", "eight", "nine" };
 
-        /// <summary>Starts the in-process game if need be, in English, which other tests may have changed.</summary>
-        public static void Start()
-        {
-            InProcessGame.Run();
-            LocalizationManager.Instance.ChangeLanguageTo(UnityEngine.SystemLanguage.English);
-        }
-
         public static string Text(string screen, string name)
         {
             return Regex.Match(screen, name + @" \([^)]*\) text=""([^""]*)""").Groups[1].Value;
@@ -60,14 +53,13 @@ namespace Game.Tests
         }
     }
 
-    public class AgeGateTests
+    public class AgeGateTests : InProcessTest
     {
         [Theory]
         [InlineData(AgeGate.eChallengeType.DEFAULT, "Grown-ups only: type these numbers")]
         [InlineData(AgeGate.eChallengeType.MULTIPLICATION, "Grown-ups only: solve this")]
         public void RightAnswerThanksThenSucceeds(AgeGate.eChallengeType type, string title)
         {
-            Gate.Start();
             var calls = new List<string>();
             Gate.Show(calls, type);
             string screen = InProcessGame.Run("wait 0.1", "screen");
@@ -86,7 +78,6 @@ namespace Game.Tests
         [Fact]
         public void WrongAnswerAsksANewQuestionThenFailsAtTheAllowedAttempts()
         {
-            Gate.Start();
             var calls = new List<string>();
             Gate.Show(calls, maxAttempts: 2);
             string screen = InProcessGame.Run("wait 0.1", "screen");
@@ -108,7 +99,6 @@ namespace Game.Tests
         [Fact]
         public void CloseButtonCancelsAndLeavesTheViewUnderneathOpen()
         {
-            Gate.Start();
             new DialogBuilder { MessageText = "Underneath" }.ShowDialog();
             InProcessGame.Run("wait 0.1");
             var calls = new List<string>();
@@ -126,7 +116,6 @@ namespace Game.Tests
         [Fact]
         public void BirthYearGateRefusesTooYoungAndOlderThanConfiguredThenTakesAGrownUp()
         {
-            Gate.Start();
             var calls = new List<string>();
             Gate.Show(calls, AgeGate.eChallengeType.BIRTH_YEAR, maxAttempts: 3);
             int year = DateTime.Now.Year;
@@ -144,7 +133,6 @@ namespace Game.Tests
         [Fact]
         public void MixedAudienceBirthYearTakesAChildAndSavesTheYearAndUnderAgeStatus()
         {
-            Gate.Start();
             var calls = new List<string>();
             Gate.Show(calls, AgeGate.eChallengeType.BIRTH_YEAR, saveBirthYear: true);
             int year = DateTime.Now.Year - 6;
@@ -161,7 +149,6 @@ namespace Game.Tests
         [Fact]
         public void ShapeGateFailsAtTheFirstWrongShape()
         {
-            Gate.Start();
             var calls = new List<string>();
             Gate.Show(calls, AgeGate.eChallengeType.SHAPE);
             string screen = InProcessGame.Run("wait 0.1", "screen");

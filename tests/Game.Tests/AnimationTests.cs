@@ -9,7 +9,7 @@ namespace Game.Tests
     /// The animations that no screen starts: sprite clips by wrap mode, a cycle of intro, loop and
     /// end, and an eased tween.
     /// </summary>
-    public class AnimationTests
+    public class AnimationTests : InProcessTest
     {
         /// <summary>What the cycle told its observers.</summary>
         public class Heard : IObserver

@@ -9,7 +9,7 @@ namespace Game.Tests
     /// <summary>
     /// Links the OS opens the app with, routed by scheme, host and number of path segments.
     /// </summary>
-    public class DeepLinkTests
+    public class DeepLinkTests : InProcessTest
     {
         /// <summary>Handlers of test:// links; each records its call.</summary>
         private class TestLinks : IDeepLinkHandler

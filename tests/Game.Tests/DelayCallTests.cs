@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class DelayCallTests
+    public class DelayCallTests : InProcessTest
     {
         private static void Frames(int count)
         {

@@ -5,12 +5,11 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class DialogTests
+    public class DialogTests : InProcessTest
     {
         [Fact]
         public void DialogShowsItsLocalizedTextsAndCallsBackOnConfirmAndCancelAndClosesByItsCloseButton()
         {
-            Gate.Start();
             var calls = new List<string>();
             var builder = new DialogBuilder
             {
@@ -40,7 +39,6 @@ namespace Game.Tests
         [Fact]
         public void DialogWithoutCancelTextOrCloseButtonShowsItsPlainTextsAndOnlyConfirm()
         {
-            Gate.Start();
             var builder = new DialogBuilder { TitleText = "Help", ScrollMessageText = "How to play", ConfirmButtonText = "OK", IsCloseButtonActive = false };
             builder.Confirmed += () => FlowManager.Instance.TriggerAction("CLOSE", null, null, LoadSceneMode.Additive);
             builder.ShowDialog();

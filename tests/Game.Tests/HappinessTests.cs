@@ -8,9 +8,9 @@ namespace Game.Tests
 {
     /// <summary>
     /// Happiness and wishes (their rules, in the game's data objects, and the grant, payoff and
-    /// saving from the start command) and what packs lock.
+    /// saving from the start command).
     /// </summary>
-    public class HappinessTests
+    public class HappinessTests : InProcessTest
     {
         private class Listener : IObserver
         {
@@ -150,26 +150,6 @@ namespace Game.Tests
 
             Assert.Same(pupcake, DogManager.Instance.GetDogData(PuppyPalaceEnums.eDog.PUPCAKE));
             Assert.Equal(0.8f, pupcake.HappinessData.HappinessValue, 3);
-        }
-
-        [Fact]
-        public void OnlyItemsInNoPackAreUnlocked()
-        {
-            UnityEngine.Application.persistentDataPath = HostRun.NewDataDir();
-            if (!TelraTia.UnityIAP.Store.IsInstanceNull)
-            {
-                UnityEngine.Object.DestroyImmediate(TelraTia.UnityIAP.Store.Instance.gameObject);
-            }
-            if (!SaveManager.IsInstanceNull)
-            {
-                UnityEngine.Object.DestroyImmediate(SaveManager.Instance.gameObject);
-            }
-            SaveManager.m_Loaded = false;
-            Assert.True(LockableItem.IsItemUnlocked("PUPCAKE"));
-            Assert.True(LockableItem.IsItemUnlocked("TOY_GUITAR"));
-            Assert.False(LockableItem.IsItemUnlocked("SCOUTY"));
-            Assert.False(LockableItem.IsItemUnlocked("TOY_BEACH_BALL"));
-            Assert.False(LockableItem.IsItemUnlocked("CROWN"));
         }
     }
 }

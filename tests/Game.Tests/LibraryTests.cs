@@ -13,7 +13,7 @@ namespace Game.Tests
     /// <summary>
     /// The library calls that no screen makes, each returning its result to a caller.
     /// </summary>
-    public class LibraryTests
+    public class LibraryTests : InProcessTest
     {
         private class Listener : IMessageHandler
         {

@@ -5,17 +5,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class LocalizationTests
+    public class LocalizationTests : InProcessTest
     {
         private static readonly string[] ToTitle = { "wait 4", "tap Accept", "wait 1", "screen", "quit" };
-        private static bool s_Registered;
-
-        public LocalizationTests()
-        {
-            Application.persistentDataPath = HostRun.NewDataDir();
-            if (!s_Registered) Host.Scenes.Register();
-            s_Registered = true;
-        }
 
         [Theory]
         [InlineData("fr_FR", "\"Le Palais des Chiots\" font=Fonts/Text\n")]

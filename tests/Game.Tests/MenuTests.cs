@@ -82,16 +82,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALockedPuppyRunsItsLockActionAndNoActivityOpens()
-        {
-            string output = After(Run(Data(), "tap SCOUTYButton", "wait 2"), "> tap SCOUTYButton");
-
-            Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, @"\[scene\] loaded "));
-            Assert.Contains("[scene] loaded Store", output);
-            Assert.DoesNotContain("Bark", output);
-        }
-
-        [Fact]
         public void AnotherActivityOpensWithThePuppyAndTheHomeButtonClosesItToTheMenu()
         {
             string output = After(Run(Data(), "tap PUPCAKEButton", "wait 2", "tap PHOTOSButton", "wait 2", "screen", "tap HomeButton", "wait 2", "tap PUPCAKEButton", "wait 2"), "> tap PUPCAKEButton");

@@ -6,12 +6,11 @@ namespace Game.Tests
     /// Rate this app: after every third payoff the rate dialog shows; its confirm goes through the
     /// age gate to the rating request.
     /// </summary>
-    public class RateTests
+    public class RateTests : InProcessTest
     {
         [Fact]
         public void TheRateDialogsConfirmPassesTheGateToTheRatingRequest()
         {
-            Gate.Start();
             SaveManager.Instance.Save("LEVELCOMPLETE_COUNT", 2);
             Assert.False(RateThisAppManager.Instance.TriggerPopup());
             SaveManager.Instance.Save("LEVELCOMPLETE_COUNT", 3);

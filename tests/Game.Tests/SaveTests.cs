@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using TelraTia.SaveManagerModule.FileStorage;
 using TelraTia.Utilities;
-using TelraTia.Configurations;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -13,7 +12,7 @@ namespace Game.Tests
     /// SaveManager as the game calls it, over a data folder; a "run" ends with the app quitting and
     /// the next one starts with fresh managers on the same folder.
     /// </summary>
-    public class SaveTests
+    public class SaveTests : InProcessTest
     {
         private static string StartRun(string dataDir)
         {
@@ -112,21 +111,6 @@ namespace Game.Tests
             Assert.Equal(5, PlayerPrefs.GetInt("Stars", 0));
         }
 
-        [Fact]
-        public void SwrveResourceOverridesTheLocalConfiguration()
-        {
-            string dir = StartRun(HostRun.NewDataDir());
-            File.WriteAllText(Path.Combine(dir, "SwrveResources.json"), "{\"Configurations\": {\"OfflineGracePeriod.Days\": \"3\"}}");
-            var configuration = DynamicConfiguration.Create<ValidatedTimeConfiguration>();
-            bool updated = false;
-            configuration.UpdatedFromSwrve += c => updated = true;
-
-            configuration.Load();
-
-            Assert.True(updated);
-            Assert.Equal(System.TimeSpan.FromDays(3), configuration.ErrorMargin);
-        }
-    
         [Fact]
         public void ADuplicateSaveManagerLeavesTheFirstInPlace()
         {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class ScriptTests
+    public class ScriptTests : InProcessTest
     {
         /// <summary>A scripted object: what each event asked of it.</summary>
         public class Puppy

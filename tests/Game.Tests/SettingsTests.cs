@@ -6,12 +6,11 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class SettingsTests
+    public class SettingsTests : InProcessTest
     {
         /// <summary>The settings button's flow action: the age gate, then, passed, the settings screen.</summary>
         private static string OpenSettings()
         {
-            Gate.Start();
             FlowManager.Instance.TriggerAction("GO_TO_SETTINGS", null, null, LoadSceneMode.Additive);
             return Gate.Pass();
         }
@@ -19,7 +18,6 @@ namespace Game.Tests
         [Fact]
         public void SettingsWaitBehindTheGateAndSaveTheVoiceOverSwitch()
         {
-            Gate.Start();
             FlowManager.Instance.TriggerAction("GO_TO_SETTINGS", null, null, LoadSceneMode.Additive);
             Assert.DoesNotContain("SettingsTitle", InProcessGame.Run("wait 0.1", "screen"));
             Assert.Contains("VoiceoversSwitch (840, 560) on", Gate.Pass());

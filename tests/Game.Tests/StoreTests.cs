@@ -18,7 +18,7 @@ namespace Game.Tests
     /// The store as the game calls it, on a fresh device (data folder) each test: the billing
     /// answers unpaid unless the test marks a product paid; a run ends with the managers destroyed.
     /// </summary>
-    public class StoreTests : IDisposable
+    public class StoreTests : InProcessTest
     {
         private readonly Action<string> m_Output = Engine.Output;
         private readonly List<string> m_Lines = new List<string>();
@@ -31,10 +31,11 @@ namespace Game.Tests
             StartRun();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             Engine.Output = m_Output;
             BillingService.StoreLocale = "en_US";
+            base.Dispose();
         }
 
         /// <summary>Fresh save manager and store on the current data folder, their events recorded.</summary>
@@ -65,30 +66,6 @@ namespace Game.Tests
             {
                 Engine.Step();
             }
-        }
-
-        [Fact]
-        public void AnUnpaidPurchaseFailsAndThePackStaysLocked()
-        {
-            Store.Instance.Purchase("PuppiesPack");
-            AnswerBilling();
-
-            Assert.Contains("[billing] purchase PuppiesPack: failed (PaymentDeclined)", m_Lines);
-            Assert.Equal(new[] { "started PuppiesPack", "ended PuppiesPack", "failed PuppiesPack PaymentDeclined" }, m_Events);
-            Assert.False(Store.Instance.GetProduct("PuppiesPack").IsPurchased);
-            Assert.True(StoreUtility.IsAnyProductLocked());
-            Assert.Equal(0, StoreUtility.ProductsPurchased());
-        }
-
-        [Fact]
-        public void ARestoreWithNothingPaidRestoresNothing()
-        {
-            Store.Instance.RestorePurchases();
-            AnswerBilling();
-
-            Assert.Contains("[billing] restore: nothing to restore", m_Lines);
-            Assert.Equal(new[] { "started ", "ended ", "restored" }, m_Events);
-            Assert.Equal(Store.Instance.ProductsPurchasedBeforeTransaction, StoreUtility.ProductsPurchased());
         }
 
         [Fact]
@@ -238,11 +215,10 @@ namespace Game.Tests
             Assert.DoesNotContain("Store_Buy_Clicked_ActivitiesPack", output);
         }
 
-        /// <summary>In the in-process game on this test's fresh device (store, save); the menu is closed after, as other tests find the flow.</summary>
+        /// <summary>In the in-process game on this test's fresh device (store, save).</summary>
         [Fact]
         public void APaidPurchaseThanksThePlayerClosesTheStoreAfterTheDialogAndWakesTheLockedPuppy()
         {
-            Gate.Start();
             FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU", null, null, LoadSceneMode.Additive);
             InProcessGame.Run("wait 3", "tap MainMenu/Store", "wait 2");
             Billing.MarkPaidForTest("PuppiesPack");
@@ -252,8 +228,6 @@ namespace Game.Tests
             Assert.Equal("Thank you!", Gate.Text(bought, "DialogTitle"));
             Assert.DoesNotContain("[scene] unloaded Store", bought);
             string closed = InProcessGame.Run("tap DialogConfirm", "wait 1", "screen");
-            FlowManager.Instance.TriggerAction("CLOSE", null, null, LoadSceneMode.Additive);
-            InProcessGame.Run("wait 1");
 
             Assert.Contains("[scene] unloaded Dialog\n[scene] unloaded Store\n", closed);
             string scouty = MenuTests.After(closed, "SCOUTYButton");

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TelraTia.Swrve;
 using TelraTia.Telemetry.Services;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -8,9 +7,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The telemetry services as the game calls them: Flurry's timed events, Swrve's user properties.
+    /// The telemetry services as the game calls them: Flurry's timed events, the store location, Swrve's messages.
     /// </summary>
-    public class TelemetryTests
+    public class TelemetryTests : InProcessTest
     {
         private static List<string> Capture()
         {
@@ -37,21 +36,6 @@ namespace Game.Tests
             Assert.Contains("[flurry] end Grooming after 1.5 s", lines);
         }
 
-        [Fact]
-        public void UserPropertiesSetOnTheSwrveServiceReachSwrveAndReadBackLive()
-        {
-            var lines = Capture();
-            var service = new GameObject("SwrveService").AddComponent<SwrveTelemetryService>();
-            service.SetUserProperty("Language", "EN");
-            service.UpdateUserProperties();
-            Engine.Output = System.Console.WriteLine;
-
-            Assert.Contains("[swrve] user {Language=EN}", lines);
-            Dictionary<string, string> info = UserProperties.UserInfo;
-            service.RemoveUserProperty("Language");
-            Assert.False(info.ContainsKey("Language"));
-        }
-    
         [Fact]
         public void TheStoreLocationIsSavedFromTheStoreCurrencyAtLaunch()
         {

@@ -9,7 +9,7 @@ namespace Game.Tests
     /// The telemetry timer: it counts frame time while started, skips paused frames when it handles
     /// the pause, and keeps its event across a save.
     /// </summary>
-    public class TelemetryTimerTests
+    public class TelemetryTimerTests : InProcessTest
     {
         private static void Frames(TelemetryTimer timer, int count)
         {

@@ -10,7 +10,7 @@ namespace Game.Tests
     /// The touch components that no screen places, under a finger: a draggable object, a
     /// scrollbar thumb and a sideways list.
     /// </summary>
-    public class TouchTests
+    public class TouchTests : InProcessTest
     {
         /// <summary>An object that a finger drags.</summary>
         public class Draggable : MonoBehaviour, ITouchable
@@ -29,13 +29,6 @@ namespace Game.Tests
             public void OnNotify(ISubject subject, object args) { m_Args.Add(args); }
         }
 
-        private static Camera NewCamera()
-        {
-            Camera camera = Build.Camera();
-            if (!TouchManager.Instance.HasCamera(camera)) TouchManager.Instance.AddCamera(camera);
-            return camera;
-        }
-
         /// <summary>One finger at a world point, applied on the next frame.</summary>
         private static void Finger(Camera camera, TouchPhase phase, float x, float y)
         {
@@ -46,7 +39,7 @@ namespace Game.Tests
         [Fact]
         public void ADraggedObjectFollowsTheFingerOnItsAxisOnly()
         {
-            Camera camera = NewCamera();
+            Camera camera = Camera.main;
             Draggable box = Build.Object<Draggable>("Box", null, new Vector3(1f, 1f, 0f));
             box.gameObject.AddComponent<BoxCollider>();
             Engine.Step();
@@ -58,7 +51,6 @@ namespace Game.Tests
             Vector3 position = box.transform.position;
             box.m_Drag.UnregisterTouchComponent();
             Object.DestroyImmediate(box.gameObject);
-            Object.DestroyImmediate(camera.gameObject);
 
             Assert.Equal(3f, position.x, 3);
             Assert.Equal(1f, position.y, 3);
@@ -67,7 +59,7 @@ namespace Game.Tests
         [Fact]
         public void AScrollbarThumbStaysBetweenItsEndsAndWrapsOnceUnclamped()
         {
-            Camera camera = NewCamera();
+            Camera camera = Camera.main;
             CustomScrollBarComponent thumb = Build.Sprite("Thumb", null, Vector3.zero, "UI/thumb", new Vector2(0.5f, 0.5f)).AddComponent<CustomScrollBarComponent>();
             thumb.m_TopRightPosition = Build.Object("Top", null, new Vector3(0f, 4f, 0f));
             thumb.m_BottomLeftPosition = Build.Object("Bottom", null, new Vector3(0f, -4f, 0f));
@@ -86,7 +78,6 @@ namespace Game.Tests
             thumb.SetPositionRatio(1.25f, false);
             float wrapped = thumb.GetPositionRatio();
             foreach (string name in new[] { "Thumb", "Top", "Bottom" }) Object.DestroyImmediate(GameObject.Find(name));
-            Object.DestroyImmediate(camera.gameObject);
 
             Assert.Equal(0f, atStart, 3);
             Assert.Equal(0.25f, dragged, 3);
