@@ -21,7 +21,7 @@ namespace Game.Tests
         private static readonly Action<string> s_HostOutput = Engine.Output;
         private static string s_DataDir;
         private static HashSet<GameObject> s_Roots;
-        private static HashSet<Scene> s_Scenes;
+        private static readonly List<Scene> s_Scenes = new List<Scene>();
 
         /// <summary>Starts the game if need be; each test then begins seeded, on the game's data folder, in English.</summary>
         public static void Begin()
@@ -34,7 +34,7 @@ namespace Game.Tests
                 UnityEngine.Random.InitState(1);
                 Program.Start();
                 s_Roots = new HashSet<GameObject>(Engine.Roots());
-                s_Scenes = new HashSet<Scene>(Enumerable.Range(0, SceneManager.sceneCount).Select(SceneManager.GetSceneAt));
+                SceneManager.sceneLoaded += (scene, mode) => s_Scenes.Add(scene);
             }
             Application.persistentDataPath = s_DataDir;
             UnityEngine.Random.InitState(1);
@@ -54,10 +54,11 @@ namespace Game.Tests
                 FlowManager.Instance.TriggerAction("CLOSE", null, null, LoadSceneMode.Additive);
                 Run("wait 1");
             }
-            foreach (Scene scene in Enumerable.Range(0, SceneManager.sceneCount).Select(SceneManager.GetSceneAt).Where(s => !s_Scenes.Contains(s)).ToArray())
+            foreach (Scene scene in s_Scenes)
             {
                 SceneManager.UnloadSceneAsync(scene);
             }
+            s_Scenes.Clear();
             Run("wait 0.1");
             foreach (GameObject root in Engine.Roots().Where(root => !s_Roots.Contains(root)))
             {
