@@ -8,11 +8,11 @@ public static class AdvertisementHelper
 {
 	/// <summary>
 	/// Shows an interstitial at the location ("Launch", "MainMenu", "HomeButton"); all locations
-	/// show the channel's one interstitial.
+	/// show the ad centre's interstitial, the kind that the channel uses.
 	/// </summary>
 	public static void ShowInterstitial(string location)
 	{
-		CytarenSdk.Instance.ShowInterstitial();
+		ADS_Center.Instance.ShowInterstitial();
 	}
 
     private const int ADULTHOOD_AGE = 14;

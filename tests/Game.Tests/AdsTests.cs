@@ -127,9 +127,9 @@ namespace Game.Tests
         public void InterstitialBannerAndButtonsFollowTheChannel()
         {
             InProcessGame.SetChannel("PANGOLIN");
-            ADS_Center.Instance.ShowInterstitial();
+            AdvertisementHelper.ShowInterstitial("MainMenu");
             InProcessGame.SetChannel("VIVO");
-            ADS_Center.Instance.ShowInterstitial();
+            AdvertisementHelper.ShowInterstitial("Launch");
             var bottom = new GameObject("Bottom banner").AddComponent<MyBanner>();
             Canvas canvas = Build.Canvas("Channel");
             GameObject more = Build.Button("More", canvas.transform, Vector2.zero, "More").gameObject;

@@ -90,16 +90,9 @@ public class CytarenSdk : MonoBehaviour
 
     /// <summary>
     /// Plays a rewarded video and gives the reward when it ends, about a second of frames later.
-    /// Without ads the reward comes at once.
     /// </summary>
     public static void PlayVideo(Action onReward)
     {
-        if (IsNoAds)
-        {
-            Engine.Print("[sdk] PlayVideo: no ads, reward at once");
-            onReward();
-            return;
-        }
         Engine.Print("[sdk] PlayVideo");
         Instance.StartCoroutine(Instance.PlayingVideo(onReward));
     }
