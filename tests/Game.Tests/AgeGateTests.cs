@@ -28,6 +28,12 @@ namespace Game.Tests
                 : string.Concat(prompt.Split(", ").Select(word => Array.IndexOf(Numbers, word)));
         }
 
+        /// <summary>An answer of the same length with its first digit changed.</summary>
+        public static string Wrong(string answer)
+        {
+            return (answer[0] == '9' ? '1' : (char)(answer[0] + 1)) + answer.Substring(1);
+        }
+
         /// <summary>Taps the keys, then shows the screen.</summary>
         public static string Type(string keys)
         {
@@ -81,7 +87,7 @@ namespace Game.Tests
             var calls = new List<string>();
             Gate.Show(calls, maxAttempts: 2);
             string screen = InProcessGame.Run("wait 0.1", "screen");
-            string wrong = Wrong(Gate.Answer(screen));
+            string wrong = Gate.Wrong(Gate.Answer(screen));
 
             Assert.Equal("Please try again.", Gate.Text(Gate.Type(wrong), "AgeGateInput"));
             string again = InProcessGame.Run("wait 1.1", "screen");
@@ -89,7 +95,7 @@ namespace Game.Tests
             Assert.Equal(string.Empty, Gate.Text(again, "AgeGateInput"));
             Assert.Empty(calls);
 
-            Assert.Equal("Sorry, that is not right.", Gate.Text(Gate.Type(Wrong(Gate.Answer(again))), "AgeGateInput"));
+            Assert.Equal("Sorry, that is not right.", Gate.Text(Gate.Type(Gate.Wrong(Gate.Answer(again))), "AgeGateInput"));
             string closed = InProcessGame.Run("wait 1.1");
             Assert.Equal(new[] { "Failed" }, calls);
             Assert.Contains("Result=FAILED, Attempts=2}", closed);
@@ -158,12 +164,6 @@ namespace Game.Tests
             InProcessGame.Run("tap " + other, "wait 1.1");
 
             Assert.Equal(new[] { "Failed" }, calls);
-        }
-
-        /// <summary>An answer of the same length with its first digit changed.</summary>
-        private static string Wrong(string answer)
-        {
-            return (answer[0] == '9' ? '1' : (char)(answer[0] + 1)) + answer.Substring(1);
         }
     }
 }

@@ -150,7 +150,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheStoreScreenPricesAndHidesBoughtPacksAndItsButtonsBuyAndRestore()
+        public void TheStoreScreenPricesAndHidesBoughtPacksAndAFailedOrCancelledAgeGateAsksNoBilling()
         {
             Billing.MarkPaidForTest("ActivitiesPack");
             Store.Instance.RestorePurchases();
@@ -162,15 +162,28 @@ namespace Game.Tests
 
             view.OnViewLoaded(new Dictionary<string, object>());
             view.OnNotify(puppies, ButtonComponent.ButtonState.ButtonFire);
-            AnswerBilling();
+            Gate.Type(Gate.Wrong(Gate.Answer(InProcessGame.Run("wait 0.1", "screen"))));
+            Gate.Type(Gate.Wrong(Gate.Answer(InProcessGame.Run("wait 1.1", "screen"))));
+            string failed = InProcessGame.Run("wait 1.1");
             view.OnNotify(restore, ButtonComponent.ButtonState.ButtonFire);
-            AnswerBilling();
+            string cancelled = InProcessGame.Run("wait 0.1", "tap AgeGateClose", "wait 2");
 
             Assert.Equal("$2.99", puppies.GetComponentInChildren<Text>().text);
             Assert.False(activities.gameObject.activeSelf);
-            Assert.Contains("[billing] purchase PuppiesPack: failed (PaymentDeclined)", m_Lines);
-            Assert.Equal(2, m_Lines.FindAll(line => line == "[billing] restore: ActivitiesPack").Count);
+            Assert.Contains("Result=FAILED, Attempts=2}", failed);
+            Assert.Contains("Result=CANCELLED, Attempts=0}", cancelled);
+            Assert.Equal(new[] { "started ", "ended ", "restored" }, m_Events);
+            Assert.True(view.gameObject.activeSelf);
             UnityEngine.Object.DestroyImmediate(view.gameObject);
+        }
+
+        [Fact]
+        public void APlainPreferenceOfAPacksKeyDoesNotOwnThePack()
+        {
+            PlayerPrefs.SetInt("UnityIAP_Purchased_PuppiesPack", 1);
+            StartRun();
+
+            Assert.False(Store.Instance.GetProduct("PuppiesPack").IsPurchased);
         }
 
         private static UIButton AddButton(StoreView view, string name)
@@ -196,9 +209,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BuyingShowsTheSpinnerThenThePurchaseFailedDialogAndRestoringTheNothingRestoredDialog()
+        public void WithoutTheAgeGateBuyingShowsTheSpinnerThenThePurchaseFailedDialogAndRestoringTheNothingRestoredDialog()
         {
-            string output = MenuTests.Run(MenuTests.Data(), "tap MainMenu/Store", "wait 2", "tap PuppiesPack", "wait 0.5", "tap ActivitiesPack",
+            string data = MenuTests.Data();
+            System.IO.File.WriteAllText(System.IO.Path.Combine(data, "SwrveResources.json"), "{\"StoreFront\": {\"StoreFront.ShouldDisplayAgeGate\": \"false\"}}");
+            string output = MenuTests.Run(data, "tap MainMenu/Store", "wait 2", "tap PuppiesPack", "wait 0.5", "tap ActivitiesPack",
                 "wait 1", "screen", "tap DialogConfirm", "wait 1", "tap RestoreButton", "wait 2", "screen", "tap DialogClose", "wait 1",
                 "tap CloseButton", "wait 1", "screen");
 
@@ -223,7 +238,9 @@ namespace Game.Tests
             InProcessGame.Run("wait 3", "tap MainMenu/Store", "wait 2");
             Billing.MarkPaidForTest("PuppiesPack");
 
-            string bought = InProcessGame.Run("tap PuppiesPack", "wait 1.5", "screen");
+            Assert.Contains("[scene] loaded AgeGate (additive)", InProcessGame.Run("tap PuppiesPack", "wait 0.1"));
+            Assert.Contains("[spinner] shown\n[scene] unloaded AgeGate\n", Gate.Pass());
+            string bought = InProcessGame.Run("wait 1.5", "screen");
             Assert.Contains("[billing] purchase PuppiesPack: paid\n[spinner] hidden\n", bought);
             Assert.Equal("Thank you!", Gate.Text(bought, "DialogTitle"));
             Assert.DoesNotContain("[scene] unloaded Store", bought);

@@ -85,6 +85,9 @@ namespace TelraTia.UnityIAP
             m_Products.AddRange(service.Products);
             foreach (StoreProduct product in m_Products)
             {
+                // Only the billing or the signed file owns a pack: a plain preference of its key,
+                // which the game never writes, is dropped before the key would move it there.
+                PlayerPrefs.DeleteKey(product.SaveKey);
                 SaveManager.Instance.AddEncryptedKey(product.SaveKey);
             }
 

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using TelraTia.AgeGates;
 using TelraTia.StoreFront.Configurations;
 using TelraTia.UnityIAP;
 using TelraTia.UnityIAP.Products;
@@ -10,7 +12,9 @@ namespace TelraTia.StoreFront.Views
     /// <summary>
     /// The store screen. A button named after a product buys it and its text shows the price
     /// (when the store front displays prices); a bought product's button is hidden. The
-    /// "RestoreButton" restores past purchases and the "CloseButton" closes the store.
+    /// "RestoreButton" restores past purchases and the "CloseButton" closes the store. When the
+    /// store front displays the age gate, a purchase or a restore reaches the billing only once
+    /// the gate is passed.
     /// </summary>
     public class StoreView : View
     {
@@ -59,14 +63,32 @@ namespace TelraTia.StoreFront.Views
                 }
                 else if (button.name == RESTORE_BUTTON_NAME)
                 {
-                    Store.Instance.RestorePurchases();
+                    AfterAgeGate(Store.Instance.RestorePurchases);
                 }
                 else if (Store.Instance.GetProduct(button.name) != null)
                 {
                     global::Telemetry.StorePageBuyClicked(button.name);
-                    Store.Instance.Purchase(button.name);
+                    string productId = button.name;
+                    AfterAgeGate(() => Store.Instance.Purchase(productId));
                 }
             }
+        }
+
+        /// <summary>
+        /// Runs the billing request at once, or behind the age gate when the store front displays
+        /// one: only its success runs it, a cancel or a fail leaves the store as it was.
+        /// </summary>
+        private static void AfterAgeGate(Action request)
+        {
+            if (StoreFrontConfiguration.Instance != null && !StoreFrontConfiguration.Instance.ShouldDisplayAgeGate)
+            {
+                request();
+                return;
+            }
+            // The billing is asked inside the app: no note of leaving it.
+            var ageGateBuilder = new AgeGateBuilder { ShowLeavingAgeGate = false };
+            ageGateBuilder.Succeeded += request;
+            ageGateBuilder.ShowAgeGate();
         }
     }
 }
