@@ -31,7 +31,7 @@ namespace Host
                     case "--seed": seed = int.Parse(args[++i], CultureInfo.InvariantCulture); break;
                     case "--locale": SetLocale(args[++i]); break;
                     case "--scene": s_FirstScene = args[++i]; break;
-                    case "--uptime": Device.SetUptime(double.Parse(args[++i], CultureInfo.InvariantCulture)); break;
+                    case "--uptime": NativeDevice.SetUptime(double.Parse(args[++i], CultureInfo.InvariantCulture)); break;
                     case "--screen":
                         string[] size = args[++i].Split('x');
                         Screen.SetResolution(int.Parse(size[0], CultureInfo.InvariantCulture), int.Parse(size[1], CultureInfo.InvariantCulture), true);

@@ -77,7 +77,7 @@ public sealed class Utils
 	public static void ShowSpinner (bool show, bool useOverlay = false, string callbackObjectName = null)
 	{
 		SingletonComponent<TouchManager>.Instance.IsHandlingTouches = !show;
-		UnityEngine.StandIn.Engine.Print (show ? "[spinner] shown" : "[spinner] hidden");
+		NativeDevice.ShowSpinner (show);
 	}
 
 	private const string NATIVE_POPUP_BUTTON_NAME_SEPARATOR = "__-__";
@@ -354,7 +354,7 @@ public sealed class Utils
 	public static long GetDeviceUptime ()
 	{
 
-		return UnityEngine.StandIn.Device.UptimeMilliseconds;
+		return NativeDevice.GetUptimeMilliseconds ();
 	}
     
 	/// <summary>

@@ -96,6 +96,12 @@ namespace UnityEngine
         public void SetTexture(string propertyName, Texture value) { m_Properties[propertyName] = value; }
         public void SetTextureScale(string propertyName, Vector2 value) { m_Properties[propertyName + "_ST.scale"] = value; }
 
+        /// <summary>The texture's tiling as set, else (1, 1); for the screen output.</summary>
+        internal Vector2 TextureScale(string propertyName)
+        {
+            return m_Properties.TryGetValue(propertyName + "_ST.scale", out object value) ? (Vector2)value : Vector2.one;
+        }
+
         public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
     }

@@ -61,6 +61,12 @@ namespace UnityEngine
             set { m_SharedMaterial = value; m_MaterialIsOwn = true; }
         }
 
+        /// <summary>Its material's main texture tiling, (1, 1) when none is set; for the screen output.</summary>
+        internal Vector2 Tiling
+        {
+            get { return m_SharedMaterial != null ? m_SharedMaterial.TextureScale("_MainTex") : Vector2.one; }
+        }
+
         /// <summary>The world box around what it shows; empty when the object is inactive.</summary>
         public Bounds bounds
         {

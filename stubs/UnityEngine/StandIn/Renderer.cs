@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: the renderer. There is no picture; the scene is printed as text,
-// each active object with its position, what it shows and its scale when not 1.
+// Stand-in for the Unity engine: the renderer. There is no picture; the scene is printed as text:
+// the screen's orientation, then each active object with its position, what it shows, its texture
+// tiling and its scale when not 1.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -26,10 +27,15 @@ namespace UnityEngine.StandIn
             return "\"" + (text ?? string.Empty).Replace("\n", "\\n") + "\"";
         }
 
-        /// <summary>One line per active object, indented by depth: name, world position, what it shows.</summary>
+        /// <summary>
+        /// The screen's orientation (under auto-rotation, the device's, which follows the screen's
+        /// shape), then one line per active object, indented by depth: name, world position, what
+        /// it shows.
+        /// </summary>
         public static List<string> Lines()
         {
-            var lines = new List<string>();
+            string orientation = Screen.orientation == ScreenOrientation.AutoRotation ? "AutoRotation (" + Input.deviceOrientation + ")" : Screen.orientation.ToString();
+            var lines = new List<string> { "orientation=" + orientation };
             foreach (GameObject root in Engine.Roots())
             {
                 Add(root.transform, 0, lines);
@@ -53,6 +59,11 @@ namespace UnityEngine.StandIn
                 if (shown is Behaviour b && !b.enabled) continue;
                 string s = shown.Shown;
                 if (!string.IsNullOrEmpty(s)) line += " " + s;
+            }
+            foreach (Renderer renderer in t.gameObject.m_Components.OfType<Renderer>())
+            {
+                Vector2 tiling = renderer.Tiling;
+                if (renderer.enabled && (tiling.x != 1f || tiling.y != 1f)) line += string.Format(CultureInfo.InvariantCulture, " tiling=({0:0.##}, {1:0.##})", tiling.x, tiling.y);
             }
             Vector3 scale = t.lossyScale;
             if (scale.x != 1f || scale.y != 1f) line += string.Format(CultureInfo.InvariantCulture, " scale=({0:0.##}, {1:0.##})", scale.x, scale.y);
