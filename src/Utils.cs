@@ -159,7 +159,7 @@ public sealed class Utils
 	/// <param name="objectName">Object name.</param>
 	public static void RegisterSafariRestrictedHandlerObject (string objectName)
 	{
-
+		NativeWebView.RegisterRestrictedHandler (objectName);
 	}
 
 	/// <summary>

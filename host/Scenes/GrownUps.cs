@@ -23,13 +23,20 @@ namespace Host
             SceneManager.Register("Dialog", BuildDialog);
         }
 
-        /// <summary>A BelnoTra button: an image with a label that takes no taps itself.</summary>
+        /// <summary>
+        /// A BelnoTra button: an image with a label that takes no taps itself, and the kit's press
+        /// and release sounds.
+        /// </summary>
         private static BUIButton BUIButton(string name, Transform parent, Vector2 position, Vector2 size, string label)
         {
             RectTransform rt = Build.Rect(name, parent, position, size);
             rt.gameObject.AddComponent<Image>().sprite = Resources.Load<Sprite>("UI/GrownUps/" + name);
             Build.Text("Label", rt, Vector2.zero, label).raycastTarget = false;
-            return rt.gameObject.AddComponent<BUIButton>();
+            BUIButton button = rt.gameObject.AddComponent<BUIButton>();
+            var sound = rt.gameObject.AddComponent<SoundButtonEffect>();
+            sound.PressedSoundEffect = Resources.Load<AudioClip>("Audio/SFX/UI/ButtonPressed");
+            sound.ReleasedSoundEffect = Resources.Load<AudioClip>("Audio/SFX/UI/ButtonReleased");
+            return button;
         }
 
         /// <summary>

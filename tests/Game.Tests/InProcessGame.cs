@@ -69,6 +69,7 @@ namespace Game.Tests
                 SaveManager.m_Loaded = false;
             }
             File.Delete(Path.Combine(s_DataDir, "CytarenSdk.json"));
+            File.Delete(Path.Combine(s_DataDir, "NativeWebView.json"));
             Engine.Output = s_HostOutput;
         }
 

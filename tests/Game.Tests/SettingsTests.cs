@@ -1,6 +1,10 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using TelraTia.Configurations;
 using TelraTia.Settings.Configurations;
+using TelraTia.Settings.Help;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -74,7 +78,33 @@ namespace Game.Tests
             string output = InProcessGame.Run("tap Help", "tap Privacy", "tap Agreement", "tap SettingsClose", "wait 0.5");
 
             Assert.Contains("[webview] open https://example.com/help\n[webview] script var budgeFormData='", output);
-            Assert.Contains("[webview] open https://example.com/privacy\n> tap Agreement\n[webview] open https://example.com/terms\n", output);
+            Assert.Contains("[webview] open https://example.com/privacy\n> tap Agreement\n[audio] play Audio/SFX/UI/ButtonPressed on AudioManager\n[audio] play Audio/SFX/UI/ButtonReleased on AudioManager\n[webview] open https://example.com/terms\n", output);
+        }
+
+        [Fact]
+        public void OnADeviceThatRestrictsWebPagesHelpShowsTheNoticeThatOkCloses()
+        {
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "NativeWebView.json"), "{\"restricted\": true}");
+            OpenSettings();
+
+            string shown = InProcessGame.Run("tap Help", "wait 0.1", "screen");
+            Assert.DoesNotContain("[webview] open", shown);
+            Assert.Equal("Web pages are restricted on this device.", Gate.Text(shown, "DialogMessage"));
+            string closed = InProcessGame.Run("tap DialogConfirm", "wait 0.5", "screen");
+            Assert.Contains("[scene] unloaded Dialog\n", closed);
+            Assert.Contains("SettingsTitle", closed);
+        }
+
+        [Fact]
+        public void ASwrveResourceChangesTheHelpAddress()
+        {
+            Application.persistentDataPath = HostRun.NewDataDir();
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "SwrveResources.json"), "{\"Help\": {\"Help.HelpAndFaqUrl.EN\": \"https://example.org/help\"}}");
+            HelpConfiguration help = DynamicConfiguration.Create<HelpConfiguration>();
+
+            help.Load();
+
+            Assert.Equal("https://example.org/help", help.HelpAndFaqUrl);
         }
     }
 }
