@@ -94,7 +94,6 @@ namespace UnityEngine
         public void SetFloat(string propertyName, float value) { m_Properties[propertyName] = value; }
         public void SetColor(string propertyName, Color value) { m_Properties[propertyName] = value; }
         public void SetTexture(string propertyName, Texture value) { m_Properties[propertyName] = value; }
-        public Texture GetTexture(string propertyName) { return m_Properties.TryGetValue(propertyName, out object value) ? value as Texture : null; }
         public void SetTextureScale(string propertyName, Vector2 value) { m_Properties[propertyName + "_ST.scale"] = value; }
 
         /// <summary>The texture's tiling as set, else (1, 1); for the screen output.</summary>

@@ -98,13 +98,22 @@ namespace Game.Tests
             var ramp = go.AddComponent<DynamicColorRamp>();
             Build.Set(ramp, "m_Resource", resource);
 
+            Material source = renderer.material;
             go.SetActive(true);
             Material ramped = renderer.material;
-            Assert.Same(texture, ramped.GetTexture("_RampTex"));
+            Assert.NotSame(source, ramped);
+            Assert.Same(texture, Property(ramped, "_RampTex"));
 
             ramp.enabled = false;
-            Assert.NotSame(ramped, renderer.material);
-            Assert.Null(renderer.material.GetTexture("_RampTex"));
+            Assert.Same(source, renderer.material);
+            Assert.Null(Property(source, "_RampTex"));
+        }
+
+        /// <summary>What the material holds under the property; the game only sets it, and the stand-in shows nothing of it.</summary>
+        private static object Property(Material material, string name)
+        {
+            var properties = (Dictionary<string, object>)typeof(Material).GetField("m_Properties", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(material);
+            return properties.TryGetValue(name, out object value) ? value : null;
         }
 
         [Fact]
