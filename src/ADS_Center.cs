@@ -14,8 +14,7 @@ public class ADS_Center : MonoBehaviour
     bool isShow;
     void Awake()
     {
-        // A copy in a scene loaded again leaves the kept instance alone.
-        if (Instance != null && Instance != this) { DestroyImmediate(gameObject); return; }
+        // The last instance to awake takes Instance, with no duplicate check.
         Instance = this;
         DontDestroyOnLoad(this);
     }

@@ -21,7 +21,6 @@ public class EscpaceQuit : MonoBehaviour
     public List<GameObject> Quit_OnPanl = new List<GameObject>();
     void Awake()
     {
-        if (Instace != null && Instace != this) { DestroyImmediate(gameObject); return; }
         Instace = this;
         DontDestroyOnLoad(this);
     }

@@ -858,10 +858,7 @@ public class LocalizationManager
     }
 
     // Load the complete localization string file
-    if (textAssetToLoad != null)
-    {
-      LoadKeyValuePairs(textAssetToLoad, overwriteVerbose);
-    }
+    LoadKeyValuePairs(textAssetToLoad, overwriteVerbose);
   }
 
   private string GetLanguageCode(string detectedLanguageCode)

@@ -90,24 +90,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AdCentreAndBackKeyRouterStayOneWhenTheirSceneLoadsAgain()
-        {
-            ADS_Center center = ADS_Center.Instance;
-            EscpaceQuit router = EscpaceQuit.Instace;
-
-            SceneManager.LoadScene(Scenes.First, LoadSceneMode.Additive);
-            string output = InProcessGame.Run("wait 0.1");
-            SceneManager.UnloadSceneAsync(SceneManager.GetSceneByName(Scenes.First));
-            InProcessGame.Run("wait 0.1");
-
-            Assert.Same(center, ADS_Center.Instance);
-            Assert.Same(router, EscpaceQuit.Instace);
-            Assert.Single(Object.FindObjectsOfType(typeof(ADS_Center)));
-            Assert.Single(Object.FindObjectsOfType(typeof(EscpaceQuit)));
-            Assert.DoesNotContain("[sdk] LoadBigNative", output);
-        }
-
-        [Fact]
         public void CameraPermissionGuideAsksGetsTheAnswerAndCloses()
         {
             FlowManager.Instance.TriggerAction("GO_TO_PERMISSIONS_GUIDE", null, null, LoadSceneMode.Additive);

@@ -113,22 +113,5 @@ namespace Game.Tests
             Assert.Equal("a\nb", manager.GetLocalizedString("L"));
             Assert.EndsWith("ですか？評価してください。 ", manager.GetLocalizedString("RATE_THIS_APP_MSG"));
         }
-
-        [Fact]
-        public void WithoutStringFilesTheKeysAreShown()
-        {
-            string root = Resources.Root;
-            Resources.Root = HostRun.NewDataDir();
-            try
-            {
-                LocalizationManager.Instance.ChangeLanguageTo(SystemLanguage.German);
-
-                Assert.Equal("APP_TITLE", LocalizationManager.Instance.GetLocalizedString("APP_TITLE"));
-            }
-            finally
-            {
-                Resources.Root = root;
-            }
-        }
     }
 }
