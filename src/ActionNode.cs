@@ -10,7 +10,7 @@ using System.Security;
 /// </summary>
 public class ActionNode
 {
-    public const string OPEN = "open";
+    private const string OPEN = "open";
     public const string PUSH = "push";
     public const string CLOSE = "close";
 

@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class CameraManager : SingletonComponent<CameraManager>
 {
-    public const string MAIN_CAMERA_NAME = "Main";
+    private const string MAIN_CAMERA_NAME = "Main";
     public const string GUI_CAMERA_NAME = "GUI";
 
     private readonly Dictionary<string, Camera> m_Cameras = new Dictionary<string, Camera>();

@@ -13,8 +13,6 @@ public class Credits : MonoBehaviour
     /// </summary>
     public enum TextType
     {
-        Title,
-        Name,
         Image
     }
 

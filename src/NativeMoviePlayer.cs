@@ -11,9 +11,6 @@ public static class NativeMoviePlayer
 
     public enum eScaleType
     {
-        ASPECT_FIT,
-        ASPECT_FILL,
-        FILL
     }
 
     public static bool LastMovieSkipped { get; set; }

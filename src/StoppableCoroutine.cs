@@ -16,8 +16,6 @@ public class StoppableCoroutine
         m_IsPausable = isPausable;
     }
 
-    public bool IsRunning { get; private set; }
-
     public void Stop()
     {
         m_IsStopped = true;
@@ -29,7 +27,6 @@ public class StoppableCoroutine
     /// </summary>
     public IEnumerator Run()
     {
-        IsRunning = true;
         while (!m_IsStopped)
         {
             if (m_IsPausable && PauseManager.Instance.IsPaused)
@@ -45,6 +42,5 @@ public class StoppableCoroutine
                 break;
             }
         }
-        IsRunning = false;
     }
 }

@@ -14,12 +14,7 @@ public class TouchHandler
     {
         Low,
         Medium,
-        High,
         Interface1,
-        Interface2,
-        Interface3,
-        Interface4,
-        Interface5,
         Interface6
     }
 

@@ -10,8 +10,6 @@ namespace TelraTia.AgeGates.Challenges
     /// </summary>
     public class SequenceChallenge : AgeGateChallenge
     {
-        public const string NAME = "SEQUENCE";
-
         private const int SEQUENCE_LENGTH = 3;
 
         private const int MAX_GENERATION_LOOP = 200;

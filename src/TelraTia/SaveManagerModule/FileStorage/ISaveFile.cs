@@ -6,7 +6,6 @@ namespace TelraTia.SaveManagerModule.FileStorage
     /// </summary>
     public interface ISaveFile
     {
-        void Load();
         bool Save();
         bool ContainsKey(string key);
         void Remove(string key);
