@@ -33,6 +33,30 @@ namespace Host
             return camera;
         }
 
+        /// <summary>The layer of the interface's world objects, which only the GUI camera sees (Unity's built-in UI layer).</summary>
+        public const int GuiLayer = 5;
+
+        /// <summary>
+        /// The interface camera ("GUI"), drawing the GUI layer over the world in pixel units of the
+        /// 1280x720 screen: 360 units above and below its centre.
+        /// </summary>
+        public static Camera GuiCamera()
+        {
+            Camera camera = Object<Camera>("GUI Camera", null, new Vector3(0f, 0f, -10f));
+            camera.orthographic = true;
+            camera.orthographicSize = 360f;
+            camera.depth = 1f;
+            camera.cullingMask = 1 << GuiLayer;
+            camera.gameObject.AddComponent<ManagedCamera>().m_CameraName = CameraManager.GUI_CAMERA_NAME;
+            return camera;
+        }
+
+        /// <summary>Puts the object and all below it on the layer.</summary>
+        public static void Layer(GameObject root, int layer)
+        {
+            foreach (Transform t in root.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = layer;
+        }
+
         /// <summary>A screen-space canvas, and the event system if the game has none yet.</summary>
         public static Canvas Canvas(string name, Transform parent = null)
         {

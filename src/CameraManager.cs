@@ -11,7 +11,7 @@ public class CameraManager : SingletonComponent<CameraManager>
     public const string MAIN_CAMERA_NAME = "Main";
     public const string GUI_CAMERA_NAME = "GUI";
 
-    private readonly Dictionary<string, Camera> m_Cameras = new Dictionary<string, Camera>();
+    private readonly Dictionary<string, List<Camera>> m_Cameras = new Dictionary<string, List<Camera>>();
 
     public Camera MainCamera
     {
@@ -23,23 +23,32 @@ public class CameraManager : SingletonComponent<CameraManager>
         get { return GetCamera(GUI_CAMERA_NAME); }
     }
 
+    /// <summary>
+    /// The camera stands for the name until it is unregistered; a camera of that name registered
+    /// before it comes back then.
+    /// </summary>
     public void RegisterCamera(string cameraName, Camera camera)
     {
-        m_Cameras[cameraName] = camera;
+        if (!m_Cameras.ContainsKey(cameraName))
+        {
+            m_Cameras[cameraName] = new List<Camera>();
+        }
+        m_Cameras[cameraName].Add(camera);
     }
 
     public void UnregisterCamera(string cameraName)
     {
-        m_Cameras.Remove(cameraName);
+        List<Camera> cameras;
+        if (m_Cameras.TryGetValue(cameraName, out cameras) && cameras.Count > 0)
+        {
+            cameras.RemoveAt(cameras.Count - 1);
+        }
     }
 
     private Camera GetCamera(string cameraName)
     {
-        Camera camera;
-        if (m_Cameras.TryGetValue(cameraName, out camera) && camera != null)
-        {
-            return camera;
-        }
-        return Camera.main;
+        List<Camera> cameras;
+        Camera camera = m_Cameras.TryGetValue(cameraName, out cameras) ? cameras.FindLast(c => c != null) : null;
+        return camera != null ? camera : Camera.main;
     }
 }

@@ -12,6 +12,13 @@ public static class StickerGameCreationData
     private const string CREATION_SLOT_KEY = "StickerCreationSlot";
 
     /// <summary>
+    /// The backgrounds' folder in Resources. A creation keeps its background's name there, without
+    /// the suffix of a copy.
+    /// </summary>
+    private const string BACKGROUNDS_PATH = "Stickers/Backgrounds/";
+    private const string CLONE_SUFFIX = "(Clone)";
+
+    /// <summary>
     /// One sticker of a creation.
     /// </summary>
     public class StickerData
@@ -61,7 +68,7 @@ public static class StickerGameCreationData
         {
             stickers.Add(new Hashtable { { "Name", sticker.Name }, { "X", sticker.Position.x }, { "Y", sticker.Position.y }, { "Z", sticker.Position.z }, { "Rotation", sticker.Rotation }, { "Scale", sticker.Scale } });
         }
-        var creation = new Hashtable { { "Background", BackgroundTexture != null ? BackgroundTexture.name : string.Empty }, { "Stickers", stickers } };
+        var creation = new Hashtable { { "Background", BackgroundTexture != null ? BackgroundTexture.name.Replace(CLONE_SUFFIX, string.Empty) : string.Empty }, { "Stickers", stickers } };
         SaveManager.Instance.Save(CREATION_SLOT_KEY + slot, BudgeJson.jsonEncode(creation));
         return true;
     }
@@ -78,7 +85,7 @@ public static class StickerGameCreationData
             {
                 Clear();
                 string background = (string)creation["Background"];
-                BackgroundTexture = string.IsNullOrEmpty(background) ? null : Resources.Load<Texture2D>(background);
+                BackgroundTexture = string.IsNullOrEmpty(background) ? null : Resources.Load<Texture2D>(BACKGROUNDS_PATH + background);
                 foreach (Hashtable sticker in (ArrayList)creation["Stickers"])
                 {
                     m_Stickers.Add(new StickerData

@@ -44,9 +44,11 @@ public class ToyGuitarBehaviour : TappableToyBehaviour
 
         base.Update();
 
-        // The end of a clip is found by polling: when the sound has stopped, the strum and the
-        // vibration are ended.
+        // The end of a clip is found by polling: when the sound has stopped but the vibration is
+        // still playing, both are ended.
         if ( m_IsPlayingGuitarSFX && 
+             gameObject.GetComponent<Animation>() != null && 
+             gameObject.GetComponent<Animation>().isPlaying && 
             !AudioManager.Instance.IsSFXPlaying( m_RandomGuitarSFXName ) )
         {
             // StopGuitarSFX clears the playing flag first. StopAnimation skips the Stop call while

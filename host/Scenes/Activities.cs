@@ -31,7 +31,10 @@ namespace Host
             return Array.FindAll(Enum.GetNames(items), name => name != "NONE");
         }
 
-        /// <summary>An activity's tray items: a sticker each, in a column from the top.</summary>
+        /// <summary>
+        /// An activity's tray items, in pixels on the GUI layer: a 100-pixel sticker each, in a
+        /// column from the top of the list.
+        /// </summary>
         private static void ScrollData(string activity, string[] items)
         {
             Resources.RegisterPrefab(SCROLL_DATA + activity, () =>
@@ -39,49 +42,57 @@ namespace Host
                 GameObject data = Build.Object<ScrollData>(activity).gameObject;
                 for (int i = 0; i < items.Length; i++)
                 {
-                    var item = Build.Object<ItemContainer>(items[i], data.transform, new Vector3(0f, 4f - 0.9f * i, -0.1f));
-                    item.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.8f, 0.1f);
+                    var item = Build.Object<ItemContainer>(items[i], data.transform, new Vector3(0f, 290f - 110f * i, 0f));
+                    item.gameObject.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
                     item.m_ItemId = items[i];
                     item.Item = Art("Sticker", item.transform, Vector3.zero, "UI/Tray/" + items[i]);
                     var dataItem = item.gameObject.AddComponent<ScrollDataItem>();
                     dataItem.m_ToBeDisplayed = item.Item;
                     Build.Set(item, "m_ScrollDataItem", dataItem);
                 }
+                Build.Layer(data, Build.GuiLayer);
                 return data;
             });
         }
 
-        /// <summary>A world button showing a sprite.</summary>
+        /// <summary>A navigation button showing a sprite, 80 pixels wide.</summary>
         private static UIButton WorldButton(string name, Transform parent, Vector3 position)
         {
-            return Build.Sprite(name, parent, position, "UI/Navigation/" + name, new Vector2(1f, 1f)).AddComponent<UIButton>();
+            return Build.Sprite(name, parent, position, "UI/Navigation/" + name, new Vector2(80f, 80f)).AddComponent<UIButton>();
         }
 
-        /// <summary>The navigation: the tray on the left with its list, home and tray buttons, a button per activity.</summary>
+        /// <summary>
+        /// The navigation, under the GUI camera in pixels: the tray on the left with its list, home
+        /// and tray buttons, a button per activity. The list's touch area lies in front of its
+        /// stickers, so that it sees a finger that begins on one (it passes touches on).
+        /// </summary>
         private static GameObject BuildGameTrayUI()
         {
             var tray = Build.Object<GameTrayUI>("GameNavigation");
             tray.gameObject.AddComponent<ScrollItemAssetManager>();
-            tray.m_OpenedPosition = new Vector3(-8.1f, 0f, -2f);
-            tray.m_ClosedPosition = new Vector3(-10.2f, 0f, -2f);
+            tray.m_OpenedPosition = new Vector3(-580f, 0f, -2f);
+            tray.m_ClosedPosition = new Vector3(-735f, 0f, -2f);
             tray.m_Tray = Art("Tray", tray.transform, tray.m_OpenedPosition, "UI/Navigation/tray").transform;
             var list = Build.Object<ScrollableView>("List", tray.m_Tray);
-            list.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.5f, 9.6f, 0.1f);
+            var view = list.gameObject.AddComponent<BoxCollider>();
+            view.size = new Vector3(130f, 690f, 1f);
+            view.center = new Vector3(0f, 0f, -1f);
             list.m_ScrollingObject = Build.Object("Content", list.transform);
-            // The list runs on past the view's bottom, so that it scrolls.
+            // Room for ten stickers, past the view's bottom.
             var content = list.m_ScrollingObject.AddComponent<BoxCollider>();
-            content.size = new Vector3(1.2f, 16f, 0.1f);
-            content.center = new Vector3(0f, -3.2f, 0f);
+            content.size = new Vector3(110f, 1100f, 1f);
+            content.center = new Vector3(0f, -205f, 0f);
             tray.m_ScrollView = list;
-            tray.m_HomeButton = WorldButton("HomeButton", tray.transform, new Vector3(8.2f, 4.3f, -2f));
-            tray.m_TrayButton = WorldButton("TrayButton", tray.transform, new Vector3(-6.7f, 4.3f, -2f));
+            tray.m_HomeButton = WorldButton("HomeButton", tray.transform, new Vector3(590f, 310f, -2f));
+            tray.m_TrayButton = WorldButton("TrayButton", tray.transform, new Vector3(-480f, 310f, -2f));
             tray.m_ActivityButtons = new UIButton[5];
             for (int i = 0; i < 5; i++)
             {
                 var activity = (PuppyPalaceEnums.eActivity)i;
-                tray.m_ActivityButtons[i] = WorldButton(activity + "Button", tray.transform, new Vector3(3.2f + 1.2f * i, -4.4f, -2f));
+                tray.m_ActivityButtons[i] = WorldButton(activity + "Button", tray.transform, new Vector3(230f + 86f * i, -317f, -2f));
                 tray.m_ActivityButtons[i].m_UIButtonID = i;
             }
+            Build.Layer(tray.gameObject, Build.GuiLayer);
             return tray.gameObject;
         }
 

@@ -1,4 +1,5 @@
 // The start's builders for the launch scene and the title screen.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -13,12 +14,16 @@ namespace Host
         }
 
         /// <summary>
-        /// The camera, the start-up notice, the privacy consent dialog and the launcher that shows
-        /// them in turn before the flow starts.
+        /// The world and interface cameras with the touch manager that hits through both, the
+        /// start-up notice, the privacy consent dialog and the launcher that shows them in turn
+        /// before the flow starts.
         /// </summary>
         private static void BuildLaunch()
         {
-            Build.Camera();
+            Camera main = Build.Camera();
+            main.cullingMask = ~(1 << Build.GuiLayer);
+            Camera gui = Build.GuiCamera();
+            Build.Set(Build.Object<TouchManager>("TouchManager"), "m_Cameras", new List<Camera> { main, gui });
             Canvas canvas = Build.Canvas("LaunchCanvas");
 
             var warning = Build.Rect("Warning", canvas.transform, new Vector2(640f, 360f), new Vector2(1280f, 720f)).gameObject.AddComponent<Warning>();

@@ -90,7 +90,8 @@ namespace Host
 
         /// <summary>
         /// The menu view: a cushion and a button per menu puppy (in the order of eDog, two rows of
-        /// four), the settings and store buttons, the padlock prefab.
+        /// four), the settings and store buttons, the logo and its lettering in the player's language,
+        /// the padlock prefab.
         /// </summary>
         private static void BuildMainMenu()
         {
@@ -115,15 +116,39 @@ namespace Host
             store.gameObject.AddComponent<MainMenuTelemetryButtonHook>().m_Type = MainMenuTelemetryButtonHook.eType.STORE;
             Build.Set(store, "m_FlowAction", "GO_TO_STORE");
             Build.Set(menu, "m_Settings", settings);
+            Build.Set(menu, "m_Logo", Logo("Logo", menu.transform, new Vector3(0f, 3.9f, 0f), "logo_"));
+            Build.Set(menu, "m_LogoText", Logo("LogoText", menu.transform, new Vector3(0f, 3.1f, -0.1f), "logo_text_"));
             menu.m_LockPrefab = (GameObject)Resources.Load("Prefabs/Menu/Padlock");
         }
 
-        /// <summary>The voice-over window (sliding between its anchors), the touch blocker and the green screen.</summary>
+        /// <summary>A sprite with one picture per language of the strings ("UI/Menu/logo_FR"), showing the player's.</summary>
+        private static LocalizedSprite Logo(string name, Transform parent, Vector3 position, string baseName)
+        {
+            var logo = Build.Object<BudgeSprite>(name, parent, position);
+            string[] languages = { "EN", "FR", "DE", "ES", "JA", "ZH", "ZH_HANT" };
+            Sprite[] atlas = Array.ConvertAll(languages, language => Resources.Load<Sprite>("UI/Menu/" + baseName + language));
+            Build.Set(logo, "m_SpriteAtlas", atlas);
+            logo.GetComponent<SpriteRenderer>().sprite = atlas[0];
+            var localized = logo.gameObject.AddComponent<LocalizedSprite>();
+            localized.m_SpriteBaseName = baseName;
+            return localized;
+        }
+
+        /// <summary>
+        /// The voice-over window (sliding between its anchors) with its lip-synching character (an
+        /// idle clip and a talking one), the touch blocker and the green screen.
+        /// </summary>
         private static GameObject BuildPersistantObjects()
         {
             GameObject objects = Build.Object("PersistantObjects");
             var window = Build.Object<VOWindow>("VOWindow", objects.transform);
             window.m_VOWindow = Art("Window", window.transform, new Vector3(6.5f, -6.5f, -3f), "UI/VOWindow/window");
+            window.m_LipSynchingCharacter = Build.Object<BudgeAnimatedSprite>("Character", window.m_VOWindow.transform, new Vector3(0f, 0f, -0.1f));
+            var clips = ScriptableObject.CreateInstance<BudgeSpriteAnimationData>();
+            clips.AnimationClips.Add(SpriteClip("idle", "UI/VOWindow/character_idle"));
+            clips.AnimationClips.Add(SpriteClip("talk", "UI/VOWindow/character_talk0", "UI/VOWindow/character_talk1", "UI/VOWindow/character_talk2"));
+            Build.Set(window.m_LipSynchingCharacter, "m_AnimationData", clips);
+            window.m_LipSynchingCharacter.GetComponent<SpriteRenderer>().sprite = clips.AnimationClips[0].ClipFrames[0].SpriteAtlas[0];
             window.m_OpenedAnchor = Build.Object("Opened", window.transform, new Vector3(6.5f, -3.8f, -3f)).transform;
             window.m_ClosedAnchor = Build.Object("Closed", window.transform, new Vector3(6.5f, -6.5f, -3f)).transform;
             GameObject blocker = Build.Object("TouchBlocker", objects.transform);
@@ -132,6 +157,18 @@ namespace Host
             blocker.SetActive(false);
             Art("GreenScreen", objects.transform, new Vector3(0f, 0f, -5f), "UI/greenscreen").SetActive(false);
             return objects;
+        }
+
+        /// <summary>A looping sprite clip of blank frames, one per sprite path.</summary>
+        private static BudgeSpriteAnimationClip SpriteClip(string name, params string[] frames)
+        {
+            var clip = new BudgeSpriteAnimationClip { m_Name = name, m_WrapMode = BudgeSpriteAnimationClip.eWrapMode.LOOP };
+            Sprite[] atlas = Array.ConvertAll(frames, Resources.Load<Sprite>);
+            for (int i = 0; i < atlas.Length; i++)
+            {
+                clip.m_Frames.Add(new BudgeSpriteAnimationFrame { m_SpriteAtlas = atlas, m_SpriteId = i });
+            }
+            return clip;
         }
 
         /// <summary>The dog: its anchors (wish bubble, shadow, clothing, toys, crumbs), grooming dirt, following eyes and colliders.</summary>

@@ -27,7 +27,8 @@ namespace Host
             Resources.RegisterPrefab(TOYS + "Toys/TOY_GUITAR", () =>
             {
                 var guitar = Toy<ToyGuitarBehaviour>("Guitar", new Vector3(200f, 300f, 10f));
-                Animated(guitar.gameObject, "vibrate", false).playAutomatically = false;
+                // The vibration loops until the strum's sound ends.
+                Animated(guitar.gameObject, "vibrate", true).playAutomatically = false;
                 return guitar.transform.parent.gameObject;
             });
             Resources.RegisterPrefab(TOYS + "Toys/TOY_RADIO", () =>

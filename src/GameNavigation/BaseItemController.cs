@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Puts an activity's items in its scrolling list and turns touches on them into the activity's
 /// calls: a sticker dragged out of the list is dropped, a touch that ends on the sticker it began
-/// on is a tap. While the list scrolls under a finger, the items take no taps; a dragged sticker
-/// follows the finger.
+/// on is a tap. A dragged sticker follows the finger until the list scrolls under it; from then
+/// on that touch neither taps nor drops.
 /// </summary>
 public class BaseItemController : MonoBehaviour, IObserver
 {
@@ -34,7 +34,8 @@ public class BaseItemController : MonoBehaviour, IObserver
 		if (m_DraggedItem != null && !IsItemControllerMoved)
 		{
 			Vector3 touched = m_DraggedItem.CurrentTouchedPosition;
-			m_DraggedItem.Item.transform.position = new Vector3(touched.x, touched.y, m_DraggedItemPosition.z);
+			Transform dragged = m_DraggedItem.Item.transform;
+			dragged.position = new Vector3(touched.x, touched.y, dragged.position.z);
 		}
 	}
 
@@ -69,13 +70,14 @@ public class BaseItemController : MonoBehaviour, IObserver
 			if (item.TouchState == ItemContainer.TouchStates.TouchStart)
 			{
 				m_DraggedItem = item;
-				m_DraggedItemPosition = item.Item.transform.position;
+				m_DraggedItemPosition = item.Item.transform.localPosition;
 			}
 			else if (item.TouchState == ItemContainer.TouchStates.TouchEnd && item == m_DraggedItem)
 			{
 				m_DraggedItem = null;
-				item.Item.transform.position = m_DraggedItemPosition;
-				if (!IsOn(m_ScrollView, item.CurrentTouchedPosition))
+				// Back in its place in the list, wherever the list has scrolled since.
+				item.Item.transform.localPosition = m_DraggedItemPosition;
+				if (!IsItemControllerMoved && !IsOn(m_ScrollView, item.CurrentTouchedPosition))
 				{
 					m_View.OnGameTrayUIStickerDropped(item);
 				}

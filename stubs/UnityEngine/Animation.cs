@@ -235,13 +235,20 @@ namespace UnityEngine
 
         public void Stop()
         {
-            foreach (AnimationState state in States()) Stop(state);
+            foreach (AnimationState state in States()) StopPlaying(state);
         }
 
         public void Stop(string name)
         {
             AnimationState state = this[name];
-            if (state != null) Stop(state);
+            if (state != null) StopPlaying(state);
+        }
+
+        /// <summary>A stop the game asks for, printed when the clip was playing.</summary>
+        private void StopPlaying(AnimationState state)
+        {
+            if (state.enabled) Engine.Print("[anim] stop " + state.name + " on " + name);
+            Stop(state);
         }
 
         private static void Stop(AnimationState state)

@@ -35,14 +35,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SavedLanguageWinsOverTheDeviceOnTheNextRun()
+        public void SavedLanguageWinsOverTheDeviceOnTheNextRunOnTheTitleAndTheMenuLogos()
         {
             string data = HostRun.NewDataDir();
             HostRun.Run(new[] { "--locale", "fr_FR" }, data, ToTitle);
 
-            var (code, output) = HostRun.Run(new[] { "--locale", "de_DE" }, data, ToTitle);
+            var (code, output) = HostRun.Run(new[] { "--locale", "de_DE" }, data, "wait 4", "screen", "tap Play", "wait 1", "tap SkipButton", "wait 2", "screen");
 
             Assert.Contains("text=\"Le Palais des Chiots\"", output);
+            Assert.Contains("Logo (0, 3.9) sprite=UI/Menu/logo_FR", output);
+            Assert.Contains("LogoText (0, 3.1) sprite=UI/Menu/logo_text_FR", output);
         }
 
         [Fact]

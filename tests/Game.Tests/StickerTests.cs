@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -43,13 +44,15 @@ namespace Game.Tests
         public void TheSampleSavesClearsAndLoadsItsStickers()
         {
             string dir = DataWithACreation();
-            string output = Run(dir, "wait 0.2", "drag Heart 784 360 0.3", "tap Save", "tap Delete", "wait 0.1", "screen", "tap Load", "wait 0.1", "screen");
+            string output = Run(dir, "wait 0.2", "drag Heart 784 360 0.3", "tap ChooseTexture", "tap Save", "tap Delete", "wait 0.1", "screen", "tap Load", "wait 0.1", "screen");
 
             string[] screens = output.Split("> screen");
             Assert.DoesNotContain("Star", screens[1]);
             Assert.Contains("Star (0, 0)", screens[2]);
             Assert.Contains("Heart (2, 0)", screens[2]);
             Assert.Contains("Heart (2, 0)", Run(dir, "wait 0.2", "screen"));
+            // The chosen background (a copy) is saved under the name that Resources loads.
+            Assert.Matches("\"Background\":\"(Beach|Park)\"", Regex.Unescape(File.ReadAllText(Path.Combine(dir, "PlayerPrefs.json"))));
         }
     }
 }

@@ -59,20 +59,22 @@ namespace Game.Tests
         [Fact]
         public void AScrollbarThumbStaysBetweenItsEndsAndWrapsOnceUnclamped()
         {
-            Camera camera = Camera.main;
-            CustomScrollBarComponent thumb = Build.Sprite("Thumb", null, Vector3.zero, "UI/thumb", new Vector2(0.5f, 0.5f)).AddComponent<CustomScrollBarComponent>();
-            thumb.m_TopRightPosition = Build.Object("Top", null, new Vector3(0f, 4f, 0f));
-            thumb.m_BottomLeftPosition = Build.Object("Bottom", null, new Vector3(0f, -4f, 0f));
+            // On the interface's layer, in its camera's pixels.
+            Camera camera = CameraManager.Instance.GUICamera;
+            CustomScrollBarComponent thumb = Build.Sprite("Thumb", null, Vector3.zero, "UI/thumb", new Vector2(36f, 36f)).AddComponent<CustomScrollBarComponent>();
+            thumb.gameObject.layer = Build.GuiLayer;
+            thumb.m_TopRightPosition = Build.Object("Top", null, new Vector3(0f, 288f, 0f));
+            thumb.m_BottomLeftPosition = Build.Object("Bottom", null, new Vector3(0f, -288f, 0f));
             var heard = new Heard();
             thumb.RegisterObserver(heard);
             Engine.Step();
             float atStart = thumb.GetPositionRatio();
 
-            Finger(camera, TouchPhase.Began, 0f, 4f);
-            Finger(camera, TouchPhase.Moved, 0f, 2f);
+            Finger(camera, TouchPhase.Began, 0f, 288f);
+            Finger(camera, TouchPhase.Moved, 0f, 144f);
             float dragged = thumb.GetPositionRatio();
-            Finger(camera, TouchPhase.Moved, 0f, -9f);
-            Finger(camera, TouchPhase.Ended, 0f, -9f);
+            Finger(camera, TouchPhase.Moved, 0f, -648f);
+            Finger(camera, TouchPhase.Ended, 0f, -648f);
             float pastTheEnd = thumb.GetPositionRatio();
             int byTheFinger = heard.m_Args.FindAll(args => args != null).Count;
             thumb.SetPositionRatio(1.25f, false);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -17,14 +18,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheTrayTapPutsTheGuitarOutWhichStrumsAgainOnceItsClipEnded()
+        public void TheTrayTapPutsTheGuitarOutWhichVibratesWhileItsClipSoundsAndStrumsAgainOnceItEnded()
         {
-            string output = Run("screen", "tap TOY_GUITAR", "wait 1", "tap Guitar", "wait 2", "tap Guitar", "wait 1");
+            string output = Run("screen", "wait 0.1", "screen", "tap TOY_GUITAR", "wait 1", "tap Guitar", "wait 0.8", "wait 1.2", "tap Guitar", "wait 1");
 
             Assert.Contains("[scene] loaded Toys", output);
             Assert.Contains("sprite=UI/Tray/TOY_BALL", output);
             Assert.Contains("[audio] play Audio/VO/Toys/Toys_Intro", output);
-            Assert.Contains("[anim] play vibrate on Guitar", output);
+            // The voice-over window's character talks while the intro plays.
+            MatchCollection talking = Regex.Matches(output, @"Character \([-\d., ]+\) sprite=UI/VOWindow/character_talk(\d)");
+            Assert.Equal(2, talking.Count);
+            Assert.NotEqual(talking[0].Groups[1].Value, talking[1].Groups[1].Value);
+            // The strum's clip lasts 1 s: the guitar vibrates until it ends.
+            string strum = After(output, "> tap Guitar");
+            Assert.Contains("[anim] play vibrate on Guitar", strum);
+            Assert.DoesNotContain("[anim] stop vibrate", strum.Substring(0, strum.IndexOf("> wait 1.2")));
+            Assert.Contains("[anim] stop vibrate on Guitar", After(strum, "> wait 1.2"));
             Assert.Contains("[anim] play reaction on PUPCAKE(Clone)", After(output, "> tap Guitar"));
             Assert.Equal(2, Regex.Matches(output, @"\[audio\] play Audio/SFX/Toys/PP_SFX_GuitarSfx\d").Count);
         }
@@ -78,12 +87,12 @@ namespace Game.Tests
         [Fact]
         public void ADroppedStickerPutsItsToyOutAStickerLeftInTheTrayDoesNotAndTheTrayCloses()
         {
-            string output = Run("drag TOY_RADIO 50 250 0.3", "wait 1", "screen", "drag TOY_GUITAR 640 360 0.3", "wait 1", "screen", "tap TrayButton", "wait 1", "screen");
+            string output = Run("drag TOY_RADIO 50 250 0.3", "wait 1", "screen", "drag TOY_GUITAR 640 430 0.3", "wait 1", "screen", "tap TrayButton", "wait 1", "screen");
 
             Assert.DoesNotContain("Radio (", output);
             Assert.Contains("Guitar (", After(output, "> drag TOY_GUITAR"));
-            Assert.Contains("Tray (-8.1, 0)", output);
-            Assert.Contains("Tray (-10.2, 0)", After(output, "> tap TrayButton"));
+            Assert.Contains("Tray (-580, 0)", output);
+            Assert.Contains("Tray (-735, 0)", After(output, "> tap TrayButton"));
         }
 
         [Fact]
@@ -96,15 +105,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheTrayListStopsWhereASlowFingerLeftItAndAFlickCarriesItOnToItsEnd()
+        public void ASwipeBegunOnAStickerScrollsTheListWithTheFingerAndAFlickCarriesItOnToItsEnd()
         {
-            // Below the last toy, inside the list: 2 px at 1 px a frame, then 2 px in one frame.
-            string output = Run("touch 0 down 57 25", "touch 0 move 57 37", "touch 0 move 57 38", "touch 0 move 57 39", "touch 0 up 57 39", "wait 1", "screen",
-                "touch 0 down 57 25", "touch 0 move 57 37", "touch 0 move 57 39", "touch 0 up 57 39", "wait 1", "screen");
+            // From the guitar (at 430 px) 60 px up, one a frame: the list follows the finger once it
+            // has gone past 10 px (at 441). Then a flick of 30 px a frame, whose momentum carries on.
+            var script = new List<string> { "touch 0 down 60 430" };
+            for (int y = 431; y <= 490; y++) script.Add("touch 0 move 60 " + y);
+            script.AddRange(new[] { "touch 0 up 60 490", "wait 3", "screen", "touch 0 down 60 200" });
+            for (int y = 230; y <= 500; y += 30) script.Add("touch 0 move 60 " + y);
+            script.AddRange(new[] { "touch 0 up 60 500", "wait 2", "screen" });
+            string output = Run(script.ToArray());
 
             string[] screens = output.Split("> screen");
-            Assert.Contains("Content (-8.1, 2)", screens[1]);
-            Assert.Contains("Content (-8.1, 6.4)", screens[2]);
+            Assert.Contains("Content (-580, 49)", screens[1]);
+            Assert.Contains("Sticker (-580, 119) sprite=UI/Tray/TOY_GUITAR", screens[1]);
+            Assert.Contains("Content (-580, 410)", screens[2]);
+            Assert.DoesNotContain("sprite=Toys/", output);
         }
 
         private static string After(string output, string marker)

@@ -20,7 +20,8 @@ namespace UnityEngine.StandIn
 
         /// <summary>
         /// Where an object is on the screen: a UI rectangle's centre (under an active canvas), else its
-        /// collider's centre (or its position) seen by the main camera; null without a camera.
+        /// collider's centre (or its position) seen by the main camera, or by the first camera that
+        /// draws its layer when the main one does not; null without a main camera.
         /// </summary>
         public static Vector2? ScreenPointOf(GameObject go)
         {
@@ -31,6 +32,10 @@ namespace UnityEngine.StandIn
             }
             Camera camera = Camera.main;
             if (camera == null) return null;
+            if ((camera.cullingMask & (1 << go.layer)) == 0)
+            {
+                camera = System.Array.Find(Camera.allCameras, c => (c.cullingMask & (1 << go.layer)) != 0) ?? camera;
+            }
             Vector3 world = go.transform.position;
             Collider collider = go.GetComponent<Collider>();
             BoxCollider2D box = go.GetComponent<BoxCollider2D>();
