@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public static class StickerGameCreationData
 {
-    public const int CREATION_SLOT_COUNT = 3;
+    private const int CREATION_SLOT_COUNT = 3;
     private const string CREATION_SLOT_KEY = "StickerCreationSlot";
 
     /// <summary>

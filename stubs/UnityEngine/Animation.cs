@@ -29,16 +29,6 @@ namespace UnityEngine
         public float value;
         public float inTangent;
         public float outTangent;
-
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
-        }
     }
 
     /// <summary>A value over time: Hermite segments between keys, held flat outside them.</summary>
@@ -61,13 +51,6 @@ namespace UnityEngine
         }
 
         public int length { get { return m_Keys.Length; } }
-
-        /// <summary>A straight line between two keys.</summary>
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
 
         public float Evaluate(float time)
         {
@@ -103,13 +86,6 @@ namespace UnityEngine
                 return m_Curves.Max(c => c.curve.length > 0 ? c.curve.keys[c.curve.length - 1].time : 0f);
             }
         }
-
-        /// <summary>Binds a curve to a member (field or property, ".x" etc. for a part) of a component at a child path.</summary>
-        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
-        {
-            m_Curves.RemoveAll(c => c.path == relativePath && c.type == type && c.property == propertyName);
-            if (curve != null) m_Curves.Add((relativePath, type, propertyName, curve));
-        }
     }
 
     /// <summary>The play state of one clip in an Animation.</summary>
@@ -134,12 +110,6 @@ namespace UnityEngine
                 return m_Owner.wrapMode != WrapMode.Default ? m_Owner.wrapMode : WrapMode.Once;
             }
             set { m_WrapMode = value; }
-        }
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
         }
 
         /// <summary>The time within the clip, after wrapping.</summary>
@@ -200,8 +170,6 @@ namespace UnityEngine
             AnimationState state = this[name];
             return state != null ? state.clip : null;
         }
-
-        public int GetClipCount() { return States().Count; }
 
         public bool IsPlaying(string name)
         {
@@ -338,7 +306,6 @@ namespace UnityEngine.StandIn
     /// <summary>The host's set-up of placeholder clips, which have no data to give their length.</summary>
     public static class Clips
     {
-        public static void SetLength(AnimationClip clip, float seconds) { clip.m_Length = seconds; }
         public static void SetLength(AudioClip clip, float seconds) { clip.length = seconds; }
     }
 }

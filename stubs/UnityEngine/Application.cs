@@ -15,11 +15,9 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float fixedDeltaTime { get; set; } = Step;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - s_LevelLoadTime; } }
         public static int frameCount { get; private set; }
 
         private static float s_LevelLoadTime;
@@ -50,18 +48,11 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write("log", message); }
-        public static void Log(object message, Object context) { Write("log", message); }
-        public static void LogFormat(string format, params object[] args) { Write("log", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("warning", message); }
         public static void LogWarning(object message, Object context) { Write("warning", message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write("warning", string.Format(format, args)); }
         public static void LogError(object message) { Write("error", message); }
         public static void LogError(object message, Object context) { Write("error", message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("error", string.Format(format, args)); }
         public static void LogException(Exception exception) { Write("error", exception.GetType().Name + ": " + exception.Message); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
     }
 
     public enum RuntimePlatform
@@ -105,17 +96,13 @@ namespace UnityEngine
 
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
         public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-        public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.telratia.puppies";
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static int targetFrameRate { get; set; } = 30;
-        public static bool runInBackground { get; set; }
 
         public static void OpenURL(string url)
         {
@@ -164,13 +151,11 @@ namespace UnityEngine
 
         public static int width { get { return s_Width; } }
         public static int height { get { return s_Height; } }
-        public static float dpi { get { return 160f; } }
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static bool autorotateToPortrait { get; set; }
         public static bool autorotateToPortraitUpsideDown { get; set; }
         public static bool autorotateToLandscapeLeft { get; set; } = true;
         public static bool autorotateToLandscapeRight { get; set; } = true;
-        public static int sleepTimeout { get; set; }
 
         public static void SetResolution(int w, int h, bool fullscreen)
         {

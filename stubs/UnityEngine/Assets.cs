@@ -40,8 +40,6 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; internal set; } = 1f;
-        public int frequency { get { return 44100; } }
-        public int samples { get { return (int)(length * frequency); } }
     }
 
     /// <summary>A font placeholder; its material holds its (blank) glyph texture.</summary>
@@ -155,8 +153,6 @@ namespace UnityEngine
             ObjectCreationHandling = ObjectCreationHandling.Replace
         };
 
-        public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj, s_Settings); }
-        public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, s_Settings); }
         public static void FromJsonOverwrite(string json, object objectToOverwrite) { JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings); }
 
         /// <summary>A ScriptableObject asset filled from its JSON file, then enabled.</summary>

@@ -67,12 +67,6 @@ namespace UnityEngine
         public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
         public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
 
-        /// <summary>The viewport rectangle, in fractions of the screen.</summary>
-        public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
-
-        public int pixelWidth { get { return (int)PixelRect().width; } }
-        public int pixelHeight { get { return (int)PixelRect().height; } }
-
         /// <summary>The viewport in pixels.</summary>
         private Rect PixelRect()
         {

@@ -31,9 +31,6 @@ namespace UnityEngine
     /// <summary>Waits until the end of the frame.</summary>
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    /// <summary>Waits until the next fixed update.</summary>
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     /// <summary>A wait whose condition is asked each frame.</summary>
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -61,31 +58,13 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Waits until the predicate is true.</summary>
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    /// <summary>Waits while the predicate is true.</summary>
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
     /// <summary>An operation that completes on a later frame (scene loads and unloads).</summary>
     public class AsyncOperation : YieldInstruction
     {
         private bool m_IsDone;
 
         public bool isDone { get { return m_IsDone; } }
-        public float progress { get { return m_IsDone ? 1f : allowSceneActivation ? 0f : 0.9f; } }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed;
 

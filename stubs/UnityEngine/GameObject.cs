@@ -59,7 +59,6 @@ namespace UnityEngine
                 return m_ActiveSelf;
             }
         }
-        public Scene scene { get { return new Scene(transform.root.gameObject.m_SceneHandle); } }
 
         public bool activeInHierarchy
         {
@@ -78,8 +77,6 @@ namespace UnityEngine
             m_ActiveSelf = value;
             StandIn.Engine.OnActiveChanged(this, wasActive);
         }
-
-        public bool CompareTag(string value) { return tag == value; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -105,11 +102,6 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             return m_Components.FirstOrDefault(c => !c.m_Destroyed && type.IsInstanceOfType(c));
-        }
-
-        public Component GetComponent(string type)
-        {
-            return m_Components.FirstOrDefault(c => !c.m_Destroyed && c.GetType().Name == type);
         }
 
         public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
@@ -146,26 +138,6 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.parent)
-            {
-                Component c = t.gameObject.GetComponent(typeof(T));
-                if (c != null) return (T)(object)c;
-            }
-            return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var result = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.parent)
-            {
-                if (includeInactive || t.gameObject.activeInHierarchy) result.AddRange(t.gameObject.GetComponents<T>());
-            }
-            return result.ToArray();
-        }
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             StandIn.Engine.SendMessage(this, methodName, value, options, false);
@@ -174,11 +146,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             StandIn.Engine.SendMessage(this, methodName, null, options, false);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            StandIn.Engine.SendMessage(this, methodName, parameter, options, true);
         }
 
         /// <summary>Finds an active object by name, or by a path such as "A/B".</summary>
@@ -198,21 +165,6 @@ namespace UnityEngine
                 if (match && (!name.StartsWith("/") || t.parent == null)) return go;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectsWithTag(tag).FirstOrDefault();
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return StandIn.Engine.AllObjects().Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
         }
     }
 
@@ -240,28 +192,13 @@ namespace UnityEngine
         public bool CompareTag(string value) { return m_GameObject.tag == value; }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_GameObject.GetComponentsInChildren(type, includeInactive); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInParent<T>(includeInactive); }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             m_GameObject.SendMessage(methodName, value, options);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            m_GameObject.SendMessage(methodName, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_GameObject.BroadcastMessage(methodName, parameter, options);
         }
     }
 
@@ -292,8 +229,6 @@ namespace UnityEngine
     {
         internal bool m_Started;
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return StandIn.Engine.StartCoroutine(this, routine);
@@ -305,17 +240,10 @@ namespace UnityEngine
             return routine == null ? null : StandIn.Engine.StartCoroutine(this, routine, methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine) { StandIn.Engine.StopCoroutines(this, c => c.m_Routine == routine); }
-        public void StopCoroutine(Coroutine routine) { StandIn.Engine.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(string methodName) { StandIn.Engine.StopCoroutines(this, c => c.m_MethodName == methodName); }
         public void StopAllCoroutines() { StandIn.Engine.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { StandIn.Engine.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { StandIn.Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { StandIn.Engine.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { StandIn.Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return StandIn.Engine.IsInvoking(this, methodName); }
-        public bool IsInvoking() { return StandIn.Engine.IsInvoking(this, null); }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -126,9 +126,7 @@ namespace UnityEngine
             return button == 0 && f != null && (f.m_Touch.phase == TouchPhase.Ended || f.m_Touch.phase == TouchPhase.Canceled);
         }
 
-        public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 
         private static IEnumerable<Finger> Reported()
         {
@@ -143,11 +141,6 @@ namespace UnityEngine
         internal static void Enqueue(QueuedEvent e)
         {
             s_Queue.Add(e);
-        }
-
-        internal static bool IsFingerDown(int fingerId)
-        {
-            return s_Fingers.Any(f => f.m_Touch.fingerId == fingerId && f.m_Touch.phase != TouchPhase.Ended);
         }
 
         /// <summary>

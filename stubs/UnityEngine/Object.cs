@@ -43,11 +43,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID()
-        {
-            return m_InstanceId;
-        }
-
         /// <summary>A copy of an asset (a texture, a clip...) under the name "(Clone)".</summary>
         internal Object CloneAsset()
         {
@@ -146,24 +141,9 @@ namespace UnityEngine
             return (T)StandIn.Engine.Clone(original, parent, instantiateInWorldSpace, null, null);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)StandIn.Engine.Clone(original, null, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)StandIn.Engine.Clone(original, parent, true, position, rotation);
-        }
-
         public static Object Instantiate(Object original)
         {
             return StandIn.Engine.Clone(original, null, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return StandIn.Engine.Clone(original, null, true, position, rotation);
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -174,11 +154,6 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type)
         {
             return StandIn.Engine.FindObjects(type).FirstOrDefault();
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            return StandIn.Engine.FindObjects(typeof(T)).Cast<T>().ToArray();
         }
 
         public static Object[] FindObjectsOfType(Type type)

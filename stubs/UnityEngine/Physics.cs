@@ -27,9 +27,7 @@ namespace UnityEngine
         internal float m_Distance;
 
         public Collider collider { get { return m_Collider; } }
-        public Vector3 point { get { return m_Point; } set { m_Point = value; } }
         public float distance { get { return m_Distance; } set { m_Distance = value; } }
-        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
     }
 
     /// <summary>A 3D shape that rays hit and bodies bounce off. The base shape is hit by nothing.</summary>
@@ -172,8 +170,6 @@ namespace UnityEngine
         [SerializeField] private float m_Radius = 0.5f;
         [SerializeField] private bool m_Fitted;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-
         /// <summary>The radius; an added sphere first fits the object's renderer, as in Unity.</summary>
         public float radius
         {
@@ -254,14 +250,6 @@ namespace UnityEngine
         {
             return RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
         }
-
-        /// <summary>The nearest collider on the ray, if any.</summary>
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1)
-        {
-            RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
-            hitInfo = hits.FirstOrDefault();
-            return hits.Length > 0;
-        }
     }
 
     /// <summary>A 2D shape tested by point. The base shape contains nothing.</summary>
@@ -280,7 +268,6 @@ namespace UnityEngine
         [SerializeField] private Vector2 m_Size = Vector2.one;
 
         public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
-        public Vector2 size { get { return m_Size; } set { m_Size = value; } }
 
         internal override bool OverlapPoint(Vector2 point)
         {

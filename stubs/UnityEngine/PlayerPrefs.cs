@@ -71,12 +71,6 @@ namespace UnityEngine
             s_Dirty = true;
         }
 
-        public static void Save()
-        {
-            s_Dirty = true;
-            Flush();
-        }
-
         internal static void Flush()
         {
             if (!s_Dirty) return;

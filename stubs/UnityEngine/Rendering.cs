@@ -19,25 +19,14 @@ namespace UnityEngine
         LowerRight = 8
     }
 
-    public enum TextAlignment
-    {
-        Left = 0,
-        Center = 1,
-        Right = 2
-    }
-
     /// <summary>Draws its object: materials, sorting and world bounds. The plain renderer shows a unit quad.</summary>
     public class Renderer : Component
     {
         [SerializeField] private bool m_Enabled = true;
         [SerializeField] private Material m_SharedMaterial;
-        [SerializeField] private int m_SortingOrder;
-        [SerializeField] private string m_SortingLayerName = "Default";
         private bool m_MaterialIsOwn;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
-        public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
 
         public Material sharedMaterial
         {
@@ -100,13 +89,9 @@ namespace UnityEngine
     {
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_FlipX;
-        [SerializeField] private bool m_FlipY;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public Color color { get { return m_Color; } set { m_Color = value; } }
-        public bool flipX { get { return m_FlipX; } set { m_FlipX = value; } }
-        public bool flipY { get { return m_FlipY; } set { m_FlipY = value; } }
 
         internal override Bounds LocalBounds()
         {
@@ -134,17 +119,11 @@ namespace UnityEngine
         [SerializeField] private float m_CharacterSize = 1f;
         [SerializeField] private float m_LineSpacing = 1f;
         [SerializeField] private TextAnchor m_Anchor = TextAnchor.UpperLeft;
-        [SerializeField] private TextAlignment m_Alignment = TextAlignment.Left;
-        [SerializeField] private Color m_Color = Color.white;
 
         public string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
         public Font font { get { return m_Font; } set { m_Font = value; } }
-        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
         public float characterSize { get { return m_CharacterSize; } set { m_CharacterSize = value; } }
-        public float lineSpacing { get { return m_LineSpacing; } set { m_LineSpacing = value; } }
         public TextAnchor anchor { get { return m_Anchor; } set { m_Anchor = value; } }
-        public TextAlignment alignment { get { return m_Alignment; } set { m_Alignment = value; } }
-        public Color color { get { return m_Color; } set { m_Color = value; } }
 
         internal Bounds LocalBounds()
         {

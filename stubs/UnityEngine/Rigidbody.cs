@@ -26,10 +26,6 @@ namespace UnityEngine
 
         /// <summary>The other object.</summary>
         public GameObject gameObject { get { return m_GameObject; } }
-        public Transform transform { get { return m_GameObject != null ? m_GameObject.transform : null; } }
-        public Collider collider { get { return m_Collider; } }
-        public Rigidbody rigidbody { get { return m_Rigidbody; } }
-        public Vector3 relativeVelocity { get { return m_RelativeVelocity; } }
     }
 
     /// <summary>A body that physics moves: mass, velocity, gravity and drag.</summary>
@@ -46,9 +42,7 @@ namespace UnityEngine
         private readonly HashSet<Collider> m_Touching = new HashSet<Collider>();
 
         public float mass { get { return m_Mass; } set { m_Mass = Math.Max(value, 1E-07f); } }
-        public float drag { get { return m_Drag; } set { m_Drag = value; } }
         public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
-        public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
 
         public Vector3 velocity
         {

@@ -21,10 +21,7 @@ namespace UnityEngine.SceneManagement
         internal Scene(int handle) { m_Handle = handle; }
 
         public int handle { get { return m_Handle; } }
-        public string name { get { return SceneManager.NameOf(m_Handle); } }
-        public int buildIndex { get { return SceneManager.BuildIndexOf(name); } }
         public bool isLoaded { get { return SceneManager.IsLoaded(m_Handle); } }
-        public bool IsValid() { return m_Handle != 0; }
 
         public GameObject[] GetRootGameObjects()
         {
@@ -60,33 +57,14 @@ namespace UnityEngine.SceneManagement
         internal static bool IsLoaded(int handle) { return s_Loaded.ContainsKey(handle); }
         internal static int BuildIndexOf(string name) { return s_Builders.FindIndex(b => b.name == name); }
 
-        public static int sceneCount { get { return s_Loaded.Count; } }
-
-        public static Scene GetActiveScene() { return new Scene(s_Active); }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            s_Active = scene.handle;
-            Engine.SceneForNewObjects = s_Active;
-            return true;
-        }
-
         public static Scene GetSceneByName(string name)
         {
             return new Scene(s_Loaded.Where(p => p.Value == name).Select(p => p.Key).LastOrDefault());
         }
 
-        public static Scene GetSceneAt(int index) { return new Scene(s_Loaded.Keys.ElementAt(index)); }
-
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             LoadSceneAsync(sceneName, mode);
-        }
-
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            LoadSceneAsync(s_Builders[sceneBuildIndex].name, mode);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
@@ -99,11 +77,6 @@ namespace UnityEngine.SceneManagement
             var op = new AsyncOperation();
             s_Pending.Add((op, sceneName, mode, 0));
             return op;
-        }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            return UnloadSceneAsync(GetSceneByName(sceneName));
         }
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)

@@ -72,9 +72,6 @@ namespace Game.Tests
             Assert.Equal("Text", title.font.name);
             Assert.Equal(0.5f, title.characterSize, 3);
             Assert.Equal(0.5f, title.transform.localPosition.y, 3);
-            // Unloaded, so that the in-process game of other tests has no title screen left.
-            SceneManager.UnloadSceneAsync("TitleScreen");
-            SceneManager.RunPendingLoads();
         }
 
         [Fact]

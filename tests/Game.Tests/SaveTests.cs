@@ -29,7 +29,7 @@ namespace Game.Tests
         private static void QuitRun()
         {
             Engine.SendToAll("OnApplicationQuit");
-            PlayerPrefs.Save();
+            Engine.Step();
         }
 
         private static List<string> Capture()

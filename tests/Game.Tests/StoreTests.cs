@@ -189,8 +189,8 @@ namespace Game.Tests
         private static UIButton AddButton(StoreView view, string name)
         {
             var button = new GameObject(name).AddComponent<UIButton>();
-            button.transform.SetParent(view.transform);
-            new GameObject("Label").AddComponent<Text>().transform.SetParent(button.transform);
+            button.transform.SetParent(view.transform, false);
+            new GameObject("Label").AddComponent<Text>().transform.SetParent(button.transform, false);
             return button;
         }
     

@@ -452,11 +452,6 @@ namespace UnityEngine.StandIn
             s_Invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Any(i => i.owner == owner && (method == null || i.method == method));
-        }
-
         private static void RunInvokes()
         {
             foreach (var call in s_Invokes.ToArray())

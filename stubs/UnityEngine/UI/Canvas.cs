@@ -20,8 +20,6 @@ namespace UnityEngine
         [SerializeField] private Camera m_WorldCamera;
         [SerializeField] private int m_SortingOrder;
 
-        public RenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; } }
-        public Camera worldCamera { get { return m_WorldCamera; } set { m_WorldCamera = value; } }
         public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
 
         /// <summary>True when no enabled canvas is above this one.</summary>
@@ -87,15 +85,9 @@ namespace UnityEngine
     /// <summary>Fades and blocks a part of the UI: alpha, interactable, blocksRaycasts.</summary>
     public sealed class CanvasGroup : Behaviour
     {
-        [SerializeField] private float m_Alpha = 1f;
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private bool m_BlocksRaycasts = true;
         [SerializeField] private bool m_IgnoreParentGroups;
-
-        public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public bool blocksRaycasts { get { return m_BlocksRaycasts; } set { m_BlocksRaycasts = value; } }
-        public bool ignoreParentGroups { get { return m_IgnoreParentGroups; } set { m_IgnoreParentGroups = value; } }
 
         /// <summary>True unless an enabled group on the object or above it (up to one that ignores its parents) says no.</summary>
         private static bool Allows(Transform t, Func<CanvasGroup, bool> allows)
@@ -126,7 +118,6 @@ namespace UnityEngine
         [SerializeField] private int m_Bottom;
 
         public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { m_Left = left; m_Right = right; m_Top = top; m_Bottom = bottom; }
 
         public int left { get { return m_Left; } set { m_Left = value; } }
         public int right { get { return m_Right; } set { m_Right = value; } }

@@ -37,9 +37,6 @@ namespace UnityEngine.EventSystems
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-
-        public bool used { get; private set; }
-        public void Use() { used = true; }
     }
 
     /// <summary>A pointer (one finger) and what it pressed and is over.</summary>

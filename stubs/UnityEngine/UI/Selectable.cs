@@ -24,8 +24,6 @@ namespace UnityEngine.UI
         public Color highlightedColor { get { return m_HighlightedColor; } set { m_HighlightedColor = value; } }
         public Color pressedColor { get { return m_PressedColor; } set { m_PressedColor = value; } }
         public Color disabledColor { get { return m_DisabledColor; } set { m_DisabledColor = value; } }
-        public float colorMultiplier { get { return m_ColorMultiplier; } set { m_ColorMultiplier = value; } }
-        public float fadeDuration { get { return m_FadeDuration; } set { m_FadeDuration = value; } }
 
         /// <summary>Unity's default: white, light grey when highlighted, grey pressed, half-clear grey disabled.</summary>
         public static ColorBlock defaultColorBlock
@@ -76,14 +74,6 @@ namespace UnityEngine.UI
     /// <summary>A UI control that the pointer can highlight, press and select.</summary>
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
-        public enum Transition
-        {
-            None = 0,
-            ColorTint = 1,
-            SpriteSwap = 2,
-            Animation = 3
-        }
-
         protected enum SelectionState
         {
             Normal = 0,
@@ -93,7 +83,6 @@ namespace UnityEngine.UI
         }
 
         [SerializeField] private Navigation m_Navigation = Navigation.defaultNavigation;
-        [SerializeField] private Transition m_Transition = Transition.ColorTint;
         [SerializeField] private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
         [SerializeField] private Graphic m_TargetGraphic;
         [SerializeField] private bool m_Interactable = true;
@@ -102,7 +91,6 @@ namespace UnityEngine.UI
         private SelectionState m_State = SelectionState.Normal;
 
         public Navigation navigation { get { return m_Navigation; } set { m_Navigation = value; } }
-        public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
         public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
         public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
 
@@ -120,8 +108,6 @@ namespace UnityEngine.UI
                 EvaluateAndTransition();
             }
         }
-
-        protected SelectionState currentSelectionState { get { return m_State; } }
 
         /// <summary>Interactable itself and under no canvas group that forbids interaction.</summary>
         public virtual bool IsInteractable()
