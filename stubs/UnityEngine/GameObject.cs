@@ -140,12 +140,12 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
-            StandIn.Engine.SendMessage(this, methodName, value, options, false);
+            StandIn.Engine.SendMessage(this, methodName, value, options);
         }
 
         public void SendMessage(string methodName, SendMessageOptions options)
         {
-            StandIn.Engine.SendMessage(this, methodName, null, options, false);
+            StandIn.Engine.SendMessage(this, methodName, null, options);
         }
 
         /// <summary>Finds an active object by name, or by a path such as "A/B".</summary>
@@ -243,7 +243,7 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { StandIn.Engine.StopCoroutines(this, c => c.m_MethodName == methodName); }
         public void StopAllCoroutines() { StandIn.Engine.StopCoroutines(this, c => true); }
 
-        public void Invoke(string methodName, float time) { StandIn.Engine.AddInvoke(this, methodName, time, -1f); }
+        public void Invoke(string methodName, float time) { StandIn.Engine.AddInvoke(this, methodName, time); }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -128,22 +128,22 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)StandIn.Engine.Clone(original, null, false, null, null);
+            return (T)StandIn.Engine.Clone(original, null, false);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)StandIn.Engine.Clone(original, parent, false, null, null);
+            return (T)StandIn.Engine.Clone(original, parent, false);
         }
 
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
         {
-            return (T)StandIn.Engine.Clone(original, parent, instantiateInWorldSpace, null, null);
+            return (T)StandIn.Engine.Clone(original, parent, instantiateInWorldSpace);
         }
 
         public static Object Instantiate(Object original)
         {
-            return StandIn.Engine.Clone(original, null, false, null, null);
+            return StandIn.Engine.Clone(original, null, false);
         }
 
         public static T FindObjectOfType<T>() where T : Object

@@ -32,7 +32,7 @@ namespace UnityEngine.StandIn
         private static readonly List<GameObject> s_Deferred = new List<GameObject>();
         private static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        private static readonly List<(MonoBehaviour owner, string method, float at, float repeat)> s_Invokes = new List<(MonoBehaviour, string, float, float)>();
+        private static readonly List<(MonoBehaviour owner, string method, float at)> s_Invokes = new List<(MonoBehaviour, string, float)>();
         private static readonly List<(Object obj, float at)> s_PendingDestroy = new List<(Object, float)>();
         private static readonly List<Object> s_Assets = new List<Object>();
         private static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
@@ -155,11 +155,10 @@ namespace UnityEngine.StandIn
             }
         }
 
-        internal static void SendMessage(GameObject go, string name, object value, SendMessageOptions options, bool broadcast)
+        internal static void SendMessage(GameObject go, string name, object value, SendMessageOptions options)
         {
             bool received = false;
-            var targets = broadcast ? go.GetComponentsInChildren<MonoBehaviour>() : go.GetComponents<MonoBehaviour>();
-            foreach (MonoBehaviour mb in targets)
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
             {
                 if (HasMethod(mb, name))
                 {
@@ -330,7 +329,7 @@ namespace UnityEngine.StandIn
             {
                 if (mb.m_Awoken && mb.m_Enabled && mb.gameObject.activeInHierarchy) Send(mb, "OnDisable");
                 StopCoroutines(mb, r => true);
-                CancelInvoke(mb, null);
+                CancelInvoke(mb);
                 if (mb.m_Awoken) Send(mb, "OnDestroy");
                 s_Behaviours.Remove(mb);
             }
@@ -442,14 +441,14 @@ namespace UnityEngine.StandIn
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
         {
-            s_Invokes.Add((owner, method, Time.time + delay, repeat));
+            s_Invokes.Add((owner, method, Time.time + delay));
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
-            s_Invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
+            s_Invokes.RemoveAll(i => i.owner == owner);
         }
 
         private static void RunInvokes()
@@ -459,8 +458,7 @@ namespace UnityEngine.StandIn
                 if (Time.time < call.at - 1E-05f || !s_Invokes.Contains(call)) continue;
                 s_Invokes.Remove(call);
                 if (call.owner.m_Destroyed) continue;
-                if (call.repeat > 0f) s_Invokes.Add((call.owner, call.method, call.at + call.repeat, call.repeat));
-                if (call.owner.isActiveAndEnabled || call.repeat <= 0f) Invoke(call.owner, call.method);
+                Invoke(call.owner, call.method);
             }
         }
 
@@ -468,7 +466,7 @@ namespace UnityEngine.StandIn
 
         #region Cloning
 
-        internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Transform parent, bool worldSpace)
         {
             if (original == null)
             {
@@ -510,8 +508,6 @@ namespace UnityEngine.StandIn
                 Register(go);
             }
             if (parent != null) clone.transform.SetParent(parent, worldSpace);
-            if (position.HasValue) clone.transform.position = position.Value;
-            if (rotation.HasValue) clone.transform.rotation = rotation.Value;
             if (!BuildingAsset)
             {
                 foreach (MonoBehaviour mb in map.Values.OfType<MonoBehaviour>()) s_Behaviours.Add(mb);
