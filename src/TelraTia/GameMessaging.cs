@@ -114,6 +114,7 @@ namespace TelraTia
 
         public void SendMessage(int msg, object param = null)
         {
+            bool isNestedSend = m_IsSendingMessage;
             m_IsSendingMessage = true;
 
             List<MessageHandler> handlerList = null;
@@ -131,6 +132,13 @@ namespace TelraTia
                     else
                         msgHandler.m_Handler.HandleMessage(msg, param);
                 }
+            }
+
+            // A send made by a handler leaves the flag and the cleanup to the send around it,
+            // which is still enumerating.
+            if (isNestedSend)
+            {
+                return;
             }
 
             // Cleared before cleanup, so the RemoveHandler and AddHandler calls below change the

@@ -27,6 +27,9 @@ namespace Game.Tests
 
             [DeepLink("test://Path", true)]
             private static void WholePath(string path) { Calls.Add("path " + path); }
+
+            [DeepLink("test://Hug")]
+            public static void Hug() { Calls.Add("hug"); }
         }
 
         /// <summary>Opens the links through the game's deep-link manager; returns the lines printed.</summary>
@@ -54,9 +57,9 @@ namespace Game.Tests
         [Fact]
         public void ALinkGoesToTheHandlerOfItsHostAndSegmentCount()
         {
-            var lines = Open("test://pet", "TEST://Pet/Rex", "test://pet/Rex/3", "test://path/a/b/c", "{\"url\": \"test://pet/Max\"}");
+            var lines = Open("test://pet", "TEST://Pet/Rex", "test://pet/Rex/3", "test://path/a/b/c", "{\"url\": \"test://pet/Max\"}", "test://hug");
 
-            Assert.Equal(new[] { "pet", "pet Rex", "pet Rex x3", "path a/b/c", "pet Max" }, TestLinks.Calls);
+            Assert.Equal(new[] { "pet", "pet Rex", "pet Rex x3", "path a/b/c", "pet Max", "hug" }, TestLinks.Calls);
             Assert.Empty(lines);
         }
 

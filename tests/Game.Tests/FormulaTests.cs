@@ -32,6 +32,7 @@ namespace Game.Tests
                 Assert.Equal(5f, MathEvaluator.EvaluateEquation("2.5 * 2"));
                 Assert.Equal(-1f, MathEvaluator.EvaluateEquation("(1 - 2) ^ 3"));
                 Assert.Equal(7f, MathEvaluator.EvaluateEquation("1 + 2 * 3"));
+                Assert.Equal(2f, MathEvaluator.EvaluateEquation("(1 + 2) - 1"));
             }
             finally
             {

@@ -41,7 +41,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ASplitLayoutGivesTheImageSideItsRatioAndBothSidesTheImagesAspect()
+        public void ASplitLayoutGivesTheImageSideItsRatioAndBothSidesTheImagesAspectAndASideAloneItsActiveShare()
         {
             RectTransform parent = Build.Rect("Parent", null, Vector2.zero, new Vector2(410f, 300f));
             parent.gameObject.SetActive(false);
@@ -57,7 +57,8 @@ namespace Game.Tests
             Build.Set(layout, "m_LeftTransform", left);
             Build.Set(layout, "m_RightTransform", right);
             Build.Set(layout, "m_LeftChildren", new List<RectTransform> { image.rectTransform });
-            Build.Set(layout, "m_RightChildren", new List<RectTransform> { Child(right, "Text", 0f, 0f) });
+            RectTransform caption = Child(right, "Caption", 0f, 0f);
+            Build.Set(layout, "m_RightChildren", new List<RectTransform> { Child(right, "Text", 0f, 0f), caption });
 
             parent.gameObject.SetActive(true);
             InProcessGame.Run("wait 0.1");
@@ -65,6 +66,15 @@ namespace Game.Tests
             Assert.Equal(new Vector2(300f, 150f), left.sizeDelta);
             Assert.Equal(new Vector2(100f, 150f), right.sizeDelta);
             Assert.Equal(150f, split.GetComponent<LayoutElement>().preferredHeight);
+
+            image.gameObject.SetActive(false);
+            caption.gameObject.SetActive(false);
+            InProcessGame.Run("wait 0.1");
+            Assert.Equal(new Vector2(410f, 100f), right.sizeDelta);
+            image.gameObject.SetActive(true);
+            caption.gameObject.SetActive(true);
+            InProcessGame.Run("wait 0.1");
+            Assert.Equal(new Vector2(300f, 150f), left.sizeDelta);
         }
 
         [Fact]
@@ -86,7 +96,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AColorRampPutsItsTextureOnACopyOfTheMaterialAndGivesTheSourceBackWhenDisabled()
+        public void AColorRampPutsItsTextureOnACopyOfTheMaterialAndGivesTheSourceBackWhenDisabledUntilEnabled()
         {
             GameObject go = Build.Object("Ramped");
             go.SetActive(false);
@@ -107,6 +117,8 @@ namespace Game.Tests
             ramp.enabled = false;
             Assert.Same(source, renderer.material);
             Assert.Null(Property(source, "_RampTex"));
+            ramp.enabled = true;
+            Assert.Same(texture, Property(renderer.material, "_RampTex"));
         }
 
         /// <summary>What the material holds under the property; the game only sets it, and the stand-in shows nothing of it.</summary>

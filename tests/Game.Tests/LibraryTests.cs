@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using TelraTia;
 using TelraTia.Drawing;
 using TelraTia.Extensions;
@@ -19,8 +20,9 @@ namespace Game.Tests
         {
             private readonly List<string> m_Heard;
             private readonly string m_Name;
+            public System.Action Then;
             public Listener(List<string> heard, string name) { m_Heard = heard; m_Name = name; }
-            public void HandleMessage(int msg, object param) { m_Heard.Add(m_Name + param); }
+            public void HandleMessage(int msg, object param) { m_Heard.Add(m_Name + param); Then?.Invoke(); }
         }
 
         public class Colour : TypeSafeEnum
@@ -44,6 +46,30 @@ namespace Game.Tests
 
             Assert.Equal(new[] { "high!", "low!", "low?" }, heard);
             GameMessaging.Instance.RemoveHandler(low, 7);
+        }
+
+        [Fact]
+        public void AHandlerThatSendsAndThenAddsAHandlerAddsItForLaterMessages()
+        {
+            var heard = new List<string>();
+            var outer = new Listener(heard, "outer");
+            var inner = new Listener(heard, "inner");
+            var late = new Listener(heard, "late");
+            outer.Then = () => { outer.Then = null; GameMessaging.Instance.SendMessage(9, "?"); GameMessaging.Instance.AddHandler(late, 8, 1); };
+            GameMessaging.Instance.AddHandler(outer, 8, 2);
+            GameMessaging.Instance.AddHandler(inner, 9);
+            try
+            {
+                GameMessaging.Instance.SendMessage(8, "!");
+                GameMessaging.Instance.SendMessage(8, ".");
+                Assert.Equal(new[] { "outer!", "inner?", "outer.", "late." }, heard);
+            }
+            finally
+            {
+                GameMessaging.Instance.RemoveHandler(outer, 8);
+                GameMessaging.Instance.RemoveHandler(late, 8);
+                GameMessaging.Instance.RemoveHandler(inner, 9);
+            }
         }
 
         [Fact]
@@ -74,6 +100,11 @@ namespace Game.Tests
             dictionary.OnBeforeSerialize();
             dictionary.OnAfterDeserialize();
             Assert.Same(puppy, dictionary["puppy"]);
+
+            var masks = new TelraTia.BelnoTra.Styles.PlatformStyleMaskDictionary();
+            Host.Build.Set(masks, "m_KeyValuePairList", new[] { RuntimePlatform.Android, RuntimePlatform.LinuxPlayer, RuntimePlatform.Android }.Select(p => new TelraTia.BelnoTra.Styles.PlatformStyleMaskPair { Key = p }).ToList());
+            masks.OnAfterDeserialize();
+            Assert.Equal(3, masks.Count);
         }
 
         [Fact]

@@ -1,9 +1,12 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using TelraTia.NativeUtilities.NativeWebView;
 using TelraTia.Configurations;
 using TelraTia.Settings.Configurations;
 using TelraTia.Settings.Help;
+using TelraTia.Settings.Views;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -93,6 +96,30 @@ namespace Game.Tests
             string closed = InProcessGame.Run("tap DialogConfirm", "wait 0.5", "screen");
             Assert.Contains("[scene] unloaded Dialog\n", closed);
             Assert.Contains("SettingsTitle", closed);
+
+            // The native side may also report that pages are not restricted.
+            NativeWebViewRestrictionsHandler.Instance.SendMessage("SafariRestrictedMessage", "false");
+            Assert.DoesNotContain("[scene] loaded Dialog", InProcessGame.Run("wait 0.5"));
+        }
+
+        [Fact]
+        public void AConfigurationUpdateWhileSettingsAreOpenInsertsItsCustomButtonOnce()
+        {
+            var config = (SettingsConfiguration)typeof(SettingsView).Assembly.GetType("TelraTia.Settings.Initialization.SettingsInitializer").GetProperty("Configuration").GetValue(null);
+            MethodInfo updated = typeof(DynamicConfiguration).GetMethod("OnUpdatedFromServer", BindingFlags.NonPublic | BindingFlags.Instance);
+            OpenSettings();
+            Transform content = GameObject.Find("Row00").transform.parent;
+            config.CustomButtons.Add(new GameObject("Row03Extra"));
+            try
+            {
+                updated.Invoke(config, null);
+                updated.Invoke(config, null);
+                Assert.Equal(7, content.childCount);
+            }
+            finally
+            {
+                config.CustomButtons.Clear();
+            }
         }
 
         [Fact]

@@ -273,9 +273,9 @@ namespace TelraTia.Math
 			{
 				if(infix[i] != ' ')
 				{
-					// '-' starts a number only when no operand is pending. In "3-2" it is
-					// subtraction, and in "2*-3" it is a sign.
-					if((infix[i] >= '0' && infix[i] <= '9') || infix[i] == '.' || (string.IsNullOrEmpty(operand) && infix[i] == '-'))
+					// '-' starts a number only when no operand is pending and no group has just
+					// closed. In "3-2" and "(1+2)-1" it is subtraction, and in "2*-3" it is a sign.
+					if((infix[i] >= '0' && infix[i] <= '9') || infix[i] == '.' || (string.IsNullOrEmpty(operand) && infix[i] == '-' && !infix.Substring(0, i).TrimEnd().EndsWith(")")))
 					{
 						operand += infix[i];
 					}

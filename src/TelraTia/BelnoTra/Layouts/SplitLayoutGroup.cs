@@ -150,19 +150,21 @@ namespace TelraTia.BelnoTra.Layouts
             }
             else
             {
-                // One side is active, but both sides need active children
+                // One side is active, but both sides need active children. The serialized ratio
+                // stays as set, for the next pass with all children active.
+                float widthRatio = m_WidthRatio;
                 if (areRightChildrenActive)
                 {
-                    m_WidthRatio = (1f / m_RightChildren.Count) * rightCount / m_RightChildren.Count;
+                    widthRatio = (1f / m_RightChildren.Count) * rightCount;
                 }
                 else if (areLeftChildrenActive)
                 {
-                    m_WidthRatio = (1f / m_LeftChildren.Count) * leftCount / m_LeftChildren.Count;
+                    widthRatio = (1f / m_LeftChildren.Count) * leftCount;
                 }
 
                 float parentWidth = m_ParentRectTransform.rect.width - spacing;
 
-                float imageWidth = parentWidth * m_WidthRatio;
+                float imageWidth = parentWidth * widthRatio;
                 float imageHeight = imageWidth * m_ImageAspectRatio;
 
                 imageSize.y = imageHeight;

@@ -411,6 +411,11 @@ namespace TelraTia.BelnoTra.Styles
 			{
 				m_GrayscaleMaterial.SafeDestroy();
 			}
+
+			if (m_GrayscaleBudgeSpriteMaterial != null)
+			{
+				m_GrayscaleBudgeSpriteMaterial.SafeDestroy();
+			}
 		}
 
 		#endregion

@@ -23,9 +23,14 @@ namespace TelraTia.BelnoTra.Styles
                 }
                 else
                 {
-                    // A repeated platform is stored under its value plus its list index, so the
-                    // pair stays visible; that shifted key can still collide and make Add throw.
-                    Add((RuntimePlatform)m_KeyValuePairList[i].Key + i, m_KeyValuePairList[i].Value);
+                    // A repeated platform is stored under its value plus its list index, or the
+                    // next free value after that, so the pair stays visible.
+                    RuntimePlatform key = (RuntimePlatform)m_KeyValuePairList[i].Key + i;
+                    while (ContainsKey(key))
+                    {
+                        key++;
+                    }
+                    Add(key, m_KeyValuePairList[i].Value);
                 }
             }
         }

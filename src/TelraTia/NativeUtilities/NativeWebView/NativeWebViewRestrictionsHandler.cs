@@ -42,9 +42,11 @@ namespace TelraTia.NativeUtilities.NativeWebView
         /// <param name="value">The restriction message could be either "true" OR "false"</param>
         private void SafariRestrictedMessage( string value )
         {
-            // The value argument is ignored; any message, "true" or "false", shows the same
-            // dialog.
-            BuildDialogBox("CONFIRM_BUTTON_MSG", "SETTINGS_SAFARI_RESTRICTED");
+            // Only "true" tells of restricted pages; "false" shows nothing.
+            if (value == "true")
+            {
+                BuildDialogBox("CONFIRM_BUTTON_MSG", "SETTINGS_SAFARI_RESTRICTED");
+            }
         }
 
         /// <summary>

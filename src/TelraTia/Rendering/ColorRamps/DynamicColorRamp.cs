@@ -46,6 +46,14 @@ namespace TelraTia.Rendering.ColorRamps
             UpdateMaterial();
         }
 
+        /// <summary>
+        /// Builds the copy again after OnDisable gave the source back.
+        /// </summary>
+        void OnEnable()
+        {
+            UpdateMaterial();
+        }
+
         void OnDisable()
         {
             if (m_Renderer != null && m_SourceMaterial != null)

@@ -28,6 +28,8 @@ namespace TelraTia.Settings.Views
 
         private SettingsSection[] m_Sections = null;
 
+        private bool m_AreCustomButtonsInserted = false;
+
         #endregion Data Members
 
         #region Methods
@@ -86,10 +88,10 @@ namespace TelraTia.Settings.Views
 
         private void ApplyCustomButtons(SettingsConfiguration config)
         {
-            // Runs on every configuration update, so each update instantiates the custom buttons
-            // again.
-            if (config.CustomButtons.Count > 0)
+            // Runs on every configuration update; the custom buttons are inserted only once.
+            if (config.CustomButtons.Count > 0 && !m_AreCustomButtonsInserted)
             {
+                m_AreCustomButtonsInserted = true;
                 for (int i = 0; i < config.CustomButtons.Count; i++)
                 {
                     GameObject button = Object.Instantiate(config.CustomButtons[i]) as GameObject;

@@ -81,10 +81,9 @@ namespace TelraTia.Utilities.DeepLinks
 			IEnumerable<Type> types = INTERFACE_TYPE.GetDerivedTypes();
 			foreach (var type in types)
 			{
-				// Public is not in these flags, so only non-public methods are scanned. Instance
-				// methods are included so a non-static [DeepLink] method is reported instead of
-				// silently ignored.
-				var methods = type.GetMethods(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+				// Public and non-public methods are scanned. Instance methods are included so a
+				// non-static [DeepLink] method is reported instead of silently ignored.
+				var methods = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
 				foreach (var method in methods.Where(method => method.GetCustomAttributes(ATTRIBUTE_TYPE, false).Length > 0).ToArray())
 				{
 					var att = (DeepLinkAttribute[])method.GetCustomAttributes(ATTRIBUTE_TYPE, true);

@@ -1,7 +1,7 @@
 namespace TelraTia.Utilities.DeepLinks
 {
 	/// <summary>
-	/// Marks a class whose non-public static [DeepLink] methods handle deep links; DeepLinkHandler
+	/// Marks a class whose static [DeepLink] methods handle deep links; DeepLinkHandler
 	/// finds them by reflection.
 	/// </summary>
 	public interface IDeepLinkHandler
