@@ -14,7 +14,8 @@ public class ADS_Center : MonoBehaviour
     bool isShow;
     void Awake()
     {
-        // The last instance to awake takes Instance, with no duplicate check.
+        // A copy in a scene loaded again leaves the kept instance alone.
+        if (Instance != null && Instance != this) { DestroyImmediate(gameObject); return; }
         Instance = this;
         DontDestroyOnLoad(this);
     }
@@ -49,6 +50,8 @@ public class ADS_Center : MonoBehaviour
         // Missing "Yes" or "Title" children are skipped rather than raising errors.
         if (_TipPanl.transform.Find("Yes") != null)
         {
+            // A panel closed another way still holds its last action, which this one replaces.
+            _TipPanl.transform.Find("Yes").GetComponent<Button>().onClick.RemoveAllListeners();
             _TipPanl.transform.Find("Yes").GetComponent<Button>().onClick.AddListener(() =>
             {
                 if (showVideo)

@@ -61,9 +61,11 @@ public class BudgeInternetReachability : MonoBehaviour
 
         StopAllCoroutines();
 
-        // Any destroyed instance clears the static reference, even one that is not the current
-        // instance.
-        m_Instance = null;
+        // Only the current instance clears the static reference.
+        if (m_Instance == this)
+        {
+            m_Instance = null;
+        }
     }
 
     public void RegisterCallback(OnReacheabiltyChanged callback)

@@ -204,9 +204,12 @@ public static class DelayCall
         // queue and run on the following pass.
         if (m_DelayedInvoke != null)
         {
-            // An exception from one delegate in a multicast list stops the rest of that list from
-            // running.
-            InvokeCallback(m_DelayedInvoke);
+            // Each delegate of the multicast list runs on its own, so one that throws does not stop
+            // the rest.
+            foreach (DelayedDelegate callback in m_DelayedInvoke.GetInvocationList())
+            {
+                InvokeCallback(callback);
+            }
         }
         m_DelayedInvoke = m_QueuedDelayedInvoke;
         m_QueuedDelayedInvoke = null;

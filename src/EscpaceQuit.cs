@@ -21,6 +21,8 @@ public class EscpaceQuit : MonoBehaviour
     public List<GameObject> Quit_OnPanl = new List<GameObject>();
     void Awake()
     {
+        // A copy in a scene loaded again leaves the kept router alone.
+        if (Instace != null && Instace != this) { DestroyImmediate(gameObject); return; }
         Instace = this;
         DontDestroyOnLoad(this);
     }

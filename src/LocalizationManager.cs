@@ -65,8 +65,8 @@ public class LocalizationManager
 
   /// <summary>
   /// Keys are upper-case hardware language codes with hyphens; SetupLocalization upper-cases before
-  /// lookup. "ES-419" maps to country "LA", and plain "ZH-CN" is routed to the ZH-HANT language
-  /// code.
+  /// lookup. "ES-419" maps to country "LA"; plain "ZH-CN" and "ZH-SG" keep the simplified ZH
+  /// language code, the other plain Chinese regions take ZH-HANT.
   /// </summary>
   static readonly Dictionary<string, LocalizationManager.LanguageDialectOverride> LANGUAGE_DIALECT_OVERRIDE
     = new Dictionary<string, LanguageDialectOverride>()
@@ -80,7 +80,7 @@ public class LocalizationManager
       { "FR-CA", new LanguageDialectOverride("FR", "CA") },
       { "FR-FR", new LanguageDialectOverride("FR", "FR") },
       { "PT-BR", new LanguageDialectOverride("PT", "BR") },
-      { "ZH-CN", new LanguageDialectOverride("ZH-HANT", "CN") },
+      { "ZH-CN", new LanguageDialectOverride("ZH", "CN") },
       { "ZH-HANT-CN", new LanguageDialectOverride("ZH-HANT", "CN") },
       { "ZH-HANT-HK", new LanguageDialectOverride("ZH-HANT", "HK") },
       { "ZH-HANT-MO", new LanguageDialectOverride("ZH-HANT", "MO") },
@@ -88,7 +88,7 @@ public class LocalizationManager
       { "ZH-HANT-TW", new LanguageDialectOverride("ZH-HANT", "TW") },
       { "ZH-HK", new LanguageDialectOverride("ZH-HANT", "HK") },
       { "ZH-MO", new LanguageDialectOverride("ZH-HANT", "MO") },
-      { "ZH-SG", new LanguageDialectOverride("ZH-HANT", "SG") },
+      { "ZH-SG", new LanguageDialectOverride("ZH", "SG") },
       { "ZH-TW", new LanguageDialectOverride("ZH-HANT", "TW") }
     };
 

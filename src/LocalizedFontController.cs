@@ -66,8 +66,10 @@ public class LocalizedFontController : MonoBehaviour
 					}
 				}
 
-				// initialize the m_Instance and add LocalizedFontController to the gameObject
-				if( go.GetComponent< LocalizedFontController >( ) == null )
+				// initialize the m_Instance, from a controller that has not run its Awake yet, or
+				// add LocalizedFontController to the gameObject
+				m_Instance = go.GetComponent< LocalizedFontController >( );
+				if( m_Instance == null )
 				{
 					// AddComponent runs Awake immediately, which also sets m_Instance and marks
 					// the object persistent.
@@ -90,10 +92,10 @@ public class LocalizedFontController : MonoBehaviour
 	void Awake( )
 	{
 		// if instance is new, then this becomes something that we'll keep even after scene switching
-		if( m_Instance == null )
+		if( m_Instance == null || m_Instance == this )
 		{
-			// Only the first instance registers and survives scene loads; later ones stay
-			// unregistered.
+			// Only the first instance, or the one the getter found before its Awake, registers
+			// and survives scene loads; later ones stay unregistered.
 			m_Instance = this;
 
 			DontDestroyOnLoad( gameObject );

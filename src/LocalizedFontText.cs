@@ -52,6 +52,9 @@ public class LocalizedFontText : MonoBehaviour
 
 		if( m_TextMesh != null )
 		{
+			// The requested size is the one that a language change scales from.
+			m_InitialCharacterSize = characterSize;
+
 			// get the localized font data
 			LocalizedFontData fontData = LocalizedFontController.Instance.GetLocalizedFontData( m_InitialFont );
 			
@@ -65,6 +68,7 @@ public class LocalizedFontText : MonoBehaviour
                 if (m_BoundedText != null)
                 {
                     // Sets rather than multiplies, so repeated calls do not compound the scale.
+                    m_InitialCharacterSizeMin = characterSize;
                     m_BoundedText.m_CharacterSizeMin = characterSize * fontData.m_LocalizedFontScale;
 
                     // update the bounded text now
@@ -73,6 +77,11 @@ public class LocalizedFontText : MonoBehaviour
 
                 // Size change resets the object scale to the configured default.
                 transform.localScale = m_DefaultObjectScale;
+			}
+			// else no localized font: the size as requested
+			else
+			{
+				m_TextMesh.characterSize = characterSize;
 			}
 		}
 	}

@@ -21,8 +21,8 @@ public static class NativeMoviePlayer
     }
 
     /// <summary>
-    /// Opens the movie player over the current view with the resource; the callback hears how the
-    /// player closed.
+    /// Opens the movie player over the current view with the resource; the callback hears when the
+    /// player closes without the movie being skipped or completed.
     /// </summary>
     public static void Play(TelraTia.VideoResources.VideoResource resource, System.Action<string> callback)
     {

@@ -256,6 +256,8 @@ public class NativeMoviePlayerView : View
         // Set before the flow action so that a pending resume restart will not replay a finished
         // movie.
         m_SkippedOrCompleted = true;
+        // Cleared so that closing the view does not report a close without skip or completion.
+        m_MovieActionCallback = null;
 
         NativeMoviePlayerWorker_Android.Close();
 
@@ -280,6 +282,7 @@ public class NativeMoviePlayerView : View
         }
 
         m_SkippedOrCompleted = true;
+        m_MovieActionCallback = null;
 
         NativeMoviePlayerWorker_Android.Close();
 

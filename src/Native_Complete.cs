@@ -31,6 +31,8 @@ public class Native_Complete : MonoBehaviour
 
     void OnDisable()
     {
+        // A close still pending would shut the ad of the next enable early; OnEnable sets it again.
+        CancelInvoke();
         AudioListener.volume = 1;
         CytarenSdk.Instance.CloseBigNative();
         CytarenSdk.Instance.LoadBigNativeNormal();

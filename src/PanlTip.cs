@@ -30,14 +30,14 @@ public class TipPanl : MonoBehaviour
     void OnValidate()
     {
 
-        // While Editing is set, the copy is skipped so theme arrays can change without being
-        // applied.
-        if (Editing) { return; }
+        // While Editing is set, or the chosen theme is not in the array yet, the copy is skipped
+        // so theme arrays can change without being applied.
+        if (Editing || Themes.Length <= (int)Theme) { return; }
         Panls[0] = this.GetComponent<Image>();
         Panls[1] = this.transform.Find("Yes").GetComponent<Image>();
         Panls[2] = this.transform.Find("No").GetComponent<Image>();
 
-        // A, B and C map to Themes[0], [1] and [2], so Themes needs at least that many entries.
+        // A, B and C map to Themes[0], [1] and [2].
         switch (Theme)
         {
             case ThemeType.A:

@@ -210,12 +210,13 @@ public class SaveManager : MonoBehaviour
     }
 
     /// Clean up references.
-    /// Remove singleton instance.
+    /// Remove singleton instance and its loaded flag, so that the next instance loads again.
     private void OnDestroy()
     {
         if (m_Instance == this)
         {
             m_Instance = null;
+            m_Loaded = false;
         }
 
         m_CloudKeys.Clear();
@@ -521,7 +522,10 @@ public class SaveManager : MonoBehaviour
     // Save threadsafe value.
     public void SaveThreadSafe(string key, object val)
     {
-        m_SaveQueue.Enqueue(new KeyValuePair<string, object>(key, val));
+        lock (m_SaveQueue)
+        {
+            m_SaveQueue.Enqueue(new KeyValuePair<string, object>(key, val));
+        }
     }
 
     // END Save Methods -----------------------------------------------------------
@@ -733,29 +737,32 @@ public class SaveManager : MonoBehaviour
     /// sends them to the save out save method objects as necessary.
     private void WaitForSaves()
     {
-        if (m_SaveQueue.Count > 0)
+        lock (m_SaveQueue)
         {
-            KeyValuePair<string, object> kvp = m_SaveQueue.Dequeue();
-
-            if (!kvp.Equals(default(KeyValuePair<string, object>)))
+            if (m_SaveQueue.Count > 0)
             {
-                System.Type valType = kvp.Value.GetType();
+                KeyValuePair<string, object> kvp = m_SaveQueue.Dequeue();
 
-                if (valType == typeof(int))
+                if (!kvp.Equals(default(KeyValuePair<string, object>)))
                 {
-                    Save(kvp.Key, (int)kvp.Value);
-                }
-                else if (valType == typeof(float))
-                {
-                    Save(kvp.Key, (float)kvp.Value);
-                }
-                else if (valType == typeof(bool))
-                {
-                    Save(kvp.Key, (bool)kvp.Value);
-                }
-                else if (valType == typeof(string))
-                {
-                    Save(kvp.Key, (string)kvp.Value);
+                    System.Type valType = kvp.Value.GetType();
+
+                    if (valType == typeof(int))
+                    {
+                        Save(kvp.Key, (int)kvp.Value);
+                    }
+                    else if (valType == typeof(float))
+                    {
+                        Save(kvp.Key, (float)kvp.Value);
+                    }
+                    else if (valType == typeof(bool))
+                    {
+                        Save(kvp.Key, (bool)kvp.Value);
+                    }
+                    else if (valType == typeof(string))
+                    {
+                        Save(kvp.Key, (string)kvp.Value);
+                    }
                 }
             }
         }

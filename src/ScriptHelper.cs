@@ -44,7 +44,8 @@ public class ScriptHelper : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		if (!ScriptManager.IsInstanceNull)
+		// Only the registered instance unregisters: a second one never registered.
+		if (m_Instance == this && !ScriptManager.IsInstanceNull)
 		{
 			ScriptManager.Instance.UnregisterListener("ScriptHelper");
 		}

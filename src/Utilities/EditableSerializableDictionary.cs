@@ -166,7 +166,7 @@ namespace Utilities
 		/// </param>
 		public bool Contains (KeyValuePair<TKey,TValue> item)
 		{
-			return ((IDictionary)m_Dictionary).Contains( item );
+			return ((ICollection<KeyValuePair<TKey,TValue>>)m_Dictionary).Contains( item );
 		}
 
 		/// <summary>
@@ -191,7 +191,7 @@ namespace Utilities
 		/// </param>
 		public bool Remove (KeyValuePair<TKey,TValue> item)
 		{
-			return m_Dictionary.Remove( item.Key );
+			return ((ICollection<KeyValuePair<TKey,TValue>>)m_Dictionary).Remove( item );
 		}
 
 		/// <summary>

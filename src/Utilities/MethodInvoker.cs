@@ -20,11 +20,11 @@ namespace Utilities
         /// <typeparam name="T"></typeparam>
         public static void CallMethodWithNameContaining<T>(T instance, string methodName, object[] param)
         {
-            string typeName = instance.GetType().Name;
+            string typeName = instance.GetType().AssemblyQualifiedName;
 
             if (!m_MethodInfos.ContainsKey(typeName))
             {
-                MethodInfo[] methodsInfos = typeof(T).GetMethods
+                MethodInfo[] methodsInfos = instance.GetType().GetMethods
                     (BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
                 m_MethodInfos.Add(typeName, methodsInfos);
             }

@@ -244,6 +244,7 @@ namespace UnityEngine
         public void StopAllCoroutines() { StandIn.Engine.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { StandIn.Engine.AddInvoke(this, methodName, time); }
+        public void CancelInvoke() { StandIn.Engine.CancelInvoke(this); }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -73,6 +73,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TipPanelClosedWithNoThenShownAgainRunsOnlyTheNewActionOnYes()
+        {
+            int first = 0, second = 0;
+            ADS_Center.Instance.TipPanl(() => first++, "First?", false);
+            InProcessGame.Run("tap No");
+            ADS_Center.Instance.TipPanl(() => second++, "Second?", false);
+            InProcessGame.Run("tap Yes");
+
+            Assert.Equal((0, 1), (first, second));
+        }
+
+        [Fact]
+        public void AdCentreAndBackKeyRouterStayOneWhenTheirSceneLoadsAgain()
+        {
+            ADS_Center center = ADS_Center.Instance;
+            EscpaceQuit router = EscpaceQuit.Instace;
+
+            SceneManager.LoadScene(Scenes.First, LoadSceneMode.Additive);
+            InProcessGame.Run("wait 0.1");
+
+            Assert.Same(center, ADS_Center.Instance);
+            Assert.Same(router, EscpaceQuit.Instace);
+            Assert.Single(Object.FindObjectsOfType(typeof(ADS_Center)));
+            Assert.Single(Object.FindObjectsOfType(typeof(EscpaceQuit)));
+        }
+
+        [Fact]
         public void BackKeyRunsTheOpenPanelsActionAndSkipsPanelsDestroyedWithTheirScene()
         {
             var gone = new GameObject("Gone");

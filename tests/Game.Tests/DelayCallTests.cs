@@ -14,6 +14,7 @@ namespace Game.Tests
         public void DelayedCallsFireAfterTheirTimeAndCancel()
         {
             int fired = 0, framed = 0;
+            DelayCall.ByOneFrame(() => throw new System.InvalidOperationException());
             DelayCall.ByOneFrame(() => framed++);
             int first = DelayCall.BySeconds(0.2f, () => fired++);
             int cancelled = DelayCall.BySeconds(0.2f, () => fired += 100);

@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using TelraTia.VideoResources;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -5,7 +9,7 @@ namespace Game.Tests
     /// <summary>
     /// The launch: the start-up notice, the privacy consent, the title screen and the intro movie.
     /// </summary>
-    public class LaunchTests
+    public class LaunchTests : InProcessTest
     {
         private static string Between(string output, string from, string to)
         {
@@ -57,6 +61,22 @@ namespace Game.Tests
             Assert.Contains("[flurry] event Movie_Playback_Completed {Video=Intro}", completed);
             Assert.Contains("[scene] unloaded IntroMovie", completed);
             Assert.Contains("[audio] play Audio/VO/Menu/Menu_GameTitle", completed);
+        }
+
+        [Fact]
+        public void AMovieCallerHearsOfACloseButNotOfASkip()
+        {
+            var heard = new List<string>();
+            var intro = Resources.Load("Videos/Intro") as VideoResource;
+            NativeMoviePlayer.Play(intro, heard.Add);
+            InProcessGame.Run("wait 1");
+            FlowManager.Instance.TriggerAction("CLOSE", null, null, LoadSceneMode.Additive);
+            InProcessGame.Run("wait 1");
+            Assert.Equal(new[] { NativeMoviePlayerView.ON_MOVIE_PLAYER_CLOSED }, heard);
+
+            NativeMoviePlayer.Play(intro, heard.Add);
+            InProcessGame.Run("wait 1", "tap SkipButton", "wait 2");
+            Assert.Single(heard);
         }
     }
 }

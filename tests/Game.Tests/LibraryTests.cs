@@ -74,6 +74,26 @@ namespace Game.Tests
             dictionary.OnBeforeSerialize();
             dictionary.OnAfterDeserialize();
             Assert.Same(puppy, dictionary["puppy"]);
+            Assert.True(dictionary.Contains(new KeyValuePair<string, GameObject>("puppy", puppy)));
+        }
+
+        private class Toy { }
+
+        private class Ball : Toy
+        {
+            public int Bounces;
+            private void OnBounce() { Bounces++; }
+        }
+
+        [Fact]
+        public void MethodsOfTheInstancesOwnTypeAreCalledByName()
+        {
+            var ball = new Ball();
+            Toy toy = ball;
+
+            Utilities.MethodInvoker.CallMethodWithNameContaining(toy, "Bounce", null);
+
+            Assert.Equal(1, ball.Bounces);
         }
 
         [Fact]

@@ -24,6 +24,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMainlandChineseDeviceKeepsTheSimplifiedLocale()
+        {
+            string data = HostRun.NewDataDir();
+            HostRun.Run(new[] { "--locale", "zh_CN" }, data, "quit");
+
+            string prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(data, "PlayerPrefs.json"));
+            Assert.Contains("\"LOCALIZATION_CUSTOM_LOCALE\":{\"string\":\"ZH_CN\"}", prefs);
+        }
+
+        [Fact]
         public void SwrveResourceOverridesAShownString()
         {
             string data = HostRun.NewDataDir();
@@ -72,6 +82,37 @@ namespace Game.Tests
             Assert.Equal("Text", title.font.name);
             Assert.Equal(0.5f, title.characterSize, 3);
             Assert.Equal(0.5f, title.transform.localPosition.y, 3);
+        }
+
+        [Fact]
+        public void ASetSizeIsTakenWithoutALocalizedFontAndScaledByOne()
+        {
+            var text = new GameObject("Sized").AddComponent<TextMesh>();
+            text.font = Resources.Load<Font>("Fonts/Text");
+            text.gameObject.AddComponent<LocalizedFontText>().SetCharacterSize(0.3f);
+            Assert.Equal(0.3f, text.characterSize, 3);
+
+            LocalizationManager.Instance.ChangeLanguageTo(SystemLanguage.Japanese);
+            Assert.Equal(0.24f, text.characterSize, 3);
+            Object.DestroyImmediate(text.gameObject);
+        }
+
+        [Fact]
+        public void ATextWakingBeforeItsScenesFontControllerTakesItsFont()
+        {
+            Object.DestroyImmediate(GameObject.Find("LocalizedFontController"));
+            SceneManager.Register("FontsFirst", () =>
+            {
+                var text = new GameObject("Text").AddComponent<TextMesh>();
+                text.font = Resources.Load<Font>("Fonts/Text");
+                text.gameObject.AddComponent<LocalizedFontText>();
+                new GameObject("LocalizedFontController").AddComponent<LocalizedFontController>().m_LocalizedFontDataList.Add(
+                    new LocalizedFontData { m_DefaultFont = text.font, m_LocalizedFontKey = "EN", m_LocalizedFont = Resources.Load<Font>("Fonts/TextCJK") });
+            });
+            SceneManager.LoadScene("FontsFirst", LoadSceneMode.Additive);
+            SceneManager.RunPendingLoads();
+
+            Assert.Equal("TextCJK", GameObject.Find("Text").GetComponent<TextMesh>().font.name);
         }
 
         [Fact]

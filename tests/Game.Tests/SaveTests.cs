@@ -112,6 +112,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASaveManagerMadeAgainLoadsTheSignedFile()
+        {
+            StartRun(HostRun.NewDataDir());
+            SaveManager.Instance.AddEncryptedKey("Gems");
+            SaveManager.Instance.Save("Gems", 12);
+            SaveManager.Instance.Save();
+            Object.DestroyImmediate(SaveManager.Instance.gameObject);
+
+            SaveManager.Instance.AddEncryptedKey("Gems");
+            Assert.Equal(12, SaveManager.Instance.Load("Gems", 0));
+        }
+
+        [Fact]
         public void ADuplicateSaveManagerLeavesTheFirstInPlace()
         {
             StartRun(HostRun.NewDataDir());

@@ -35,6 +35,7 @@ namespace Game.Tests
             var puppy = new Puppy();
             ScriptManager.Instance.RegisterListener("Puppy", puppy);
             Assert.False(ScriptHelper.Instance == null);
+            UnityEngine.Object.DestroyImmediate(new UnityEngine.GameObject("Copy").AddComponent<ScriptHelper>().gameObject);
             ScriptManager.Instance.m_EventScript = "Scripts/Waits";
             ScriptManager.Instance.LoadEventScript();
 
