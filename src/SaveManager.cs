@@ -210,12 +210,13 @@ public class SaveManager : MonoBehaviour
     }
 
     /// Clean up references.
-    /// Remove singleton instance.
+    /// Remove singleton instance and its loaded flag, so that the next instance loads again.
     private void OnDestroy()
     {
         if (m_Instance == this)
         {
             m_Instance = null;
+            m_Loaded = false;
         }
 
         m_CloudKeys.Clear();
@@ -521,7 +522,10 @@ public class SaveManager : MonoBehaviour
     // Save threadsafe value.
     public void SaveThreadSafe(string key, object val)
     {
-        m_SaveQueue.Enqueue(new KeyValuePair<string, object>(key, val));
+        lock (m_SaveQueue)
+        {
+            m_SaveQueue.Enqueue(new KeyValuePair<string, object>(key, val));
+        }
     }
 
     // END Save Methods -----------------------------------------------------------
@@ -735,7 +739,11 @@ public class SaveManager : MonoBehaviour
     {
         if (m_SaveQueue.Count > 0)
         {
-            KeyValuePair<string, object> kvp = m_SaveQueue.Dequeue();
+            KeyValuePair<string, object> kvp;
+            lock (m_SaveQueue)
+            {
+                kvp = m_SaveQueue.Dequeue();
+            }
 
             if (!kvp.Equals(default(KeyValuePair<string, object>)))
             {

@@ -100,11 +100,31 @@ namespace Game.Tests
             dictionary.OnBeforeSerialize();
             dictionary.OnAfterDeserialize();
             Assert.Same(puppy, dictionary["puppy"]);
+            Assert.True(dictionary.Contains(new KeyValuePair<string, GameObject>("puppy", puppy)));
 
             var masks = new TelraTia.BelnoTra.Styles.PlatformStyleMaskDictionary();
             Host.Build.Set(masks, "m_KeyValuePairList", new[] { RuntimePlatform.Android, RuntimePlatform.LinuxPlayer, RuntimePlatform.Android }.Select(p => new TelraTia.BelnoTra.Styles.PlatformStyleMaskPair { Key = p }).ToList());
             masks.OnAfterDeserialize();
             Assert.Equal(3, masks.Count);
+        }
+
+        private class Toy { }
+
+        private class Ball : Toy
+        {
+            public int Bounces;
+            private void OnBounce() { Bounces++; }
+        }
+
+        [Fact]
+        public void MethodsOfTheInstancesOwnTypeAreCalledByName()
+        {
+            var ball = new Ball();
+            Toy toy = ball;
+
+            Utilities.MethodInvoker.CallMethodWithNameContaining(toy, "Bounce", null);
+
+            Assert.Equal(1, ball.Bounces);
         }
 
         [Fact]
