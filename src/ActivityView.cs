@@ -366,7 +366,10 @@ public abstract class ActivityView : View
         }
 
         // Prevent the wish being drained during this overlay
-        PersistantObjetManager.Instance.HappinessManager.PauseDogDrainPenalty(m_DogData.DogType, true);
+        if(m_DogData != null)
+        {
+            PersistantObjetManager.Instance.HappinessManager.PauseDogDrainPenalty(m_DogData.DogType, true);
+        }
 
         // Set dog shadow state
         UpdateDogShadowState();
@@ -418,10 +421,13 @@ public abstract class ActivityView : View
         base.OnViewClosed();
 
         // Ensure the dog is focused on its wish again.
-        PersistantObjetManager.Instance.HappinessManager.PauseDogDrainPenalty(m_DogData.DogType, false);
-        // Both penalties are resumed whichever was paused, undoing OnViewLoaded and
-        // SetupDogWishPenalty.
-        PersistantObjetManager.Instance.HappinessManager.PauseDogWishPenalty(m_DogData.DogType, false);
+        if(m_DogData != null)
+        {
+            PersistantObjetManager.Instance.HappinessManager.PauseDogDrainPenalty(m_DogData.DogType, false);
+            // Both penalties are resumed whichever was paused, undoing OnViewLoaded and
+            // SetupDogWishPenalty.
+            PersistantObjetManager.Instance.HappinessManager.PauseDogWishPenalty(m_DogData.DogType, false);
+        }
     }
 
     /// <summary>
@@ -629,7 +635,9 @@ public abstract class ActivityView : View
     /// </summary>
     protected virtual void SetupWishBubble(bool withDelay, bool forceDisplay)
     {
-        // Requires m_CurrentDog to be set.
+        // Without a dog there is no bubble to show or hide.
+        if (m_CurrentDog == null)
+            return;
         if (IsActivityWish() || forceDisplay)
             m_CurrentDog.DisplayWishBubble(true, withDelay);
         else

@@ -77,9 +77,9 @@ public class BudgeAnimatedSprite : BudgeSprite
         {
             m_ClipId = value;
 
-			// Only the clip count is checked; the clip id is not range-checked, and the clip must
-			// have at least one frame or the index of frame 0 throws.
-			if(AnimationData.AnimationClips.Count > 0)
+			// Without data nothing is shown. Only the clip count is checked; the clip id is not
+			// range-checked, and the clip must have at least one frame or the index of frame 0 throws.
+			if(AnimationData != null && AnimationData.AnimationClips.Count > 0)
 			{
 	            // Set the first frame of the given clip by default.
 	            SwitchCollectionAndSprite(AnimationData.AnimationClips[m_ClipId].ClipFrames[0].SpriteAtlas, AnimationData.AnimationClips[m_ClipId].ClipFrames[0].SpriteId);

@@ -16,8 +16,7 @@ public class BudgeAnimationCurveSprite : BudgeSprite
 
 		set
 		{
-            // The cast truncates, so 2.9 shows sprite 2 here, while LateUpdate rounds the same
-            // value to 3.
+            // The cast truncates, so 2.9 shows sprite 2 here and in LateUpdate.
             m_AnimationSpriteId = value;
 
             // Just statically convert to int
@@ -32,9 +31,8 @@ public class BudgeAnimationCurveSprite : BudgeSprite
 	// LateUpdate is called once per frame
 	protected virtual void LateUpdate()
     {
-        // This runs every frame after animation, so the rounded value overrides the truncated one
-        // set by the property.
-        int newSpriteId = Mathf.RoundToInt(m_AnimationSpriteId);
+        // This runs every frame after animation, truncating as the property does.
+        int newSpriteId = (int)m_AnimationSpriteId;
 
         SpriteId = newSpriteId;
     }

@@ -419,7 +419,8 @@ public class Dog : SubjectObserver
 			return;
 		}
 
-		// Assigned before PlayDogBehaviour, which calls StopBehaviour.
+		// The running behaviour is stopped first, since stopping sets the flag back to true.
+		StopBehaviour();
 		m_PlayBarkSFX = playBarkSFX;		
 		PlayDogBehaviour(new BarkDogBehaviour(this, m_DogSpriteController));
 	}

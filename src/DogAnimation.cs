@@ -176,13 +176,15 @@ public class DogAnimation : Subject {
     }
 
     /// <summary>
-    /// The callback is cleared after calling so it fires at most once per Play.
+    /// The callback is cleared before calling so it fires at most once per Play, and a callback
+    /// that plays again keeps its new one.
     /// </summary>
     private void OnAnimationCompleted() {
         m_State = eState.NONE;
         if(m_OnAnimationCompleted != null) {
-            m_OnAnimationCompleted();
+            DogSpriteController.DogAnimationCompletedDelegate onAnimationCompleted = m_OnAnimationCompleted;
             m_OnAnimationCompleted = null;
+            onAnimationCompleted();
         }
     }
 

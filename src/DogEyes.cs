@@ -36,13 +36,13 @@ public class DogEyes : MonoBehaviour {
 
     public void SetEyesLookAtPosition(Vector3 lookAtPosition) {
         if(m_LeftEye != null && m_RightEye != null) {
-            Vector3 worldLeftEyeCenter = m_LeftEye.transform.TransformPoint(m_LeftEyeCenter);
+            Vector3 worldLeftEyeCenter = m_LeftEye.transform.parent.TransformPoint(m_LeftEyeCenter);
             // Depth is flattened to the target's so only screen-plane direction and distance
             // count.
             worldLeftEyeCenter.z = lookAtPosition.z;
             Vector3 leftEyeOffset = GetEyeOffset(lookAtPosition, worldLeftEyeCenter, m_LeftEyeRadius);
 
-            Vector3 worldRightEyeCenter = m_RightEye.transform.TransformPoint(m_RightEyeCenter);
+            Vector3 worldRightEyeCenter = m_RightEye.transform.parent.TransformPoint(m_RightEyeCenter);
             worldRightEyeCenter.z = lookAtPosition.z;
             Vector3 rightEyeOffset = GetEyeOffset(lookAtPosition, worldRightEyeCenter, m_RightEyeRadius);
 

@@ -168,12 +168,15 @@ public class HappinessManager : MonoBehaviour {
                 }
 
                 // The cooldown is checked before AddActionSuccessHappiness, so it reflects the
-                // state before this action is recorded.
-                if (dogData.HappinessData.IsCooldownOver(wishResult) == true) {
-                    PlayVOActionCompleted();
-                }
+                // state before this action is recorded; the line is chosen after it, from this
+                // action's increase and happiness.
+                bool isCooldownOver = dogData.HappinessData.IsCooldownOver(wishResult);
 
                 dogData.HappinessData.AddActionSuccessHappiness(wishResult);
+
+                if (isCooldownOver == true) {
+                    PlayVOActionCompleted();
+                }
             }
         }
         return wasWishGranted;

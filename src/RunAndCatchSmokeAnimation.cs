@@ -62,6 +62,12 @@ public class RunAndCatchSmokeAnimation : MonoBehaviour
 
     public void FlipLines(bool flipped = false)
     {
+        // Without lines there is nothing to flip.
+        if (m_Lines == null)
+        {
+            return;
+        }
+
         Vector3 scale = m_Lines.transform.localScale;
 
         // Sets x to exactly 1 or -1, dropping any other x scale.
@@ -168,8 +174,12 @@ public class RunAndCatchSmokeAnimation : MonoBehaviour
 
         if (linesParentAnchor != null && m_Smoke != null)
         {
-            m_LinesContainer.transform.parent = linesParentAnchor;
-            m_LinesContainer.transform.localPosition = new Vector3(0, 0, m_LinesContainer.transform.localPosition.z);
+            // Without lines the smoke plays alone.
+            if (m_LinesContainer != null)
+            {
+                m_LinesContainer.transform.parent = linesParentAnchor;
+                m_LinesContainer.transform.localPosition = new Vector3(0, 0, m_LinesContainer.transform.localPosition.z);
+            }
 
             m_Smoke.gameObject.SetActive(true);
             m_Smoke.m_AnimationCompleteDelegate = OnAnimationCompleted;

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Security;
 using Mono.Xml;
@@ -246,18 +247,17 @@ public class ScriptedEventLoader
 		}
 		else if (!MoveLateral(true))
 		{
-			// The callback gets the finished sequence's key before any following sequence starts.
+			// The callback gets the finished sequence's key before any following sequence starts,
+			// and may start one itself.
+			int finishedSequence = m_CurrentSequence;
+			m_CurrentEventNode = null;
 			if (m_SequenceCompleteCallback != null)
 			{
-				m_SequenceCompleteCallback(m_Sequences[m_CurrentSequence].Key);
+				m_SequenceCompleteCallback(m_Sequences[finishedSequence].Key);
 			}
 			// A blocking sequence stops here. A non-blocking one chains to the next sequence with
-			// no callback.
-			if (m_Sequences[m_CurrentSequence].IsBlocking)
-			{
-				m_CurrentEventNode = null;
-			}
-			else
+			// no callback, unless the callback started a sequence.
+			if (!m_Sequences[finishedSequence].IsBlocking && m_CurrentSequence == finishedSequence && m_CurrentEventNode == null)
 			{
 				PlayNextSequence();
 			}
@@ -303,14 +303,14 @@ public class ScriptedEventLoader
 			}
 			foreach (SecurityElement child in securityElement.Children)
 			{
-				// Unknown tags are skipped. Numbers are parsed with the current culture.
+				// Unknown tags are skipped. Numbers are parsed whatever the device's culture.
 				switch (child.Tag.ToLower())
 				{
 				case "int":
-					eventNode.Parameters.Add(int.Parse(child.Text));
+					eventNode.Parameters.Add(int.Parse(child.Text, CultureInfo.InvariantCulture));
 					break;
 				case "float":
-					eventNode.Parameters.Add(float.Parse(child.Text));
+					eventNode.Parameters.Add(float.Parse(child.Text, CultureInfo.InvariantCulture));
 					break;
 				case "bool":
 					eventNode.Parameters.Add(bool.Parse(child.Text));

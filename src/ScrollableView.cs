@@ -174,10 +174,10 @@ public class ScrollableView : Subject, ITouchable
 		if (zero.x != 0f || zero.y != 0f)
 		{
 			// Shrinks the box by the overshoot on one side and shifts its center by half, keeping
-			// the other edge fixed. For example, with size.y 12 at center 0 and orthographicSize
-			// 5, the top overshoots by 1, giving size 11 at center -0.5 with the top at 5.
+			// the other edge fixed. For example, with size.y 10 at center 1 and orthographicSize
+			// 5, the top overshoots by 1, giving size 9 at center 0.5 with the top at 5.
 			m_BoxCollider.center -= zero / 2f;
-			m_BoxCollider.size += zero;
+			m_BoxCollider.size -= new Vector3(Mathf.Abs(zero.x), Mathf.Abs(zero.y), 0f);
 		}
 	}
 

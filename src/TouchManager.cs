@@ -242,6 +242,7 @@ public class TouchManager : SingletonComponent<TouchManager>
 	private void ClearTouchManager()
 	{
 		m_TouchHandlers.Clear();
+		m_GameObjectTouchHandlerMap.Clear();
 		m_TouchHits.Clear();
 		m_ActiveTouchHandlers.Clear();
 		m_ActiveTouchHandlersToRemove.Clear();

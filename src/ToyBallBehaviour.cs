@@ -219,6 +219,8 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 	private void ResetLatestTouchPosition()
 	{
 		m_LatestPositionsTouchedIndex = 0;
+		// A release with no move in between throws from where the touch began.
+		m_LatestPositionsTouched[0] = m_LastTouchedPosition;
 	}
 
 	private void RandomlyPositionBallAndApplyForce()

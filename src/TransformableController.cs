@@ -176,10 +176,8 @@ public class TransformableController : Subject, ITouchable
 	protected override void OnDestroy()
 	{
 		base.OnDestroy();
-		if (m_HoldsFingerController)
-		{
-			m_FingerControllerTaken = false;
-		}
+		// A touch held at destruction gives back its second finger and the shared claim.
+		Reset();
 		if (m_TouchComponent != null)
 		{
 			m_TouchComponent.UnregisterTouchComponent();
@@ -318,8 +316,6 @@ public class TransformableController : Subject, ITouchable
 		{
 			return false;
 		}
-		m_FingerControllerTaken = true;
-		m_HoldsFingerController = true;
 		m_CurrentTouchedPosition = m_Camera.ScreenToWorldPoint(new Vector3(evt.position.x, evt.position.y, 0f));
 		// This is the XY offset from the touch to the object, so dragging keeps the grab point
 		// under the finger. Z is ignored.
@@ -330,6 +326,9 @@ public class TransformableController : Subject, ITouchable
 		{
 			CreateFingerController();
 		}
+		// Taken once the controller exists, since creating it frees the claim.
+		m_FingerControllerTaken = true;
+		m_HoldsFingerController = true;
 		m_FingerController.UpdateFingers();
 		m_FirstFinger = m_FingerController.GetFinger(evt.fingerId);
 		if (m_FirstFinger != null)

@@ -199,14 +199,16 @@ public class VOWindow : MonoBehaviour
 		}
 		else
 		{
-			if(m_QueuedVOEndedDelegate != null)
-			{
-				m_QueuedVOEndedDelegate();
-				m_QueuedVOEndedDelegate = null;
-			}
-			
-			// An empty queue reports once, then resets and closes the window.
+			// An empty queue resets and closes the window, then reports once, so a report that
+			// plays another clip keeps it.
+			OnQueuedVOEnded queuedVOEndedDelegate = m_QueuedVOEndedDelegate;
+			m_QueuedVOEndedDelegate = null;
 			StopVO(true);
+			
+			if(queuedVOEndedDelegate != null)
+			{
+				queuedVOEndedDelegate();
+			}
 		}
 	}
 

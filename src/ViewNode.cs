@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Security;
 using UnityEngine;
@@ -73,7 +74,7 @@ public class ViewNode
 
         string offset = view.Attribute("overlayOffset");
         float floatValue;
-        if (float.TryParse(offset, out floatValue))
+        if (float.TryParse(offset, NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue))
         {
             OverlayOffset = floatValue;
         }

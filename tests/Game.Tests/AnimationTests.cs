@@ -7,7 +7,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// The animations that no screen starts: sprite clips by wrap mode, a cycle of intro, loop and
-    /// end, and an eased tween.
+    /// end, an eased tween, a dog's sequences and eyes, the run-away smoke, and the voice-over
+    /// window's queue.
     /// </summary>
     public class AnimationTests : InProcessTest
     {
@@ -66,6 +67,7 @@ namespace Game.Tests
             sprite.Play("once");
             string once = Shown(sprite, 4);
             bool playing = sprite.IsPlaying;
+            sprite.AnimationData = null;
             Object.DestroyImmediate(sprite.gameObject);
 
             Assert.Equal("loop0 loop1 loop2 loop0 loop1 loop2", loop);
@@ -97,6 +99,73 @@ namespace Game.Tests
             Assert.True(cyclePlaying);
             Assert.Equal(new object[] { CycleAnimation.eState.INTRO_COMPLETED, CycleAnimation.eState.CYCLE_COMPLETED, CycleAnimation.eState.END_COMPLETED }, heard.m_Args);
             Assert.False(active);
+        }
+
+        [Fact]
+        public void ADogSequenceThatPlaysAnotherWhenDoneHearsThatOneEndToo()
+        {
+            var dog = new GameObject("Dog");
+            Animation animation = dog.AddComponent<Animation>();
+            animation.AddClip(Resources.Load<AnimationClip>("Animations/bark"), "bark");
+            DogAnimation bark = dog.AddComponent<DogAnimation>();
+            bark.m_Animations.Add("bark");
+            int ended = 0;
+            bark.Play(animation, () => bark.Play(animation, () => ended++));
+            for (int i = 0; i < 90; i++) Engine.Step();
+            Object.DestroyImmediate(dog);
+
+            Assert.Equal(1, ended);
+        }
+
+        [Fact]
+        public void EyesLookFromTheirRestPlaceCallAfterCall()
+        {
+            DogEyes eyes = new GameObject("Eyes").AddComponent<DogEyes>();
+            eyes.transform.position = new Vector3(5f, 0f, 0f);
+            eyes.m_LeftEyeRadius = eyes.m_RightEyeRadius = 5f;
+            var left = new GameObject("Left");
+            var right = new GameObject("Right");
+            left.transform.parent = right.transform.parent = eyes.transform;
+            left.transform.localPosition = new Vector3(-1f, 0f, 0f);
+            right.transform.localPosition = new Vector3(1f, 0f, 0f);
+            eyes.LeftEye = left;
+            eyes.RightEye = right;
+
+            // Straight above the left eye, 10 away: 0.4 of the radius, upwards.
+            eyes.SetEyesLookAtPosition(new Vector3(4f, 10f, 0f));
+            eyes.SetEyesLookAtPosition(new Vector3(4f, 10f, 0f));
+            Vector3 looking = left.transform.localPosition;
+            Object.DestroyImmediate(eyes.gameObject);
+
+            Assert.Equal(-1f, looking.x, 3);
+            Assert.Equal(2f, looking.y, 3);
+        }
+
+        [Fact]
+        public void TheRunAwaySmokePlaysWithoutSpeedLines()
+        {
+            BudgeAnimatedSprite smoke = Sprite(Clip("smoke", BudgeSpriteAnimationClip.eWrapMode.ONCE));
+            RunAndCatchSmokeAnimation runAway = new GameObject("RunAway").AddComponent<RunAndCatchSmokeAnimation>();
+            runAway.m_Smoke = smoke;
+
+            runAway.PlayRunAway(runAway.transform, false);
+            Engine.Step();
+            bool playing = smoke.IsPlaying;
+            Object.DestroyImmediate(runAway.gameObject);
+
+            Assert.True(playing);
+        }
+
+        [Fact]
+        public void AVoiceOverThatTheEndOfTheQueuePlaysIsHeard()
+        {
+            VOWindow window = PersistantObjetManager.Instance.VOWindow;
+            window.PlayVO("Menu/Menu_Pupcake", true, true, false, () => window.PlayVO("Menu/Menu_Scouty", true, false, false));
+            string output = InProcessGame.Run("wait 3");
+            window.StopVO(true);
+
+            Assert.Contains("[audio] play Audio/VO/Menu/Menu_Pupcake", output);
+            Assert.Contains("[audio] play Audio/VO/Menu/Menu_Scouty", output);
         }
 
         [Fact]

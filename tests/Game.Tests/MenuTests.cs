@@ -94,6 +94,16 @@ namespace Game.Tests
             Assert.Contains("[sdk] ShowInterstitial", home);
             Assert.Contains("[scene] loaded Photos", After(home, "> tap PUPCAKEButton"));
         }
+
+        [Fact]
+        public void AnActivityThatALinkOpensBeforeAPuppyIsPickedGoesHomeToTheMenu()
+        {
+            string output = After(Run(Data(), "url budge://TriggerAction/go_to_photos", "wait 2", "tap HomeButton", "wait 2"), "> url");
+
+            Assert.Contains("[scene] loaded Photos", output);
+            Assert.DoesNotContain("[error]", output);
+            Assert.Contains("[scene] loaded MainMenu", After(output, "> tap HomeButton"));
+        }
     
         [Fact]
         public void TheSettingsButtonOpensTheGateOverTheMenuWhichTakesNoTouch()

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Security;
 using Xunit;
 
 namespace Game.Tests
@@ -63,6 +65,33 @@ namespace Game.Tests
             Assert.Equal(new[] { "hi", "jump 2 1.5", "bye" }, puppy.Calls);
             Assert.True(loader.PlaySequenceWithKey("bye", ended.Add));
             Assert.Equal(new[] { "hello", "bye" }, ended);
+
+            // A sequence that the end of another starts runs on its own, up to its blocking event.
+            puppy.Calls.Clear();
+            loader.PlaySequenceWithKey("bye", key => loader.PlaySequenceWithKey("hello"));
+            Assert.Equal(new[] { "bye", "hi", "jump 2 1.5" }, puppy.Calls);
+        }
+
+        [Fact]
+        public void ScriptAndViewNumbersReadWhateverTheCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var puppy = new Puppy();
+                var loader = new ScriptedEventLoader(puppy);
+                loader.LoadEventScript("Scripts/Sequences", true);
+                Assert.Equal(new[] { "hi", "jump 2 1.5" }, puppy.Calls);
+
+                var view = new SecurityElement("view");
+                view.AddAttribute("overlayOffset", "1.5");
+                Assert.Equal(1.5f, new ViewNode(view).OverlayOffset);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The touch components that no screen places, under a finger: a draggable object, a
-    /// scrollbar thumb and a sideways list.
+    /// transformable one, a scrollbar thumb and lists; the touch manager cleared.
     /// </summary>
     public class TouchTests : InProcessTest
     {
@@ -54,6 +54,47 @@ namespace Game.Tests
 
             Assert.Equal(3f, position.x, 3);
             Assert.Equal(1f, position.y, 3);
+        }
+
+        [Fact]
+        public void ATransformableDestroyedUnderTheFingerLetsAnotherTakeTheNextTouch()
+        {
+            Camera camera = Camera.main;
+            TransformableController gone = Build.Object<TransformableController>("Gone", null, new Vector3(-2f, 0f, 0f));
+            TransformableController next = Build.Object<TransformableController>("Next", null, new Vector3(2f, 0f, 0f));
+            gone.gameObject.AddComponent<BoxCollider>();
+            next.gameObject.AddComponent<BoxCollider>();
+            Engine.Step();
+
+            Finger(camera, TouchPhase.Began, -2f, 0f);
+            Object.DestroyImmediate(gone.gameObject);
+            Finger(camera, TouchPhase.Moved, -1f, 0f);
+            Finger(camera, TouchPhase.Moved, 0f, 0f);
+            Finger(camera, TouchPhase.Ended, 0f, 0f);
+            Finger(camera, TouchPhase.Began, 2f, 0f);
+            Finger(camera, TouchPhase.Moved, 3f, 1f);
+            Finger(camera, TouchPhase.Ended, 3f, 1f);
+            Vector3 position = next.transform.position;
+            Object.DestroyImmediate(next.gameObject);
+
+            Assert.Equal(3f, position.x, 3);
+            Assert.Equal(1f, position.y, 3);
+        }
+
+        [Fact]
+        public void AClearedTouchManagerTakesTheSameObjectsAgain()
+        {
+            TouchManager manager = new GameObject("ClearedTouchManager").AddComponent<TouchManager>();
+            Draggable box = Build.Object<Draggable>("Box");
+            var component = new TouchableComponent(box, true);
+            TouchHandler handler = component.getTouchHandler();
+            handler.m_delegate = component;
+
+            manager.AddTouchHandler(handler);
+            manager.Clear();
+            manager.AddTouchHandler(handler);
+
+            Assert.DoesNotContain("already registered", InProcessGame.Run());
         }
 
         [Fact]
@@ -104,6 +145,25 @@ namespace Game.Tests
             Object.DestroyImmediate(list.gameObject);
 
             Assert.Equal(-2f, left, 3);
+        }
+
+        [Fact]
+        public void AListClippedToTheScreenShrinksByWhatPassesTheTop()
+        {
+            float top = CameraManager.Instance.GUICamera.orthographicSize;
+            ScrollableView list = Build.Object<ScrollableView>("ClippedList", null, new Vector3(0f, top - 60f, 0f));
+            list.m_IsClipBoxToScreen = true;
+            BoxCollider box = list.gameObject.AddComponent<BoxCollider>();
+            box.size = new Vector3(100f, 200f, 0.1f);
+            list.m_ScrollingObject = Build.Object("Content", list.transform);
+            list.m_ScrollingObject.AddComponent<BoxCollider>().size = new Vector3(100f, 400f, 0.1f);
+            Engine.Step();
+            list.Refresh();
+            Vector3 size = box.size, center = box.center;
+            Object.DestroyImmediate(list.gameObject);
+
+            Assert.Equal(160f, size.y, 3);
+            Assert.Equal(-20f, center.y, 3);
         }
     }
 }
