@@ -32,10 +32,9 @@ namespace TelraTia
 					}
 					else
 					{
-						// The number is used as a position in Enum.GetValues, not as the member's
-						// numeric value.
+						// An enum value or a number gives the member of that numeric value.
 						int intValue = (int)Convert.ChangeType(value, typeof(int));
-						result = (T)Enum.GetValues(typeof(T)).GetValue(intValue);
+						result = (T)Enum.ToObject(typeof(T), intValue);
 					}
 				}
 				else

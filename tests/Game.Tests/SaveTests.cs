@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using TelraTia.SaveManagerModule.FileStorage;
 using TelraTia.Utilities;
@@ -95,6 +96,48 @@ namespace Game.Tests
             Assert.Equal(7, SaveManager.Instance.Load("Gems", 0));
             Assert.False(File.Exists(oldFile));
             Assert.Contains("Gems", File.ReadAllText(Path.Combine(dir, "files", "SaveManager", "appSaveFile.ssf")));
+        }
+
+        [Fact]
+        public void AnOldFileKeepsARemovalAndIsKeptWhenItCannotBeRead()
+        {
+            string dir = StartRun(HostRun.NewDataDir());
+            var oldFile = new EncryptedSaveFile("SaveManager", "appSaveFile");
+            oldFile.Save("Stars", 3);
+            oldFile.Remove("Stars");
+            Assert.False(new EncryptedSaveFile("SaveManager", "appSaveFile").ContainsKey("Stars"));
+
+            oldFile.Save("Gems", 7);
+            using (File.Open(Path.Combine(dir, "SaveManager", "appSaveFile.bsesf"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                SaveManager.Instance.AddEncryptedKey("Gems");
+            }
+            StartRun(dir);
+            SaveManager.Instance.AddEncryptedKey("Gems");
+            Assert.Equal(7, SaveManager.Instance.Load("Gems", 0));
+        }
+
+        [Fact]
+        public void ASignedFileWithoutAFolderSavedUnderACommaLocaleLoadsUnderADotLocale()
+        {
+            string name = Path.GetRandomFileName() + ".ssf";
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                var file = new SignedSaveFile(name, "salt");
+                file.Save("Speed", 0.5);
+                file.Save();
+                CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+                var loaded = new SignedSaveFile(name, "salt");
+                loaded.Load();
+                Assert.Equal(0.5f, loaded.Load("Speed", 0f));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                File.Delete(name);
+            }
         }
 
         [Fact]

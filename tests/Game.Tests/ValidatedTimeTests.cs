@@ -93,7 +93,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NetworkTimeIsValidAndAskedAgainOnResume()
+        public void NetworkTimeIsValidAndAskedAgainOnResumeThenAClockMovedBackOfflineIsNot()
         {
             using (var server = new TimeServer(SERVER_OFFSET))
             {
@@ -109,6 +109,12 @@ namespace Game.Tests
                     AssertNetworkTime(time);
                 }
                 Assert.Equal(2, server.Requests);
+
+                // Offline, the clock is moved back a day while the device runs on: the time runs on uptime, but is not valid.
+                File.Delete(Path.Combine(dir, "NTPTime.json"));
+                (_, output) = HostRun.RunOn(MOVED_BACK_ZONE, string.Empty, dir, "wait 1", "time", "quit");
+                Assert.False(Times(output)[0].valid);
+                AssertNetworkTime(Times(output)[0].time);
             }
         }
 

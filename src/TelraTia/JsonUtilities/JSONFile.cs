@@ -17,7 +17,8 @@ namespace TelraTia.JsonUtilities
 		private System.Collections.Hashtable m_Values;
 
 		/// <summary>
-		/// Matches the first digit run in a key segment. For "items[2]" this gives "2".
+		/// Matches the first digit run, read from a key segment's "[n]" suffix. For "items[2]" this
+		/// gives "2".
 		/// </summary>
 		static private readonly System.Text.RegularExpressions.Regex m_NumberRegex = new System.Text.RegularExpressions.Regex(@"(\d+)");
 		/// <summary>
@@ -288,9 +289,16 @@ namespace TelraTia.JsonUtilities
 										{
 											// The attribute text is converted to the local value's
 											// type so the JSON type stays the same. Text that does
-											// not parse as that type throws here, and nothing in
-											// this method catches it.
-											flatttenedDictionary[key] = System.Convert.ChangeType(resource.Attributes[key], jValue.Value.GetType());
+											// not parse as that type logs a warning and the local
+											// value stays.
+											try
+											{
+												flatttenedDictionary[key] = System.Convert.ChangeType(resource.Attributes[key], jValue.Value.GetType());
+											}
+											catch (System.SystemException e)
+											{
+												LogWarningFormat("Unable to convert \"{0}\" to \"{1}\". {2}", attributeValue, jValue.Value.GetType(), e);
+											}
 										}
 									}
 								}
@@ -525,7 +533,7 @@ namespace TelraTia.JsonUtilities
 					{
 						//Get suffix to remove from path
 						string listIndexSuffix = m_ArrayListSuffixRegex.Match(nestedValuePath).Value;
-						string listIndexPath = m_NumberRegex.Match(nestedValuePath).Value;
+						string listIndexPath = m_NumberRegex.Match(listIndexSuffix).Value;
 						int listItemIndex;
 
 						if(int.TryParse(listIndexPath, out listItemIndex))
@@ -565,7 +573,8 @@ namespace TelraTia.JsonUtilities
 								IDictionary nextListDictionary = nextList[i] as IDictionary;
 								if(nextListDictionary != null)
 								{
-									SetNestedValue(keyPath, nextListDictionary, value);
+									// Each item takes its own copy of the rest of the path.
+									SetNestedValue(new Queue(keyPath), nextListDictionary, value);
 								}
 							}
 						}

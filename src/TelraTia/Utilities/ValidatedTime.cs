@@ -262,7 +262,7 @@ namespace TelraTia.Utilities
 
 			if (isTimeValid || force)
 			{
-				isTimeValid = (IsWithinMarginOfError() || !WasDeviceTimeModified());
+				isTimeValid = (IsWithinMarginOfError() && !WasDeviceTimeModified());
 				SaveValue(SaveManagerKeys.IS_VALID_TIME, isTimeValid);
 			}
 

@@ -36,6 +36,7 @@ namespace TelraTia.SaveManagerModule.FileStorage
         private byte[] mHashOnDisk;
         private byte[] mConfirmationHash;
 		private bool mUseUniqueIdentifier = true;
+		private bool mIsUnreadable = false;
 		#endregion Private Data Members
 		
 		public EncryptedSaveFile(String filename):
@@ -97,8 +98,7 @@ namespace TelraTia.SaveManagerModule.FileStorage
 		public void Remove(string key)
 		{
 			mHashtable.Remove (key);
-			// Every removal rewrites the whole file. Removing the last key leaves the table empty,
-			// so Save returns false and the file keeps its previous contents.
+			// Every removal rewrites the whole file, an empty table too.
 			Save();
 		}
 
@@ -187,27 +187,29 @@ namespace TelraTia.SaveManagerModule.FileStorage
 		{
 			bool	isSaved = true;
 			
-			// A missing file name or an empty table writes nothing and returns false, so an empty
-			// save never overwrites the previous file.
+			// A missing file name, or a save file that could not be read, writes nothing and returns
+			// false, so a save never overwrites data that was not loaded.
 			if (String.IsNullOrEmpty(mFilename) == true ||
 				mHashtable == null ||
-				mHashtable.Count == 0)
+				mIsUnreadable == true)
 				return false;
             
-			// The directory must exist before File.WriteAllText. The external copy is then written
-			// before the internal file, and the single '&' makes the internal write run even when
-			// the external one already failed.
+			// The directory must exist before File.WriteAllText. The internal file is then written
+			// before the external copy, and the copy only when the file was written, so a failed
+			// write leaves both copies as they were.
 			CreateDirectoriesIfNecessary();
 			
 			// Encode as json
 			string	jsonString = EncodeAsJSONString(mHashtable);
 
+			// Store results (json string) to disk
+			isSaved = WriteSaveData(jsonString);
+
             // Store results (json string) to local sd card
-			if (FileStorage.Android.AndroidFileStorage.IsExternalStorageWritable)
+			if (isSaved && FileStorage.Android.AndroidFileStorage.IsExternalStorageWritable)
 				isSaved &= Utils.CreateLocalFile(".DalviNor", "Data", jsonString);
 
-			// Store results (json string) to disk
-			return (isSaved & WriteSaveData(jsonString));
+			return isSaved;
 		}
 
         /// <summary>
@@ -226,6 +228,7 @@ namespace TelraTia.SaveManagerModule.FileStorage
             // stale values.
             mHashtable.Clear();
             var saveData    = ReadSaveData();
+            mIsUnreadable   = (saveData == null);
             mHashOnDisk     = null;
             mConfirmationHash = null;
 
@@ -306,8 +309,9 @@ namespace TelraTia.SaveManagerModule.FileStorage
 		{
 			Hashtable	result = null;
 
-			// Top-level copy only: the value objects are shared with this save file.
-			if (mHashtable != null)
+			// Top-level copy only: the value objects are shared with this save file. A save file
+			// that could not be read gives null rather than an empty copy.
+			if (mHashtable != null && mIsUnreadable == false)
 				result = new Hashtable (mHashtable);
             
 			return result;
@@ -330,7 +334,7 @@ namespace TelraTia.SaveManagerModule.FileStorage
         private bool SaveDataIsValid(string saveData)
         {
 			// An empty or unreadable internal file counts as valid, so a first run starts with an
-			// empty table.
+			// empty table (an unreadable one is then never written over).
 			if (string.IsNullOrEmpty(saveData))
 				return true;	// Couldn't read file. Could be its brand new
             
@@ -419,9 +423,11 @@ namespace TelraTia.SaveManagerModule.FileStorage
 
         private void DoModuleUpdate()
         {
-            // An absent or mismatching old file yields an empty string, so the upgrade then writes
-            // whatever JSONToHashtable makes of it.
-            var legacyData  = GetLegacySaveDataIfValid();
+            // A save already in the current format (its external copy cleared, or the permission
+            // newly granted) is kept; otherwise an absent or mismatching old file yields an empty
+            // string, so the upgrade then writes whatever JSONToHashtable makes of it.
+            var currentData = ReadSaveData();
+            var legacyData  = (JSONToHashtable(currentData).Count > 0) ? currentData : GetLegacySaveDataIfValid();
             bool success    = true;
 
             mHashtable      = JSONToHashtable(legacyData);
@@ -488,8 +494,8 @@ namespace TelraTia.SaveManagerModule.FileStorage
 
             try
             {
-		        // Both a missing file and a read failure return an empty string, which Load treats
-		        // as a brand new save.
+		        // A missing file returns an empty string, which Load treats as a brand new save; a
+		        // read failure returns null.
 		        if (System.IO.File.Exists(filename) == true)
 		        {
 					// Readback
@@ -499,6 +505,7 @@ namespace TelraTia.SaveManagerModule.FileStorage
             catch (Exception e)
             {
                 SaveManagerModule.Telemetry.SaveManagerTelemetry.SendException(LOG_TYPE, SaveManagerModule.Telemetry.SaveManagerTelemetry.eEventType.SAVE_FILE_READ_EXCEPTION, e);
+                saveData = null;
             }
 
             return saveData;

@@ -98,8 +98,10 @@ namespace TelraTia.SaveManagerModule.FileStorage
             {
                 // Create a directory to store the save file if one doesn't exist...
                 var directory = Path.GetDirectoryName(this.m_FilePath);
-                // CreateDirectory does nothing when the directory already exists.
-                Directory.CreateDirectory(directory);
+                // CreateDirectory does nothing when the directory already exists; a plain file name
+                // has no directory part and is saved in the working directory.
+                if (string.IsNullOrEmpty(directory) == false)
+                    Directory.CreateDirectory(directory);
 
                 // Create the signature & attach it to the content...
                 var signature = ComputeSignature(this.m_Content, this.m_Salts);
