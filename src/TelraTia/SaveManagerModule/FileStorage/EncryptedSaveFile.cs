@@ -423,11 +423,9 @@ namespace TelraTia.SaveManagerModule.FileStorage
 
         private void DoModuleUpdate()
         {
-            // A save already in the current format (its external copy cleared, or the permission
-            // newly granted) is kept; otherwise an absent or mismatching old file yields an empty
-            // string, so the upgrade then writes whatever JSONToHashtable makes of it.
-            var currentData = ReadSaveData();
-            var legacyData  = (JSONToHashtable(currentData).Count > 0) ? currentData : GetLegacySaveDataIfValid();
+            // An absent or mismatching old file yields an empty string, so the upgrade then writes
+            // whatever JSONToHashtable makes of it.
+            var legacyData  = GetLegacySaveDataIfValid();
             bool success    = true;
 
             mHashtable      = JSONToHashtable(legacyData);
