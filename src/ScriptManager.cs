@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Reflection;
 using System.Security;
 using Mono.Xml;
@@ -107,10 +108,10 @@ public class ScriptManager
 				switch (child.Tag.ToLower())
 				{
 				case "int":
-					parentNode.m_Parameters.Add(int.Parse(child.Text));
+					parentNode.m_Parameters.Add(int.Parse(child.Text, CultureInfo.InvariantCulture));
 					break;
 				case "float":
-					parentNode.m_Parameters.Add(float.Parse(child.Text));
+					parentNode.m_Parameters.Add(float.Parse(child.Text, CultureInfo.InvariantCulture));
 					break;
 				case "bool":
 					parentNode.m_Parameters.Add(child.Text.ToLower().Equals("true") || child.Text.ToLower().Equals("yes"));

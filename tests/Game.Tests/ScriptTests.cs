@@ -85,6 +85,12 @@ namespace Game.Tests
                 loader.LoadEventScript("Scripts/Sequences", true);
                 Assert.Equal(new[] { "hi", "jump 2 1.5" }, puppy.Calls);
 
+                ScriptManager.Instance.RegisterListener("Puppy", puppy);
+                ScriptManager.Instance.m_EventScript = "Scripts/Tree";
+                ScriptManager.Instance.LoadEventScript();
+                ScriptManager.Instance.LoadNextEvent();
+                Assert.Contains("jump 3 0.5", puppy.Calls);
+
                 var view = new SecurityElement("view");
                 view.AddAttribute("overlayOffset", "1.5");
                 Assert.Equal(1.5f, new ViewNode(view).OverlayOffset);
@@ -92,6 +98,7 @@ namespace Game.Tests
             finally
             {
                 CultureInfo.CurrentCulture = culture;
+                ScriptManager.Instance.UnregisterListener("Puppy");
             }
         }
     }
