@@ -100,7 +100,8 @@ namespace Game.Tests
             dictionary.OnBeforeSerialize();
             dictionary.OnAfterDeserialize();
             Assert.Same(puppy, dictionary["puppy"]);
-            Assert.True(dictionary.Contains(new KeyValuePair<string, GameObject>("puppy", puppy)));
+            bool hasPair = dictionary.Contains(new KeyValuePair<string, GameObject>("puppy", puppy));
+            Assert.True(hasPair);
 
             var masks = new TelraTia.BelnoTra.Styles.PlatformStyleMaskDictionary();
             Host.Build.Set(masks, "m_KeyValuePairList", new[] { RuntimePlatform.Android, RuntimePlatform.LinuxPlayer, RuntimePlatform.Android }.Select(p => new TelraTia.BelnoTra.Styles.PlatformStyleMaskPair { Key = p }).ToList());
