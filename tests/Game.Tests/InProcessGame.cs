@@ -65,10 +65,6 @@ namespace Game.Tests
                 UnityEngine.Object.DestroyImmediate(root);
             }
             Application.persistentDataPath = s_DataDir;
-            if (SaveManager.IsInstanceNull)
-            {
-                SaveManager.m_Loaded = false;
-            }
             File.Delete(Path.Combine(s_DataDir, "CytarenSdk.json"));
             File.Delete(Path.Combine(s_DataDir, "NativeWebView.json"));
             Engine.Output = s_HostOutput;

@@ -21,7 +21,6 @@ namespace Game.Tests
             {
                 Object.DestroyImmediate(SaveManager.Instance.gameObject);
             }
-            SaveManager.m_Loaded = false;
             Application.persistentDataPath = Path.GetTempPath();
             Application.persistentDataPath = dataDir;
             return dataDir;

@@ -49,7 +49,6 @@ namespace Game.Tests
             {
                 UnityEngine.Object.DestroyImmediate(SaveManager.Instance.gameObject);
             }
-            SaveManager.m_Loaded = false;
             Store store = Store.Instance;
             store.PurchaseTransactionStarted += p => m_Events.Add("started " + p?.ID);
             store.PurchaseTransactionEnded += p => m_Events.Add("ended " + p?.ID);
