@@ -482,10 +482,7 @@ namespace TelraTia.AgeGates
 		{
 			#if UNITY_EDITOR
 
-			bool isKeyCodeEscape = (Input.GetKeyDown(KeyCode.Escape));
-
-
-			if (isKeyCodeEscape)
+			if (Input.GetKeyDown(KeyCode.Escape))
 			{
 				SendMessage("OnKeypadButtonReleased", "<", SendMessageOptions.RequireReceiver);
 			}

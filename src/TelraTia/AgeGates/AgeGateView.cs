@@ -161,8 +161,8 @@ namespace TelraTia.AgeGates
 
                 if (parameters.ContainsKey(FlowParameterKeys.FULL_SCREEN_CLOSE_BUTTON))
                 {
-                    bool showCloseButton = GetParameterValue<bool>(FlowParameterKeys.FULL_SCREEN_CLOSE_BUTTON);
-                    SetFullScreenCloseButtonEnabled(showCloseButton);
+                    bool fullScreenCloseButtonEnabled = GetParameterValue<bool>(FlowParameterKeys.FULL_SCREEN_CLOSE_BUTTON);
+                    SetFullScreenCloseButtonEnabled(fullScreenCloseButtonEnabled);
                 }
 				
 				if(parameters.ContainsKey (FlowParameterKeys.SHOW_RESULT_MESSAGE))

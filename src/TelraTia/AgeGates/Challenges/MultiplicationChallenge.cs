@@ -37,31 +37,31 @@ namespace TelraTia.AgeGates.Challenges
 
         public override void Reset()
         {
-            string results = string.Empty;
+            string answer = string.Empty;
             int count = 0;
-            int num1;
-            int num2;
+            int firstFactor;
+            int secondFactor;
 
             // Generate a number for each part of a two part multiplication question that is not the same as the already given question.
             do
             {
-                num1 = EQUATION_PART1[UnityEngine.Random.Range(0, EQUATION_PART1.Length)];
-                num2 = EQUATION_PART2[UnityEngine.Random.Range(0, EQUATION_PART2.Length)];
-                results = (num1 * num2).ToString();
+                firstFactor = EQUATION_PART1[UnityEngine.Random.Range(0, EQUATION_PART1.Length)];
+                secondFactor = EQUATION_PART2[UnityEngine.Random.Range(0, EQUATION_PART2.Length)];
+                answer = (firstFactor * secondFactor).ToString();
                 ++count;
             }
-            while (results.Equals(m_Answer) && count < MAX_GENERATION_LOOP);
+            while (answer.Equals(m_Answer) && count < MAX_GENERATION_LOOP);
 
             // Randomly re-order the equation parts.
             if (UnityEngine.Random.Range(0, 2) == 0)
             {
-                int store = num1;
-                num1 = num2;
-                num2 = store;
+                int swap = firstFactor;
+                firstFactor = secondFactor;
+                secondFactor = swap;
             }
 
-            m_Answer = results;
-            m_Prompt = string.Format("{0} x {1} = ?", num1, num2);
+            m_Answer = answer;
+            m_Prompt = string.Format("{0} x {1} = ?", firstFactor, secondFactor);
             m_Title = GetLocalizedString(LocalizationKeys.TITLE);
         }
 
