@@ -176,9 +176,9 @@ namespace TelraTia.BelnoTra
 
 						var angle = GetSignedAngle(quadrant.Direction, directionToOther);
 
-						var checkOne = Mathf.Abs(angle) <= 90f;
+						var isAhead = Mathf.Abs(angle) <= 90f;
 
-						if (checkOne)
+						if (isAhead)
 						{
 
 							var directionLeftToOther = otherSelectable.transform.position - quadrant.LeftCorner;
@@ -186,14 +186,14 @@ namespace TelraTia.BelnoTra
 
 							// Negative angles are counter-clockwise, so this limits how far the
 							// candidate may lie beyond the left corner.
-							var checkTwo = angleLeft >= -45f;
+							var isInsideLeftRay = angleLeft >= -45f;
 
 							var directionRightToOther = otherSelectable.transform.position - quadrant.RightCorner;
 							var angleRight = GetSignedAngle(quadrant.Direction, directionRightToOther);
 
-							var checkThree = angleRight <= 45f;
+							var isInsideRightRay = angleRight <= 45f;
 
-							if (checkTwo && checkThree)
+							if (isInsideLeftRay && isInsideRightRay)
 							{
 
 								float testDistance = Vector2.Distance(selectable.transform.position, otherSelectable.transform.position);

@@ -29,11 +29,11 @@ namespace TelraTia.BelnoTra.Extensions
         /// <summary>
         /// Destroys the object unless it is already gone.
         /// </summary>
-        public static void SafeDestroy(this Object obj)
+        public static void SafeDestroy(this Object unityObject)
         {
-            if (obj != null)
+            if (unityObject != null)
             {
-                Object.Destroy(obj);
+                Object.Destroy(unityObject);
             }
         }
     }

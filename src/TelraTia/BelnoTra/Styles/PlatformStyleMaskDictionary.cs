@@ -25,7 +25,7 @@ namespace TelraTia.BelnoTra.Styles
                 {
                     // A repeated platform is stored under its value plus its list index, or the
                     // next free value after that, so the pair stays visible.
-                    RuntimePlatform key = (RuntimePlatform)m_KeyValuePairList[i].Key + i;
+                    RuntimePlatform key = m_KeyValuePairList[i].Key + i;
                     while (ContainsKey(key))
                     {
                         key++;
