@@ -94,7 +94,7 @@ namespace TelraTia.Settings.Views
                 m_AreCustomButtonsInserted = true;
                 for (int i = 0; i < config.CustomButtons.Count; i++)
                 {
-                    GameObject button = Object.Instantiate(config.CustomButtons[i]) as GameObject;
+                    GameObject button = Object.Instantiate(config.CustomButtons[i]);
                     if (null != button)
                     {
                         int idx = -1;
