@@ -237,10 +237,6 @@ namespace TelraTia.UnityIAP.UI
         {
             bool ret = false;
 
-            View view = FlowManager.Instance.CurrentView;
-
-            // Reads CurrentView again instead of using the local view; both reads give the same
-            // value within one call.
             ret |= FlowManager.Instance.CurrentView == null;
             ret |= IsInVideoView();
 
