@@ -167,21 +167,19 @@ namespace TelraTia.Telemetry
             // nothing has loaded yet.
             if (jsonFile != null)
             {
-                IsConsoleEnabled = jsonFile.GetBoolValue(Keys.ENABLE_CONSOLE, false);
-                IsEventNameCollectionEnabled = jsonFile.GetBoolValue(Keys.ENABLE_EVENT_COLLECTION, false);
+                IsConsoleEnabled = jsonFile.GetBoolValue(Keys.ENABLE_CONSOLE, Defaults.ENABLE_CONSOLE);
+                IsEventNameCollectionEnabled = jsonFile.GetBoolValue(Keys.ENABLE_EVENT_COLLECTION, Defaults.ENABLE_EVENT_COLLECTION);
                 // Flurry and the whitelist default to on when their keys are missing; every other
                 // flag defaults to off.
-                IsFlurryEnabled = jsonFile.GetBoolValue(Keys.ENABLE_FLURRY, true);
-                IsMixpanelEnabled = jsonFile.GetBoolValue(Keys.ENABLE_MIXPANEL, false);
-                IsServiceDebuggingEnabled = jsonFile.GetBoolValue(Keys.ENABLE_SERVICE_DEBUGGING, false);
-                IsServiceLoggingEnabled = jsonFile.GetBoolValue(Keys.ENABLE_SERVICE_LOGGING, false);
-                IsSwrveEnabled = jsonFile.GetBoolValue(Keys.ENABLE_SWRVE, false);
-                // These fallbacks repeat the literals in Defaults; keep both in step when changing
-                // a default.
-                IsWhitelistEnabled = jsonFile.GetBoolValue(Keys.ENABLE_WHITELIST, true);
+                IsFlurryEnabled = jsonFile.GetBoolValue(Keys.ENABLE_FLURRY, Defaults.ENABLE_FLURRY);
+                IsMixpanelEnabled = jsonFile.GetBoolValue(Keys.ENABLE_MIXPANEL, Defaults.ENABLE_MIXPANEL);
+                IsServiceDebuggingEnabled = jsonFile.GetBoolValue(Keys.ENABLE_SERVICE_DEBUGGING, Defaults.ENABLE_SERVICE_DEBUGGING);
+                IsServiceLoggingEnabled = jsonFile.GetBoolValue(Keys.ENABLE_SERVICE_LOGGING, Defaults.ENABLE_SERVICE_LOGGING);
+                IsSwrveEnabled = jsonFile.GetBoolValue(Keys.ENABLE_SWRVE, Defaults.ENABLE_SWRVE);
+                IsWhitelistEnabled = jsonFile.GetBoolValue(Keys.ENABLE_WHITELIST, Defaults.ENABLE_WHITELIST);
 
                 AppNameLocalizationKey = jsonFile.GetStringValue(Keys.APP_NAME_LOCALIZATION_KEY, Defaults.APP_NAME_LOCALIZATION_KEY);
-                EmailRecipient = jsonFile.GetStringValue(Keys.EMAIL_RECIPIENT, string.Empty);
+                EmailRecipient = jsonFile.GetStringValue(Keys.EMAIL_RECIPIENT, Defaults.EMAIL_RECIPIENT);
 
                 // A value that is not a JSON array becomes null through "as", which leaves the
                 // whitelist empty rather than throwing.
