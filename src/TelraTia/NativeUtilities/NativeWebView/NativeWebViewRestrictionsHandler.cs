@@ -45,7 +45,7 @@ namespace TelraTia.NativeUtilities.NativeWebView
             // Only "true" tells of restricted pages; "false" shows nothing.
             if (value == "true")
             {
-                BuildDialogBox("CONFIRM_BUTTON_MSG", "SETTINGS_SAFARI_RESTRICTED");
+                BuildDialogBox(LocalizationKeys.SAFARI_RESTRICTED_POPUP_BUTTON, LocalizationKeys.SAFARI_RESTRICTED_POPUP_MESSAGE);
             }
         }
 
@@ -84,10 +84,6 @@ namespace TelraTia.NativeUtilities.NativeWebView
 
         private static class LocalizationKeys
         {
-            /// <summary>
-            /// These values match the literal keys passed to BuildDialogBox, so a rename here must
-            /// be made there too.
-            /// </summary>
             public const string SAFARI_RESTRICTED_POPUP_BUTTON = "CONFIRM_BUTTON_MSG";
             public const string SAFARI_RESTRICTED_POPUP_MESSAGE = "SETTINGS_SAFARI_RESTRICTED";
         }
