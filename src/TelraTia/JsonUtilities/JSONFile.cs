@@ -328,8 +328,7 @@ namespace TelraTia.JsonUtilities
 			//Get local version, if swrve local version is empty
 			if (string.IsNullOrEmpty(jsonData))
 			{
-				string localvalue = ToJson();
-				jsonData = localvalue;
+				jsonData = ToJson();
 			}
 
 			return jsonData;
