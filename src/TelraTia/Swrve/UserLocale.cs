@@ -27,25 +27,25 @@ namespace TelraTia.Swrve
         {
             // Starts empty so that, when no DataServer instance exists, the server value counts as
             // invalid and the store and device fallbacks are tried.
-            string COUNTRY_CODE = string.Empty;
+            string countryCode = string.Empty;
            
             if (!DataServerClient.IsInstanceNull)
             {
-                COUNTRY_CODE = DataServerClient.Instance.ClientCountryCode;
+                countryCode = DataServerClient.Instance.ClientCountryCode;
             }
 
             // Order of trust: server, then store, then device. The device value is returned even
             // if it is not valid, so callers may get an invalid code.
-            if (!IsValidCountryCode(COUNTRY_CODE))
+            if (!IsValidCountryCode(countryCode))
             {
-                COUNTRY_CODE = TelemetryLocationInfo.StoreLocation;
+                countryCode = TelemetryLocationInfo.StoreLocation;
 
-                if(!IsValidCountryCode(COUNTRY_CODE))
+                if(!IsValidCountryCode(countryCode))
                 {
-                    COUNTRY_CODE = TelemetryLocationInfo.DeviceLocation;
+                    countryCode = TelemetryLocationInfo.DeviceLocation;
                 }
             }
-            return COUNTRY_CODE;
+            return countryCode;
         }
     }
 }
