@@ -14,10 +14,10 @@ namespace TelraTia.VideoResources
       /// <returns>The audio path.</returns>
       protected override string GetAudioPath()
       {
-          string audioFilePath = GetAudioFileName();
+          string audioFileName = GetAudioFileName();
           // The audio file sits beside the video under the data folder, with ".mp3" appended, e.g.
           // "intro" gives "<dataPath>/intro.mp3".
-          string path = Path.Combine(Application.dataPath, $"{audioFilePath}.mp3");
+          string path = Path.Combine(Application.dataPath, $"{audioFileName}.mp3");
           return path;
       }
 
