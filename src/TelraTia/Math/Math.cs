@@ -151,16 +151,16 @@ namespace TelraTia.Math
 		/// </summary>
 		public static bool IsWithinSegment(Vector2 start, Vector2 end, Vector2 P)
 		{
-			bool p = false;
+			bool isWithin = false;
 			Vector2 min = Vector2.Min(start, end);
 			Vector2 max = Vector2.Max(start, end);
 
 			if(P.x>=min.x && P.x<=max.x && P.y>=min.y && P.y<=max.y)
 			{
-				p = true;	
+				isWithin = true;	
 			}
 
-			return p;
+			return isWithin;
 		}
 
 		public static bool IsWithinSegment(Line line, Vector2 P)
@@ -388,9 +388,8 @@ namespace TelraTia.Math
 						// The top of the stack is the right operand, which matters for '-', '/'
 						// and '^'. Missing operands make Pop throw InvalidOperationException.
 						float opNext = (float)stack.Pop();
-						float opPrevious = (float)stack.Pop(); ;
-						float temp = ApplyOperator(opNext, opPrevious, postfix[i]);
-						stack.Push(temp);
+						float opPrevious = (float)stack.Pop();
+						stack.Push(ApplyOperator(opNext, opPrevious, postfix[i]));
 					}
 				}
 			}
