@@ -26,9 +26,7 @@ namespace TelraTia.Utilities.DeepLinks
 		public DeepLinkAttribute (string deepLink, bool overrideHandlers)
 		{
 			m_Uri = new Uri(deepLink);
-			// The overrideHandlers value is stored in m_GetFullParameters and exposed again as
-			// OverrideHandlers.
-			m_GetFullParameters = overrideHandlers;
+			m_OverrideHandlers = overrideHandlers;
 		}
 
 		/// <summary>
@@ -46,13 +44,13 @@ namespace TelraTia.Utilities.DeepLinks
 		/// <value><c>true</c> if it overrides handlers; otherwise, <c>false</c>.</value>
 		public bool OverrideHandlers
 		{
-			get { return m_GetFullParameters; }
+			get { return m_OverrideHandlers; }
 		}
 
 		readonly Uri m_Uri;
 		/// <summary>
 		/// Defaults to false when the single-argument constructor is used.
 		/// </summary>
-		readonly bool m_GetFullParameters;
+		readonly bool m_OverrideHandlers;
 	}
 }

@@ -57,10 +57,10 @@ namespace TelraTia.Utilities.DeepLinks
 				{
 					// Surrounding whitespace is trimmed before parsing. A string that cannot be
 					// parsed ends in the UriFormatException catch below and is only logged.
-					Uri temp = new Uri(uri.Trim());
-					if (VerifyUri(temp))
+					Uri parsedUri = new Uri(uri.Trim());
+					if (VerifyUri(parsedUri))
 					{
-						HandleUri(temp);
+						HandleUri(parsedUri);
 					}
 				}
 				catch (UriFormatException)
