@@ -233,10 +233,10 @@ namespace TelraTia
                 while (equation.Contains("eval(") == true)
                 {
                     //Get the index from eval tag
-                    int length = equation.IndexOf("eval(");
-                    int endParenth = equation.IndexOf(')', length);
+                    int evalStart = equation.IndexOf("eval(");
+                    int endParenth = equation.IndexOf(')', evalStart);
 
-                    string evalTag = equation.Substring(length, (endParenth - length) + 1);
+                    string evalTag = equation.Substring(evalStart, (endParenth - evalStart) + 1);
                     int pIndex = evalTag.IndexOf('(');
 
                     // The argument must be a plain integer, or int.Parse throws. A negative
