@@ -26,9 +26,9 @@ namespace TelraTia.Extensions
 			if (self.name.Contains(name, ignoreCase ? System.StringComparison.CurrentCultureIgnoreCase : System.StringComparison.CurrentCulture))
 				children.Add(self);
 
-			for (int count = 0; count < self.childCount; count++)
+			for (int i = 0; i < self.childCount; i++)
 			{
-				FindChildrenByName(self.GetChild(count), ref children, name, ignoreCase);
+				FindChildrenByName(self.GetChild(i), ref children, name, ignoreCase);
 			}
 		}
 	}
