@@ -19,14 +19,14 @@ public class ScaleToRatio : MonoBehaviour {
 			if (texture.height < texture.width
 				&& transform.localScale.z >= transform.localScale.x) {
 				// The x side stays fixed. A 200x100 texture with x scale 4 gives z = 4 * 0.5 = 2.
-				var whRatio = (float)texture.height / (float)texture.width;
+				var whRatio = (float)texture.height / texture.width;
 				transform.localScale = new Vector3(transform.localScale.x
 					,transform.localScale.y
 					,transform.localScale.x * whRatio);
 			} else if (texture.width < texture.height
 				&& transform.localScale.x >= transform.localScale.z) {
 				// The z side stays fixed. A 100x200 texture with z scale 4 gives x = 2.
-				var whRatio = (float)texture.width / (float)texture.height;
+				var whRatio = (float)texture.width / texture.height;
 				transform.localScale = new Vector3(transform.localScale.z * whRatio
 					,transform.localScale.y
 					,transform.localScale.z);
