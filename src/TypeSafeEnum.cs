@@ -123,12 +123,12 @@ public class TypeSafeEnum
 	protected static bool TryGetCastedValue<T>(string value, out T typeSafeEnum) where T : TypeSafeEnum
 	{
 		typeSafeEnum = null;
-		Type typeFromHandle = typeof(T);
+		Type type = typeof(T);
 		// Only instances whose runtime type is exactly T are searched. Subclass instances are
 		// registered under their own type.
-		if (m_Values.ContainsKey(typeFromHandle))
+		if (m_Values.ContainsKey(type))
 		{
-			List<TypeSafeEnum> list = m_Values[typeFromHandle];
+			List<TypeSafeEnum> list = m_Values[type];
 			for (int i = 0; i < list.Count; i++)
 			{
 				if (list[i].Value == value)
