@@ -17,7 +17,7 @@ public class TextSizeCalculator
 		m_Renderer = m_TextMesh.GetComponent<Renderer>();
 		m_CharacterDict = new Hashtable();
 		// Seeds the cache with 'a' and ' ' before any measuring.
-		getSpace();
+		MeasureSpace();
 	}
 	
 	public float Width
@@ -40,7 +40,7 @@ public class TextSizeCalculator
     public void Reset()
     {
         m_CharacterDict.Clear();
-        getSpace();
+        MeasureSpace();
     }
 
 	
@@ -112,7 +112,7 @@ public class TextSizeCalculator
         return maxWidth;
     }
 
-    private void getSpace()
+    private void MeasureSpace()
     {
         string old = m_TextMesh.text;
         m_TextMesh.text = "a";
