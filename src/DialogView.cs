@@ -55,12 +55,12 @@ public class DialogView : View
         {
             if (!string.IsNullOrEmpty(message))
             {
-                message = SetLocalizedString(message);
+                message = GetLocalizedString(message);
             }
 
             if (!string.IsNullOrEmpty(title))
             {
-                title = SetLocalizedString(title);
+                title = GetLocalizedString(title);
             }
         }
 
@@ -84,12 +84,12 @@ public class DialogView : View
         {
             if (!string.IsNullOrEmpty(yesButtonText))
             {
-                yesButtonText = SetLocalizedString(yesButtonText);
+                yesButtonText = GetLocalizedString(yesButtonText);
             }
 
             if (!string.IsNullOrEmpty(noButtonText))
             {
-                noButtonText = SetLocalizedString(noButtonText);
+                noButtonText = GetLocalizedString(noButtonText);
             }
         }
 
@@ -129,7 +129,7 @@ public class DialogView : View
         }
     }
 
-    private string SetLocalizedString(string stringKey)
+    private string GetLocalizedString(string stringKey)
     {
         var result = LocalizationManager.Instance.GetLocalizedString(stringKey);
 
