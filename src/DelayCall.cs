@@ -171,15 +171,15 @@ public static class DelayCall
         // ticked in the same update.
         for (var i = 0; i < m_TimeDelayedCalls.Count; i++)
         {
-            var remaining = m_TimeDelayedCalls[i];
-            if (!remaining.IsComplete)
+            var call = m_TimeDelayedCalls[i];
+            if (!call.IsComplete)
             {
                 // Time.deltaTime is scaled by Time.timeScale, so timers stop while timeScale is
                 // zero.
-                remaining.Tick(Time.deltaTime);
+                call.Tick(Time.deltaTime);
                 wasActive = true;
             }
-            m_TimeDelayedCalls[i] = remaining;
+            m_TimeDelayedCalls[i] = call;
         }
         // The update that fires the last callback still counts as active, so unsubscribing happens
         // one update later.
