@@ -56,7 +56,7 @@ public class LocalizedFontController : MonoBehaviour
 
 					if( localizedFontControllerGameObjectPrefab != null )
 					{
-						go = (GameObject)GameObject.Instantiate( localizedFontControllerGameObjectPrefab );
+						go = GameObject.Instantiate( localizedFontControllerGameObjectPrefab );
 
 						go.name = INSTANCE_GAMEOBJECT_NAME;
 					}

@@ -774,7 +774,7 @@ public class SaveManager : MonoBehaviour
     {
         if (m_CloudSyncListener == null)
         {
-            m_CloudSyncListener = gameObject.AddComponent<CloudSyncListener>() as CloudSyncListener;
+            m_CloudSyncListener = gameObject.AddComponent<CloudSyncListener>();
         }
     }
 

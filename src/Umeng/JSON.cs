@@ -135,7 +135,7 @@ namespace Umeng
 			aWriter.Write((byte)JSONBinaryTag.Object);
 			// Binary layout is a tag byte, the entry count as an int, then each key followed by
 			// its value's own serialization.
-			aWriter.Write((int)m_Dict.Count);
+			aWriter.Write(m_Dict.Count);
 			foreach(string K in m_Dict.Keys)
 			{
 				aWriter.Write(K);
