@@ -31,7 +31,6 @@ public class OrientationSetup : MonoBehaviour
 	/// </summary>
 	public static ScreenOrientation GetScreenOrientation()
 	{
-		ScreenOrientation screenOrientation = Screen.orientation;
 		//Always reports LandscapeLeft
 		return ScreenOrientation.LandscapeLeft;
 	}

@@ -16,7 +16,6 @@ public sealed class Utils
 	
 	public static string GetNativeApplicationName ()
 	{
-		string toReturn = string.Empty;
 
 		return null;
 	}
@@ -45,7 +44,6 @@ public sealed class Utils
 
 	public static string GetDeviceName ()
 	{
-		string toReturn = string.Empty;
 
 		return null;
 	}
@@ -207,7 +205,6 @@ public sealed class Utils
 	/// <param name="destinationAbsolutePath">Absolute Destination path.</param>
 	public static string MoveFileFromApkToDisk (string fileName, string filePath, string destinationAbsolutePath)
 	{
-		string s = string.Empty;
 		
 		return null;
 	}
@@ -220,7 +217,6 @@ public sealed class Utils
 	/// <param name="destinationAbsolutePath">Absolute Destination path.</param>
 	public static string MoveFileFromObbToDisk (string fileName, string filePath, string destinationAbsolutePath)
 	{
-		string s = string.Empty;
 		
 		return null;
 	}
@@ -297,7 +293,6 @@ public sealed class Utils
 	/// </summary>
 	public static string GetExternalStorageDirectory ()
 	{
-		string s = string.Empty;
 		
 		return null;
 	}
@@ -308,7 +303,6 @@ public sealed class Utils
 	/// <returns>The local file, returns null if failed to find file</returns>
 	public static string RetrieveLocalFile (string filePath, string fileName)
 	{
-		string s = string.Empty;
 		
 		return null;
 	}
@@ -318,7 +312,6 @@ public sealed class Utils
 	/// </summary>
 	public static string GetUserCountry ()
 	{
-		string s = string.Empty;
 		
 		return null;
 	}
