@@ -93,7 +93,7 @@ public class TouchManager : SingletonComponent<TouchManager>
 		// looked up by GameObject.
 		if (m_TouchHandlers.Contains(touchHandler) || m_GameObjectTouchHandlerMap.ContainsKey(touchHandler.m_delegate.Owner))
 		{
-			Debudge.LogWarning("TOUCHMANAGER", "Didn't add touch handler on gameobject " + touchHandler.m_delegate.Owner.name + " since it was already registered!");
+			Debudge.LogWarning(DEBUDGE_TAG, "Didn't add touch handler on gameobject " + touchHandler.m_delegate.Owner.name + " since it was already registered!");
 			return;
 		}
 		m_TouchHandlers.Add(touchHandler);
@@ -198,11 +198,11 @@ public class TouchManager : SingletonComponent<TouchManager>
 		{
 			// Maps the screen point to camera-local units. Example: 1920x1080 with
 			// orthographicSize 5 gives a 10 by 17.78 view, and x=1440 maps to 0.25*17.78 = 4.44.
-			Vector3 vector = new Vector3(inputPosition.x / (float)Screen.width - 0.5f, inputPosition.y / (float)Screen.height - 0.5f, 0f);
-			float num = camera.orthographicSize * 2f;
-			float num2 = num * ((float)Screen.width / (float)Screen.height);
-			Vector3 vector2 = new Vector3(vector.x * num2, vector.y * num, 0f);
-			Vector3 origin = camera.transform.TransformPoint(vector2);
+			Vector3 viewportOffset = new Vector3(inputPosition.x / Screen.width - 0.5f, inputPosition.y / Screen.height - 0.5f, 0f);
+			float viewHeight = camera.orthographicSize * 2f;
+			float viewWidth = viewHeight * ((float)Screen.width / Screen.height);
+			Vector3 localPoint = new Vector3(viewportOffset.x * viewWidth, viewportOffset.y * viewHeight, 0f);
+			Vector3 origin = camera.transform.TransformPoint(localPoint);
 			return Physics.RaycastAll(origin, camera.transform.forward, float.PositiveInfinity);
 		}
 		Debug.LogWarning("RenderTexture RaycastAll() is currently unsupported when using perspective cameras.");
@@ -219,12 +219,12 @@ public class TouchManager : SingletonComponent<TouchManager>
 		else
 		{
 			// Touches past m_MaxTouchesCount are ignored for this frame.
-			int num = Mathf.Min(Input.touchCount, m_MaxTouchesCount);
-			for (int i = 0; i < num; i++)
+			int touchCount = Mathf.Min(Input.touchCount, m_MaxTouchesCount);
+			for (int i = 0; i < touchCount; i++)
 			{
 				Touch touch = Input.GetTouch(i);
-				TouchEvent evt2 = TouchToTouchEvent(touch, touchEventModifier);
-				HandleTouchEvent(evt2);
+				TouchEvent evt = TouchToTouchEvent(touch, touchEventModifier);
+				HandleTouchEvent(evt);
 			}
 		}
 		// Removals requested during dispatch are applied only here, after all events for the
@@ -250,12 +250,12 @@ public class TouchManager : SingletonComponent<TouchManager>
 
 	private void Collider2DToTouchHits(TouchEvent touchEvent, Collider2D[] collider2Ds, Camera camera, List<sTouchHit> touchHits)
 	{
-		foreach (Collider2D obj in collider2Ds)
+		foreach (Collider2D hitCollider in collider2Ds)
 		{
-			if (m_GameObjectTouchHandlerMap.ContainsKey(obj.gameObject))
+			if (m_GameObjectTouchHandlerMap.ContainsKey(hitCollider.gameObject))
 			{
-				TouchHandler touchHandler = m_GameObjectTouchHandlerMap[obj.gameObject];
-				sTouchHit item = new sTouchHit(touchEvent.fingerId, touchHandler.priority, obj, camera);
+				TouchHandler touchHandler = m_GameObjectTouchHandlerMap[hitCollider.gameObject];
+				sTouchHit item = new sTouchHit(touchEvent.fingerId, touchHandler.priority, hitCollider, camera);
 				touchHits.Add(item);
 			}
 		}
@@ -292,7 +292,7 @@ public class TouchManager : SingletonComponent<TouchManager>
 		}
 		if (Input.GetMouseButton(m_DefaultMouseId))
 		{
-			return (!(Input.mousePosition == m_PreviousMousePosition)) ? TouchPhase.Moved : TouchPhase.Stationary;
+			return (Input.mousePosition != m_PreviousMousePosition) ? TouchPhase.Moved : TouchPhase.Stationary;
 		}
 		// With no button held, every idle frame reports Canceled. That only matters to handlers
 		// still holding the mouse id.
@@ -301,13 +301,13 @@ public class TouchManager : SingletonComponent<TouchManager>
 
 	private List<sTouchHit> GetTouchHits(TouchEvent touchEvent)
 	{
-		List<sTouchHit> list = new List<sTouchHit>();
+		List<sTouchHit> touchHits = new List<sTouchHit>();
 		for (int i = 0; i < m_Cameras.Count; i++)
 		{
 			Camera camera = m_Cameras[i];
 			// Null or inactive cameras, including a null Camera.main added at startup, are
 			// skipped.
-			if (!(camera != null) || !camera.gameObject.activeInHierarchy)
+			if (camera == null || !camera.gameObject.activeInHierarchy)
 			{
 				continue;
 			}
@@ -317,21 +317,21 @@ public class TouchManager : SingletonComponent<TouchManager>
 			{
 				Ray ray = camera.ScreenPointToRay(touchEvent.position);
 				RaycastHit[] raycastHits = Physics.RaycastAll(ray, float.PositiveInfinity, camera.cullingMask);
-				RaycastToTouchHits(touchEvent, raycastHits, list);
+				RaycastToTouchHits(touchEvent, raycastHits, touchHits);
 				Vector3 position = camera.ScreenToWorldPoint(touchEvent.position);
 				// 3D raycasts and 2D overlaps both feed the same list, so one object can be hit
 				// through both.
 				Collider2D[] collider2Ds = Physics2D.OverlapPointAll(position, camera.cullingMask);
-				Collider2DToTouchHits(touchEvent, collider2Ds, camera, list);
+				Collider2DToTouchHits(touchEvent, collider2Ds, camera, touchHits);
 			}
 			else if (camera.orthographic)
 			{
-				RaycastHit[] raycastHits2 = SimulateRenderTextureRaycastAll(camera, touchEvent.position);
-				RaycastToTouchHits(touchEvent, raycastHits2, list);
+				RaycastHit[] raycastHits = SimulateRenderTextureRaycastAll(camera, touchEvent.position);
+				RaycastToTouchHits(touchEvent, raycastHits, touchHits);
 			}
 		}
-		list.Sort();
-		return list;
+		touchHits.Sort();
+		return touchHits;
 	}
 
 	private void HandleEvents(TouchEvent touchEvent)
@@ -366,20 +366,19 @@ public class TouchManager : SingletonComponent<TouchManager>
 		}
 		for (int i = 0; i < m_TouchHits.Count; i++)
 		{
-			sTouchHit sTouchHit = m_TouchHits[i];
-			if (!(sTouchHit.ColliderTransform != null) || !m_GameObjectTouchHandlerMap.ContainsKey(sTouchHit.ColliderTransform.gameObject))
+			sTouchHit touchHit = m_TouchHits[i];
+			if (touchHit.ColliderTransform == null || !m_GameObjectTouchHandlerMap.ContainsKey(touchHit.ColliderTransform.gameObject))
 			{
 				continue;
 			}
-			TouchHandler touchHandler = m_GameObjectTouchHandlerMap[sTouchHit.ColliderTransform.gameObject];
+			TouchHandler touchHandler = m_GameObjectTouchHandlerMap[touchHit.ColliderTransform.gameObject];
 			// An empty allow-list means every handler may claim. Only a Began event can claim, and
 			// a handler never claims the same finger twice.
 			if (m_AllowedTouchHandlers.Count > 0 && !m_AllowedTouchHandlers.Contains(touchHandler) || touchEvent.phase != TouchPhase.Began || touchHandler.m_claimedTouches.ContainsKey(touchEvent.fingerId))
 			{
 				continue;
 			}
-			bool flag = touchHandler.TouchBegan(touchEvent);
-			if (flag)
+			if (touchHandler.TouchBegan(touchEvent))
 			{
 				touchHandler.m_claimedTouches.Add(touchEvent.fingerId, touchEvent);
 				if (!m_ActiveTouchHandlers.Contains(touchHandler))
@@ -396,39 +395,39 @@ public class TouchManager : SingletonComponent<TouchManager>
 		}
 		// Walks backwards because Ended and Canceled remove entries from m_ActiveTouchHandlers
 		// during the loop.
-		for (int num = m_ActiveTouchHandlers.Count - 1; num >= 0; num--)
+		for (int i = m_ActiveTouchHandlers.Count - 1; i >= 0; i--)
 		{
-			TouchHandler touchHandler2 = m_ActiveTouchHandlers[num];
-			if (!touchHandler2.m_claimedTouches.ContainsKey(touchEvent.fingerId))
+			TouchHandler activeHandler = m_ActiveTouchHandlers[i];
+			if (!activeHandler.m_claimedTouches.ContainsKey(touchEvent.fingerId))
 			{
 				continue;
 			}
 			if (touchEvent.phase == TouchPhase.Moved)
 			{
 				m_PreviousTouchHits[touchEvent.fingerId] = GetTouchHits(touchEvent);
-				touchHandler2.TouchMoved(touchEvent);
+				activeHandler.TouchMoved(touchEvent);
 			}
 			else if (touchEvent.phase == TouchPhase.Ended)
 			{
-				touchHandler2.TouchEnded(touchEvent);
-				if (touchHandler2 != null)
+				activeHandler.TouchEnded(touchEvent);
+				if (activeHandler != null)
 				{
-					touchHandler2.m_claimedTouches.Remove(touchEvent.fingerId);
-					if (touchHandler2.m_claimedTouches.Count == 0)
+					activeHandler.m_claimedTouches.Remove(touchEvent.fingerId);
+					if (activeHandler.m_claimedTouches.Count == 0)
 					{
-						m_ActiveTouchHandlers.Remove(touchHandler2);
+						m_ActiveTouchHandlers.Remove(activeHandler);
 					}
 				}
 			}
 			else if (touchEvent.phase == TouchPhase.Canceled)
 			{
-				touchHandler2.TouchCanceled(touchEvent);
-				if (touchHandler2 != null)
+				activeHandler.TouchCanceled(touchEvent);
+				if (activeHandler != null)
 				{
-					touchHandler2.m_claimedTouches.Remove(touchEvent.fingerId);
-					if (touchHandler2.m_claimedTouches.Count == 0)
+					activeHandler.m_claimedTouches.Remove(touchEvent.fingerId);
+					if (activeHandler.m_claimedTouches.Count == 0)
 					{
-						m_ActiveTouchHandlers.Remove(touchHandler2);
+						m_ActiveTouchHandlers.Remove(activeHandler);
 					}
 				}
 			}
