@@ -57,39 +57,39 @@ public class DraggableComponent : BaseTouchComponent, ITouchHandler
 			// on begin and on every move.
 			this.screenPoint = this.m_AssignedCamera.WorldToScreenPoint(this.m_Owner.transform.position);
 			this.offSet = this.m_Owner.transform.position;
-			Vector3 vector = this.m_AssignedCamera.ScreenToWorldPoint(new Vector3(evt.position.x, evt.position.y, this.screenPoint.z));
+			Vector3 fingerWorldPoint = this.m_AssignedCamera.ScreenToWorldPoint(new Vector3(evt.position.x, evt.position.y, this.screenPoint.z));
 			if (this.m_Axis == DraggableComponent.eDragAxis.ALL_AXIS)
 			{
 				// The offset is the object position minus the finger's world point on the dragged
 				// axes, while other axes keep the object's absolute coordinate. Example: object
 				// x=5 and finger x=3 give offSet.x=2, and a finger at x=4 then puts the object at
 				// x=6.
-				this.offSet -= vector;
+				this.offSet -= fingerWorldPoint;
 			}
 			else
 			{
 				switch (this.m_Axis)
 				{
 				case DraggableComponent.eDragAxis.X_AXIS:
-					this.offSet.x = this.offSet.x - vector.x;
+					this.offSet.x = this.offSet.x - fingerWorldPoint.x;
 					break;
 				case DraggableComponent.eDragAxis.Y_AXIS:
-					this.offSet.y = this.offSet.y - vector.y;
+					this.offSet.y = this.offSet.y - fingerWorldPoint.y;
 					break;
 				case DraggableComponent.eDragAxis.Z_AXIS:
-					this.offSet.z = this.offSet.z - vector.z;
+					this.offSet.z = this.offSet.z - fingerWorldPoint.z;
 					break;
 				case DraggableComponent.eDragAxis.XY_AXIS:
-					this.offSet.x = this.offSet.x - vector.x;
-					this.offSet.y = this.offSet.y - vector.y;
+					this.offSet.x = this.offSet.x - fingerWorldPoint.x;
+					this.offSet.y = this.offSet.y - fingerWorldPoint.y;
 					break;
 				case DraggableComponent.eDragAxis.XZ_AXIS:
-					this.offSet.x = this.offSet.x - vector.x;
-					this.offSet.z = this.offSet.z - vector.z;
+					this.offSet.x = this.offSet.x - fingerWorldPoint.x;
+					this.offSet.z = this.offSet.z - fingerWorldPoint.z;
 					break;
 				case DraggableComponent.eDragAxis.YZ_AXIS:
-					this.offSet.y = this.offSet.y - vector.y;
-					this.offSet.z = this.offSet.z - vector.z;
+					this.offSet.y = this.offSet.y - fingerWorldPoint.y;
+					this.offSet.z = this.offSet.z - fingerWorldPoint.z;
 					break;
 				}
 			}
@@ -100,42 +100,42 @@ public class DraggableComponent : BaseTouchComponent, ITouchHandler
 	public void FingerMove(TouchEvent evt)
 	{
 		Vector3 position = new Vector3(evt.position.x, evt.position.y, this.screenPoint.z);
-		Vector3 vector = this.offSet;
-		Vector3 vector2 = this.m_AssignedCamera.ScreenToWorldPoint(position);
+		Vector3 newPosition = this.offSet;
+		Vector3 fingerWorldPoint = this.m_AssignedCamera.ScreenToWorldPoint(position);
 		// Dragged axes add the finger point back onto the offset. The other axes take the stored
 		// coordinate, so they stay at their FingerBegin value.
 		if (this.m_Axis == DraggableComponent.eDragAxis.ALL_AXIS)
 		{
-			vector += vector2;
+			newPosition += fingerWorldPoint;
 		}
 		else
 		{
 			switch (this.m_Axis)
 			{
 			case DraggableComponent.eDragAxis.X_AXIS:
-				vector.x += vector2.x;
+				newPosition.x += fingerWorldPoint.x;
 				break;
 			case DraggableComponent.eDragAxis.Y_AXIS:
-				vector.y += vector2.y;
+				newPosition.y += fingerWorldPoint.y;
 				break;
 			case DraggableComponent.eDragAxis.Z_AXIS:
-				vector.z += vector2.z;
+				newPosition.z += fingerWorldPoint.z;
 				break;
 			case DraggableComponent.eDragAxis.XY_AXIS:
-				vector.x += vector2.x;
-				vector.y += vector2.y;
+				newPosition.x += fingerWorldPoint.x;
+				newPosition.y += fingerWorldPoint.y;
 				break;
 			case DraggableComponent.eDragAxis.XZ_AXIS:
-				vector.x += vector2.x;
-				vector.z += vector2.z;
+				newPosition.x += fingerWorldPoint.x;
+				newPosition.z += fingerWorldPoint.z;
 				break;
 			case DraggableComponent.eDragAxis.YZ_AXIS:
-				vector.y += vector2.y;
-				vector.z += vector2.z;
+				newPosition.y += fingerWorldPoint.y;
+				newPosition.z += fingerWorldPoint.z;
 				break;
 			}
 		}
-		this.m_Owner.transform.position = vector;
+		this.m_Owner.transform.position = newPosition;
 		this.m_DraggableObj.OnTouchMoved(evt);
 	}
 	public void FingerEnd(TouchEvent evt)
