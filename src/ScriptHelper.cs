@@ -26,7 +26,7 @@ public class ScriptHelper : MonoBehaviour
 			{
 				// Awake runs while the component is being added, and that assigns m_Instance
 				// before the getter returns.
-				new GameObject("ScriptHelper", typeof(ScriptHelper));
+				new GameObject(SCRIPT_NAME, typeof(ScriptHelper));
 			}
 			return m_Instance;
 		}
@@ -35,10 +35,10 @@ public class ScriptHelper : MonoBehaviour
 	private void Awake()
 	{
 		// A second instance neither replaces the first nor registers with the script.
-		if (!(m_Instance != null))
+		if (m_Instance == null)
 		{
 			m_Instance = this;
-			ScriptManager.Instance.RegisterListener("ScriptHelper", this);
+			ScriptManager.Instance.RegisterListener(SCRIPT_NAME, this);
 		}
 	}
 
@@ -47,7 +47,7 @@ public class ScriptHelper : MonoBehaviour
 		// Only the registered instance unregisters: a second one never registered.
 		if (m_Instance == this && !ScriptManager.IsInstanceNull)
 		{
-			ScriptManager.Instance.UnregisterListener("ScriptHelper");
+			ScriptManager.Instance.UnregisterListener(SCRIPT_NAME);
 		}
 		if (m_WaitForCoroutine != null)
 		{
@@ -63,7 +63,7 @@ public class ScriptHelper : MonoBehaviour
 		{
 			m_WaitForCoroutine.Stop();
 		}
-		m_WaitForCoroutine = MonoBehaviourExtensions.StartStoppableCoroutine(this, WaitForEnumerator(delay), true);
+		m_WaitForCoroutine = this.StartStoppableCoroutine(WaitForEnumerator(delay), true);
 	}
 
 	/// <summary>

@@ -97,13 +97,13 @@ public class ScriptManager
 		parentNode.m_FunctionName = eventNode.SearchForTextOfTag("Function");
 		// SearchForTextOfTag returns null for a missing tag, so every Event needs a Blocking
 		// element.
-		string text = eventNode.SearchForTextOfTag("Blocking").ToLower();
+		string blocking = eventNode.SearchForTextOfTag("Blocking").ToLower();
 		// "true" or "yes" in any case counts as blocking. Anything else does not.
-		parentNode.m_IsBlocking = text.Equals("true") || text.Equals("yes");
-		SecurityElement securityElement = eventNode.SearchForChildByTag("Parameters");
-		if (securityElement != null && securityElement.Children != null)
+		parentNode.m_IsBlocking = blocking.Equals("true") || blocking.Equals("yes");
+		SecurityElement parametersElement = eventNode.SearchForChildByTag("Parameters");
+		if (parametersElement != null && parametersElement.Children != null)
 		{
-			foreach (SecurityElement child in securityElement.Children)
+			foreach (SecurityElement child in parametersElement.Children)
 			{
 				switch (child.Tag.ToLower())
 				{
@@ -122,16 +122,16 @@ public class ScriptManager
 				}
 			}
 		}
-		SecurityElement securityElement2 = eventNode.SearchForChildByTag("ChildNodes");
-		if (securityElement2 == null || securityElement2.Children == null)
+		SecurityElement childNodesElement = eventNode.SearchForChildByTag("ChildNodes");
+		if (childNodesElement == null || childNodesElement.Children == null)
 		{
 			return;
 		}
 		// Children are read depth-first in document order.
-		foreach (SecurityElement child2 in securityElement2.Children)
+		foreach (SecurityElement childElement in childNodesElement.Children)
 		{
 			EventTreeNode newEventNode = parentNode.Children.Add(new EventTreeNode());
-			ReadEventNode(child2, newEventNode);
+			ReadEventNode(childElement, newEventNode);
 		}
 	}
 
@@ -141,32 +141,32 @@ public class ScriptManager
 		// continues.
 		if (m_ListenersList.ContainsKey(m_CurrentEventNode.m_ComponentName))
 		{
-			object obj = m_ListenersList[m_CurrentEventNode.m_ComponentName];
-			if (obj != null)
+			object listener = m_ListenersList[m_CurrentEventNode.m_ComponentName];
+			if (listener != null)
 			{
-				object[] array = new object[m_CurrentEventNode.m_Parameters.Count];
-				int num = 0;
+				object[] arguments = new object[m_CurrentEventNode.m_Parameters.Count];
+				int index = 0;
 				foreach (object parameter in m_CurrentEventNode.m_Parameters)
 				{
 					if (parameter is int)
 					{
-						array[num] = (int)parameter;
+						arguments[index] = (int)parameter;
 					}
 					else if (parameter is float)
 					{
-						array[num] = (float)parameter;
+						arguments[index] = (float)parameter;
 					}
 					else if (parameter is bool)
 					{
-						array[num] = (bool)parameter;
+						arguments[index] = (bool)parameter;
 					}
 					else
 					{
-						array[num] = (string)parameter;
+						arguments[index] = (string)parameter;
 					}
-					num++;
+					index++;
 				}
-				obj.GetType().InvokeMember(m_CurrentEventNode.m_FunctionName, BindingFlags.InvokeMethod, null, obj, array);
+				listener.GetType().InvokeMember(m_CurrentEventNode.m_FunctionName, BindingFlags.InvokeMethod, null, listener, arguments);
 				// A blocking event leaves the walk here until something calls LoadNextEvent, such
 				// as ScriptHelper.WaitFor.
 				if (m_CurrentEventNode.m_IsBlocking)
@@ -185,16 +185,16 @@ public class ScriptManager
 	/// </summary>
 	public void LoadNextEvent()
 	{
-		bool flag = true;
+		bool searching = true;
 		if (MoveDown())
 		{
 			return;
 		}
-		while (flag)
+		while (searching)
 		{
 			if (MoveLateral(true))
 			{
-				flag = false;
+				searching = false;
 			}
 			else if (m_CurrentEventNode.Parent != null)
 			{
@@ -202,7 +202,7 @@ public class ScriptManager
 			}
 			else
 			{
-				flag = false;
+				searching = false;
 			}
 		}
 	}
@@ -231,8 +231,8 @@ public class ScriptManager
 	/// </summary>
 	public bool MoveToNextLateral()
 	{
-		bool flag = true;
-		while (flag)
+		bool searching = true;
+		while (searching)
 		{
 			if (MoveLateral(true))
 			{
@@ -244,7 +244,7 @@ public class ScriptManager
 			}
 			else
 			{
-				flag = false;
+				searching = false;
 			}
 		}
 		return false;

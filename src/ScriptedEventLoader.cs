@@ -266,42 +266,42 @@ public class ScriptedEventLoader
 
 	private void ReadSequenceList(SecurityElement seqListElement)
 	{
-		ArrayList elementsByTagName = seqListElement.GetElementsByTagName("Sequence");
-		if (elementsByTagName == null)
+		ArrayList sequenceElements = seqListElement.GetElementsByTagName("Sequence");
+		if (sequenceElements == null)
 		{
 			return;
 		}
-		foreach (SecurityElement item in elementsByTagName)
+		foreach (SecurityElement sequenceElement in sequenceElements)
 		{
 			EventSequence eventSequence = new EventSequence();
-			eventSequence.Key = item.Attribute("key");
+			eventSequence.Key = sequenceElement.Attribute("key");
 			// bool.Parse takes only "true" or "false" in any case. A missing attribute throws.
-			eventSequence.IsBlocking = bool.Parse(item.Attribute("blocking"));
-			ReadEventList(item, eventSequence);
+			eventSequence.IsBlocking = bool.Parse(sequenceElement.Attribute("blocking"));
+			ReadEventList(sequenceElement, eventSequence);
 			m_Sequences.Add(eventSequence);
 		}
 	}
 
 	private void ReadEventList(SecurityElement parentSeqElement, EventSequence sequence)
 	{
-		ArrayList elementsByTagName = parentSeqElement.GetElementsByTagName("Event");
-		if (elementsByTagName == null)
+		ArrayList eventElements = parentSeqElement.GetElementsByTagName("Event");
+		if (eventElements == null)
 		{
 			return;
 		}
-		foreach (SecurityElement item in elementsByTagName)
+		foreach (SecurityElement eventElement in eventElements)
 		{
 			EventNode eventNode = new EventNode(sequence);
-			eventNode.FunctionName = item.Attribute("function");
-			eventNode.IsBlocking = bool.Parse(item.Attribute("blocking"));
-			SecurityElement securityElement = item.SearchForChildByTag("Parameters");
+			eventNode.FunctionName = eventElement.Attribute("function");
+			eventNode.IsBlocking = bool.Parse(eventElement.Attribute("blocking"));
+			SecurityElement parametersElement = eventElement.SearchForChildByTag("Parameters");
 			// The node was already added to the sequence when it was built, so an event without
 			// parameters still runs, with no arguments.
-			if (securityElement == null || securityElement.Children == null)
+			if (parametersElement == null || parametersElement.Children == null)
 			{
 				continue;
 			}
-			foreach (SecurityElement child in securityElement.Children)
+			foreach (SecurityElement child in parametersElement.Children)
 			{
 				// Unknown tags are skipped. Numbers are parsed whatever the device's culture.
 				switch (child.Tag.ToLower())
@@ -328,29 +328,29 @@ public class ScriptedEventLoader
 		if (m_CurrentEventNode != null && m_Owner != null)
 		{
 			EventNode currentEventNode = m_CurrentEventNode;
-			object[] array = new object[m_CurrentEventNode.Parameters.Count];
-			int num = 0;
+			object[] arguments = new object[m_CurrentEventNode.Parameters.Count];
+			int index = 0;
 			foreach (object parameter in m_CurrentEventNode.Parameters)
 			{
 				if (parameter is int)
 				{
-					array[num] = (int)parameter;
+					arguments[index] = (int)parameter;
 				}
 				else if (parameter is float)
 				{
-					array[num] = (float)parameter;
+					arguments[index] = (float)parameter;
 				}
 				else if (parameter is bool)
 				{
-					array[num] = (bool)parameter;
+					arguments[index] = (bool)parameter;
 				}
 				else
 				{
-					array[num] = (string)parameter;
+					arguments[index] = (string)parameter;
 				}
-				num++;
+				index++;
 			}
-			m_Owner.GetType().InvokeMember(m_CurrentEventNode.FunctionName, BindingFlags.InvokeMethod, null, m_Owner, array);
+			m_Owner.GetType().InvokeMember(m_CurrentEventNode.FunctionName, BindingFlags.InvokeMethod, null, m_Owner, arguments);
 			// This reduces to: the call did not change the current event, and the event is not
 			// blocking. If the invoked method moved on itself, the loader does not advance a
 			// second time.
