@@ -85,13 +85,13 @@ public class ScrollableView : Subject, ITouchable
 	{
 		if (m_IsAutoMoving)
 		{
-			float dragSpeed = m_DragSpeed;
+			float previousDragSpeed = m_DragSpeed;
 			// Decelerates against the current direction at 20 × 20 = 400 units/s², so a release at
 			// the 300 cap coasts for 0.75 s.
-			m_DragSpeed += ((!(m_DragSpeed >= 0f)) ? 1 : (-1)) * 20f * 20f * Time.deltaTime;
+			m_DragSpeed += (!(m_DragSpeed >= 0f) ? 1 : -1) * kAcceleration * kAcceleration * Time.deltaTime;
 			// A sign change means this step crossed zero, so momentum stops here instead of
 			// reversing direction.
-			if (m_DragSpeed * dragSpeed < 0f)
+			if (m_DragSpeed * previousDragSpeed < 0f)
 			{
 				m_IsAutoMoving = false;
 				m_DragSpeed = 0f;
@@ -106,13 +106,13 @@ public class ScrollableView : Subject, ITouchable
 		{
 			Refresh();
 		}
-		Vector3 extents = m_ScrollingObjectHalfSize;
-		Vector3 center = m_ScrollingObjectBoundCenter;
+		Vector3 previousHalfSize = m_ScrollingObjectHalfSize;
+		Vector3 previousBoundCenter = m_ScrollingObjectBoundCenter;
 		m_ScrollingObjectHalfSize = (m_ScrollingObject.GetComponent<Collider>() as BoxCollider).bounds.extents;
 		m_ScrollingObjectBoundCenter = (m_ScrollingObject.GetComponent<Collider>() as BoxCollider).bounds.center - m_ScrollingObject.transform.position;
 		// Content bounds are re-read every frame; a resize re-applies clipping and re-clamps the
 		// position through a zero move, which also notifies Moved.
-		if (m_ScrollingObjectHalfSize != extents || m_ScrollingObjectBoundCenter != center)
+		if (m_ScrollingObjectHalfSize != previousHalfSize || m_ScrollingObjectBoundCenter != previousBoundCenter)
 		{
 			Refresh();
 			MoveWithDelta(0f);
@@ -121,7 +121,7 @@ public class ScrollableView : Subject, ITouchable
 
 	public virtual void Refresh()
 	{
-		if (!(m_BoxCollider == null))
+		if (m_BoxCollider != null)
 		{
 			UpdateBoundingBox();
 			float scrollViewTopOrLeft = GetScrollViewTopOrLeft();
@@ -145,39 +145,39 @@ public class ScrollableView : Subject, ITouchable
 
 	protected virtual void ClipBoxToScreen()
 	{
-		Vector3 vector = base.transform.position;
+		Vector3 boxCenter = base.transform.position;
 		if (m_ParentRoot != null)
 		{
-			vector -= m_ParentRoot.position;
+			boxCenter -= m_ParentRoot.position;
 		}
-		vector += m_BoxCollider.center;
-		Vector3 zero = Vector3.zero;
+		boxCenter += m_BoxCollider.center;
+		Vector3 overshoot = Vector3.zero;
 		// Only one side per axis is trimmed; if the box overflows both, only the lower or left
 		// side is corrected.
-		if (vector.y - m_BoxCollider.size.y / 2f < 0f - CameraManager.Instance.GUICamera.orthographicSize)
+		if (boxCenter.y - m_BoxCollider.size.y / 2f < -CameraManager.Instance.GUICamera.orthographicSize)
 		{
-			zero.y = vector.y - m_BoxCollider.size.y / 2f + CameraManager.Instance.GUICamera.orthographicSize;
+			overshoot.y = boxCenter.y - m_BoxCollider.size.y / 2f + CameraManager.Instance.GUICamera.orthographicSize;
 		}
-		else if (vector.y + m_BoxCollider.size.y / 2f > CameraManager.Instance.GUICamera.orthographicSize)
+		else if (boxCenter.y + m_BoxCollider.size.y / 2f > CameraManager.Instance.GUICamera.orthographicSize)
 		{
-			zero.y = vector.y + m_BoxCollider.size.y / 2f - CameraManager.Instance.GUICamera.orthographicSize;
+			overshoot.y = boxCenter.y + m_BoxCollider.size.y / 2f - CameraManager.Instance.GUICamera.orthographicSize;
 		}
-		float num = CameraManager.Instance.GUICamera.orthographicSize * CameraManager.Instance.GUICamera.aspect;
-		if (vector.x - m_BoxCollider.size.x / 2f < 0f - num)
+		float halfWidth = CameraManager.Instance.GUICamera.orthographicSize * CameraManager.Instance.GUICamera.aspect;
+		if (boxCenter.x - m_BoxCollider.size.x / 2f < -halfWidth)
 		{
-			zero.x = vector.x - m_BoxCollider.size.x / 2f + num;
+			overshoot.x = boxCenter.x - m_BoxCollider.size.x / 2f + halfWidth;
 		}
-		else if (vector.x + m_BoxCollider.size.x / 2f > num)
+		else if (boxCenter.x + m_BoxCollider.size.x / 2f > halfWidth)
 		{
-			zero.x = vector.x + m_BoxCollider.size.x / 2f - num;
+			overshoot.x = boxCenter.x + m_BoxCollider.size.x / 2f - halfWidth;
 		}
-		if (zero.x != 0f || zero.y != 0f)
+		if (overshoot.x != 0f || overshoot.y != 0f)
 		{
 			// Shrinks the box by the overshoot on one side and shifts its center by half, keeping
 			// the other edge fixed. For example, with size.y 10 at center 1 and orthographicSize
 			// 5, the top overshoots by 1, giving size 9 at center 0.5 with the top at 5.
-			m_BoxCollider.center -= zero / 2f;
-			m_BoxCollider.size -= new Vector3(Mathf.Abs(zero.x), Mathf.Abs(zero.y), 0f);
+			m_BoxCollider.center -= overshoot / 2f;
+			m_BoxCollider.size -= new Vector3(Mathf.Abs(overshoot.x), Mathf.Abs(overshoot.y), 0f);
 		}
 	}
 
@@ -201,15 +201,15 @@ public class ScrollableView : Subject, ITouchable
 			parent.GetComponent<Renderer>().material.SetFloat("_PositionTop", clipPosTopOrLeft);
 			parent.GetComponent<Renderer>().material.SetFloat("_PositionBottom", clipPosBottomOrRight);
 		}
-		foreach (Transform item in parent)
+		foreach (Transform child in parent)
 		{
-			UpdateClipingShader(item, clipPosTopOrLeft, clipPosBottomOrRight, clipShader, clipTextShader);
+			UpdateClipingShader(child, clipPosTopOrLeft, clipPosBottomOrRight, clipShader, clipTextShader);
 		}
 	}
 
 	protected void SnapTopOrLeft()
 	{
-		if (!(m_BoxCollider == null))
+		if (m_BoxCollider != null)
 		{
 			m_IsAutoMoving = false;
 			Vector3 position = m_ScrollingObject.transform.position;
@@ -221,7 +221,7 @@ public class ScrollableView : Subject, ITouchable
 
 	protected void SnapBottomOrRight()
 	{
-		if (!(m_BoxCollider == null))
+		if (m_BoxCollider != null)
 		{
 			m_IsAutoMoving = false;
 			Vector3 position = m_ScrollingObject.transform.position;
@@ -345,22 +345,22 @@ public class ScrollableView : Subject, ITouchable
 			// Speed is the last step's distance over the time since the previous step, clamped to
 			// ±300 below; only the final value matters, as OnTouchEnded reads it.
 			m_DragSpeed = delta / (Time.time - m_LastTouchTime);
-			if (Mathf.Abs(m_DragSpeed) > 300f)
+			if (Mathf.Abs(m_DragSpeed) > kMaxSpeed)
 			{
-				if (m_DragSpeed > 300f)
+				if (m_DragSpeed > kMaxSpeed)
 				{
-					m_DragSpeed = 300f;
+					m_DragSpeed = kMaxSpeed;
 				}
 				else
 				{
-					m_DragSpeed = -300f;
+					m_DragSpeed = -kMaxSpeed;
 				}
 			}
 			m_LastTouchPosition = evt.position;
 			m_LastTouchTime = Time.time;
 			MoveWithDelta(delta);
 		}
-		else if (Mathf.Abs(delta) > 10f)
+		else if (Mathf.Abs(delta) > kMouvementTrigger)
 		{
 			m_IsDragging = true;
 			m_LastTouchPosition = evt.position;
@@ -379,7 +379,7 @@ public class ScrollableView : Subject, ITouchable
 	public void OnTouchEnded(TouchEvent evt)
 	{
 		// Momentum starts only above 50 units/s; slower releases stop in place.
-		if (Mathf.Abs(m_DragSpeed) > 50f)
+		if (Mathf.Abs(m_DragSpeed) > kAutoMoveSpeedTrigger)
 		{
 			m_IsAutoMoving = true;
 		}
