@@ -138,20 +138,20 @@ public class TransformableController : Subject, ITouchable
 
 	protected virtual void Update()
 	{
-		if (!(m_FirstFinger != null) || !m_IsEnabled)
+		if (m_FirstFinger == null || !m_IsEnabled)
 		{
 			return;
 		}
 		CheckForSecondFinger();
-		if (!IsTransformable() || !(m_SecondFinger != null))
+		if (!IsTransformable() || m_SecondFinger == null)
 		{
 			return;
 		}
 		// The ratio is relative to the finger spread and the ratio at the moment the second finger
 		// landed. For example, a spread going from 100 to 150 at a starting ratio of 1.2 gives
 		// 1.8, which is then clamped to the min/max range.
-		float value = (m_FirstFinger.Position - m_SecondFinger.Position).magnitude / m_InitialDistance * m_InitialScaleRatio;
-		SetClampedScaleRatio(value);
+		float scaleRatio = (m_FirstFinger.Position - m_SecondFinger.Position).magnitude / m_InitialDistance * m_InitialScaleRatio;
+		SetClampedScaleRatio(scaleRatio);
 		if (IsScalable())
 		{
 			SetTransformableScale();
@@ -160,15 +160,15 @@ public class TransformableController : Subject, ITouchable
 		{
 			if (IsRotatable())
 			{
-				Vector3 vector = (m_SecondFinger.Position - m_FirstFinger.Position).normalized;
+				Vector3 fingersDirection = (m_SecondFinger.Position - m_FirstFinger.Position).normalized;
 				// Converts radians to degrees.
-				float f = Mathf.Atan2(vector.y, vector.x) * 57.29578f;
+				float theta = Mathf.Atan2(fingersDirection.y, fingersDirection.x) * 57.29578f;
 				// DeltaAngle keeps the twist within -180..180, so crossing the Atan2 wrap does not
 				// make the object jump a full turn.
-				float f2 = Mathf.DeltaAngle(m_InitialTheta, f);
+				float twist = Mathf.DeltaAngle(m_InitialTheta, theta);
 				// Only z changes. The angle is the z rotation at second-finger touchdown plus the
 				// twist since then.
-				base.transform.localEulerAngles = new Vector3(base.transform.localEulerAngles.x, base.transform.localEulerAngles.y, m_OnSecondFingerRotation + f2);
+				base.transform.localEulerAngles = new Vector3(base.transform.localEulerAngles.x, base.transform.localEulerAngles.y, m_OnSecondFingerRotation + twist);
 			}
 		}
 	}
@@ -278,7 +278,7 @@ public class TransformableController : Subject, ITouchable
 
 	private void CheckForSecondFinger()
 	{
-		if (!(m_FirstFinger != null) || !(m_FingerController != null) || !m_FingerController.FingerIsAvailable)
+		if (m_FirstFinger == null || m_FingerController == null || !m_FingerController.FingerIsAvailable)
 		{
 			return;
 		}
@@ -292,8 +292,8 @@ public class TransformableController : Subject, ITouchable
 			m_InitialDistance = (m_FirstFinger.Position - m_SecondFinger.Position).magnitude;
 			m_InitialScaleRatio = m_CurrentScaleRatio;
 			m_OnSecondFingerRotation = base.transform.localEulerAngles.z;
-			Vector3 vector = (m_SecondFinger.Position - m_FirstFinger.Position).normalized;
-			m_InitialTheta = Mathf.Atan2(vector.y, vector.x) * 57.29578f;
+			Vector3 fingersDirection = (m_SecondFinger.Position - m_FirstFinger.Position).normalized;
+			m_InitialTheta = Mathf.Atan2(fingersDirection.y, fingersDirection.x) * 57.29578f;
 		}
 	}
 
@@ -336,20 +336,20 @@ public class TransformableController : Subject, ITouchable
 			m_FirstFinger.InitPosition();
 			CheckForSecondFinger();
 		}
-		bool flag = true;
+		bool accepted = true;
 		if (m_DraggableObject != null)
 		{
-			flag = m_DraggableObject.OnTouchBegan(evt);
+			accepted = m_DraggableObject.OnTouchBegan(evt);
 		}
 		// When the delegate refuses the touch, the claim is undone. The begin sound and TouchStart
 		// are still sent.
-		if (!flag)
+		if (!accepted)
 		{
 			Reset();
 		}
 		AudioManager.Instance.PlaySFX(m_SFXTouchBegin);
 		NotifyObservers(TouchStates.TouchStart);
-		return flag;
+		return accepted;
 	}
 
 	public virtual void OnTouchMoved(TouchEvent evt)
@@ -404,9 +404,9 @@ public class TransformableController : Subject, ITouchable
 	{
 		if (m_FingerController == null)
 		{
-			GameObject gameObject = new GameObject("FingerController");
-			gameObject.transform.parent = base.transform.parent;
-			m_FingerController = gameObject.AddComponent<FingerController>();
+			GameObject fingerControllerObject = new GameObject("FingerController");
+			fingerControllerObject.transform.parent = base.transform.parent;
+			m_FingerController = fingerControllerObject.AddComponent<FingerController>();
 			m_FingerControllerTaken = false;
 		}
 	}
