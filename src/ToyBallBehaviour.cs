@@ -32,13 +32,13 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 	public Transform m_TrayClosedLeftBoundaryPosition = null;
 
 	[SerializeField]
-	private float m_ForceModifier = 5f;
+	private float m_ForceModifier = FORCE_MODIFIER;
 
 	[SerializeField]
-	private float m_InitialEntrySpeed = 1500f;
+	private float m_InitialEntrySpeed = INITIAL_ENTRY_SPEED;
 
 	[SerializeField]
-	private float m_MinBounceYVelocity = 500f;
+	private float m_MinBounceYVelocity = MIN_BOUNCE_Y_VELOCITY;
 
 	private int m_LatestPositionsTouchedIndex = 0;
 
@@ -64,9 +64,9 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 
 	private string m_RandomBounceSFX = string.Empty;
 
-	private Vector2[] m_LatestPositionsTouched = new Vector2[3];
+	private Vector2[] m_LatestPositionsTouched = new Vector2[MAX_DISTANCES_TO_KEEP];
 
-	private float[] m_PreviousDistancesTravelled = new float[3];
+	private float[] m_PreviousDistancesTravelled = new float[MAX_DISTANCES_TO_KEEP];
 
 	private int m_CurrentDistanceStoredIndex = -1;
 
@@ -188,23 +188,23 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 
 	private void UpdateDistancesTravelled(Vector2 touchPosition)
 	{
-		float value = Vector2.Distance(m_LastTouchedPosition, touchPosition);
+		float distance = Vector2.Distance(m_LastTouchedPosition, touchPosition);
 		// Three-slot ring buffer. The index starts at -1 so the first write goes to slot 0.
 		if (++m_CurrentDistanceStoredIndex > 2)
 		{
 			m_CurrentDistanceStoredIndex = 0;
 		}
-		m_PreviousDistancesTravelled[m_CurrentDistanceStoredIndex] = value;
+		m_PreviousDistancesTravelled[m_CurrentDistanceStoredIndex] = distance;
 	}
 
 	private float GetDistanceTravelledSoFar()
 	{
-		float num = 0f;
+		float distanceTravelled = 0f;
 		for (int i = 0; i < m_PreviousDistancesTravelled.Length; i++)
 		{
-			num += m_PreviousDistancesTravelled[i];
+			distanceTravelled += m_PreviousDistancesTravelled[i];
 		}
-		return num;
+		return distanceTravelled;
 	}
 
 	private void ResetDistancesTravelled()
@@ -225,7 +225,7 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 
 	private void RandomlyPositionBallAndApplyForce()
 	{
-		Vector3 randomPointOnCircle = GetRandomPointOnCircle((float)Screen.width * 0.5f);
+		Vector3 randomPointOnCircle = GetRandomPointOnCircle(Screen.width * 0.5f);
 		base.gameObject.transform.position = new Vector3(randomPointOnCircle.x, randomPointOnCircle.y, base.gameObject.transform.position.z);
 		EnableRigidBody();
 		// Pushes the ball from its random spot toward the world origin, with a force of 1500 * 5 =
@@ -236,8 +236,8 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 
 	private Vector3 GetRandomPointOnCircle(float radius)
 	{
-		float f = Random.Range(0f, 360f);
-		Vector3 position = new Vector3(Mathf.Cos(f * Mathf.Deg2Rad), Mathf.Sin(f * Mathf.Deg2Rad), 0f);
+		float angle = Random.Range(0f, 360f);
+		Vector3 position = new Vector3(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad), 0f);
 		return base.transform.TransformPoint(position * radius);
 	}
 
@@ -278,16 +278,16 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 
 	private void UpdateBallSpeed(Collision collision)
 	{
-		if (!(m_RigidBody == null) && m_CanUpdateBallSpeed && collision.gameObject.tag == "Ground")
+		if (m_RigidBody != null && m_CanUpdateBallSpeed && collision.gameObject.tag == GROUND_TAG)
 		{
 			if (m_IsDecreasingSpeed)
 			{
 				// While touching Ground, each axis loses 100 units per second. Example: at a 0.02
 				// step, x=300 reaches 0 after 150 contact callbacks.
-				m_CurrentXVelocity = Mathf.Max(m_CurrentXVelocity - Time.deltaTime * 100f, 0f);
-				m_CurrentYVelocity = Mathf.Max(m_CurrentYVelocity - Time.deltaTime * 100f, 0f);
+				m_CurrentXVelocity = Mathf.Max(m_CurrentXVelocity - Time.deltaTime * SPEED_DECAY_VALUE, 0f);
+				m_CurrentYVelocity = Mathf.Max(m_CurrentYVelocity - Time.deltaTime * SPEED_DECAY_VALUE, 0f);
 				// Keeps the current sign of each axis and changes only the magnitude.
-				m_RigidBody.velocity = new Vector3(m_RigidBody.velocity.x >= 0f ? m_CurrentXVelocity : (0f - m_CurrentXVelocity), m_RigidBody.velocity.y >= 0f ? m_CurrentYVelocity : (0f - m_CurrentYVelocity), m_RigidBody.velocity.z);
+				m_RigidBody.velocity = new Vector3(m_RigidBody.velocity.x >= 0f ? m_CurrentXVelocity : -m_CurrentXVelocity, m_RigidBody.velocity.y >= 0f ? m_CurrentYVelocity : -m_CurrentYVelocity, m_RigidBody.velocity.z);
 				if (m_CurrentXVelocity <= 0f && m_CurrentYVelocity <= 0f)
 				{
 					m_RigidBody.velocity = new Vector3(0f, 0f, m_RigidBody.velocity.z);
@@ -309,8 +309,8 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 	private void ApplyForceToBall(Vector2 startPosition, Vector2 endPosition, float speed)
 	{
 		// start minus end. If both points are equal the direction is zero and no force is applied.
-		Vector2 vector = (startPosition - endPosition).normalized;
-		m_RigidBody.AddForce(vector * speed * m_ForceModifier);
+		Vector2 direction = (startPosition - endPosition).normalized;
+		m_RigidBody.AddForce(direction * speed * m_ForceModifier);
 	}
 
 	private void ResetBallUpdates()
@@ -335,9 +335,9 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 	{
 		// At most one sound per 0.1 s. The timestamp updates even when skipped, so steady contact
 		// stays silent.
-		bool flag = m_LastBounceSFXPlayTime <= 0f || (m_LastBounceSFXPlayTime > 0f && Time.time - m_LastBounceSFXPlayTime > 0.1f);
+		bool canPlay = m_LastBounceSFXPlayTime <= 0f || (m_LastBounceSFXPlayTime > 0f && Time.time - m_LastBounceSFXPlayTime > TIME_BETWEEN_BOUNCE_SFX);
 		m_LastBounceSFXPlayTime = Time.time;
-		if (flag)
+		if (canPlay)
 		{
 			m_RandomBounceSFX = AudioManager.Instance.PlayRandomSFX("Toys/PP_SFX_Toys_BallBounce_Random_", 1, 5);
 		}
@@ -351,8 +351,8 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 	public override bool OnTouchBegan(TouchEvent evt)
 	{
 		// The ball can be grabbed only after it has entered the safe zone.
-		bool flag = base.OnTouchBegan(evt) && m_IsBallEntryCompleted;
-		if (flag)
+		bool accepted = base.OnTouchBegan(evt) && m_IsBallEntryCompleted;
+		if (accepted)
 		{
 			m_LastTouchedPosition = evt.position;
 			ResetBallUpdates();
@@ -362,7 +362,7 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 			UpdatePlayCondition();
 			AdjustBallPhysicsForPlay();
 		}
-		return flag;
+		return accepted;
 	}
 
 	public override void OnTouchMoved(TouchEvent evt)
@@ -372,13 +372,13 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 		m_LastTouchedPosition = evt.position;
 		// The first three moves fill the array. After that it shifts left so slot 0 always holds
 		// the oldest of the last three.
-		if (m_LatestPositionsTouchedIndex < 3)
+		if (m_LatestPositionsTouchedIndex < MAX_DISTANCES_TO_KEEP)
 		{
 			m_LatestPositionsTouched[m_LatestPositionsTouchedIndex] = evt.position;
 			m_LatestPositionsTouchedIndex++;
 			return;
 		}
-		for (int i = 0; i < 3 - 1; i++)
+		for (int i = 0; i < MAX_DISTANCES_TO_KEEP - 1; i++)
 		{
 			m_LatestPositionsTouched[i] = m_LatestPositionsTouched[i + 1];
 		}
@@ -390,8 +390,8 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 		base.OnTouchEnded(evt);
 		// Speed is the last three move distances plus the final step, divided by one frame.
 		// Example: 10+12+8+5 = 35 px over 0.016 s gives about 2188.
-		float num = GetDistanceTravelledSoFar() + Vector2.Distance(m_LastTouchedPosition, evt.position);
-		float speed = num / Time.deltaTime;
+		float distance = GetDistanceTravelledSoFar() + Vector2.Distance(m_LastTouchedPosition, evt.position);
+		float speed = distance / Time.deltaTime;
 		EnableRigidBody();
 		m_IsBallInPlay = true;
 		// Force points from the oldest of the last three recorded positions toward the release
