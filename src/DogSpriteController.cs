@@ -11,8 +11,8 @@ public class DogSpriteController : SubjectObserver
 	{
 		// Adds the run clips to this object's Animation before it is fetched below. The run-away
 		// and run-back methods look up clips on this same component to pick a variant.
-		AnimationLoader.AddAnimation (base.gameObject, "Animations/Dogs/DogRunAway");
-		AnimationLoader.AddAnimation (base.gameObject, "Animations/Dogs/DogRunBack");
+		AnimationLoader.AddAnimation (base.gameObject, RUN_AWAY_ANIMATION_PATH);
+		AnimationLoader.AddAnimation (base.gameObject, RUN_BACK_ANIMATION_PATH);
 		this.anim = base.GetComponent<Animation>();
 	}
 	private void Update()
@@ -141,8 +141,7 @@ public class DogSpriteController : SubjectObserver
 		// notification reaches the base handler alone.
 		if (subject is DogAnimation && args is DogAnimation.eSFXType)
 		{
-			DogAnimation.eSFXType eSFXType = (DogAnimation.eSFXType)args;
-			base.NotifyObservers(eSFXType);
+			base.NotifyObservers((DogAnimation.eSFXType)args);
 		}
 	}
 	public void Reset()
@@ -151,7 +150,7 @@ public class DogSpriteController : SubjectObserver
 	}
 	public void PlayBarkingAnimation(DogSpriteController.DogAnimationCompletedDelegate completedDelegate)
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationBark, "Prefabs/Dog/DogAnimations/AnimationBark");
+		this.LoadDogAnimation(ref this.m_DogAnimationBark, DOG_ANIMATION_BARK_PATH);
 		// Must run before the delegate and counter are set, because ClearStateExcept resets them
 		// to null and 0.
 		this.ClearStateExcept(this.m_DogAnimationBark);
@@ -172,7 +171,7 @@ public class DogSpriteController : SubjectObserver
 	}
 	public void PlayJoyfulAnimation(DogSpriteController.DogAnimationCompletedDelegate completedDelegate)
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationJoyReaction, "Prefabs/Dog/DogAnimations/AnimationJoyReaction");
+		this.LoadDogAnimation(ref this.m_DogAnimationJoyReaction, DOG_ANIMATION_JOY_REACTION_PATH);
 		this.ClearStateExcept(this.m_DogAnimationJoyReaction);
 		this.m_DogAnimationCompletedDelegate = completedDelegate;
 		this.m_NbAnimatingObject = 1;
@@ -192,7 +191,7 @@ public class DogSpriteController : SubjectObserver
 	}
 	public void PlayShortReactionAnimation(DogSpriteController.DogAnimationCompletedDelegate completedDelegate)
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationShortReaction, "Prefabs/Dog/DogAnimations/AnimationShortReaction");
+		this.LoadDogAnimation(ref this.m_DogAnimationShortReaction, DOG_ANIMATION_SHORT_REACTION_PATH);
 		this.ClearStateExcept(this.m_DogAnimationShortReaction);
 		this.m_DogAnimationCompletedDelegate = completedDelegate;
 		this.m_NbAnimatingObject = 1;
@@ -207,7 +206,7 @@ public class DogSpriteController : SubjectObserver
 	}
 	public void PlayBitingAnimation(DogSpriteController.DogAnimationCompletedDelegate completedDelegate)
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationBiting, "Prefabs/Dog/DogAnimations/AnimationBiting");
+		this.LoadDogAnimation(ref this.m_DogAnimationBiting, DOG_ANIMATION_BITING_PATH);
 		this.ClearStateExcept(this.m_DogAnimationBiting);
 		this.m_DogAnimationCompletedDelegate = completedDelegate;
 		this.m_NbAnimatingObject = 1;
@@ -222,7 +221,7 @@ public class DogSpriteController : SubjectObserver
 	}
 	public void PlayLickingLipsAnimation(DogSpriteController.DogAnimationCompletedDelegate completedDelegate)
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationLicking, "Prefabs/Dog/DogAnimations/AnimationLicking");
+		this.LoadDogAnimation(ref this.m_DogAnimationLicking, DOG_ANIMATION_LICKING_PATH);
 		this.ClearStateExcept(this.m_DogAnimationLicking);
 		this.m_DogAnimationCompletedDelegate = completedDelegate;
 		this.m_NbAnimatingObject = 1;
@@ -241,11 +240,11 @@ public class DogSpriteController : SubjectObserver
 		// m_DogAnimationRunAway is set, so later calls reuse whichever prefab was loaded first.
 		if (base.GetComponent<Animation>().GetClip(RUN_AWAY_V2_ANIMATION_PATH) != null)
 		{
-			this.LoadDogAnimation(ref this.m_DogAnimationRunAway, "Prefabs/Dog/DogAnimations/AnimationRunAwayV2");
+			this.LoadDogAnimation(ref this.m_DogAnimationRunAway, DOG_ANIMATION_RUN_AWAY_V2_PATH);
 		}
 		else
 		{
-			this.LoadDogAnimation(ref this.m_DogAnimationRunAway, "Prefabs/Dog/DogAnimations/AnimationRunAway");
+			this.LoadDogAnimation(ref this.m_DogAnimationRunAway, DOG_ANIMATION_RUN_AWAY_PATH);
 		}
 		this.ClearStateExcept(this.m_DogAnimationRunAway);
 		this.m_DogAnimationCompletedDelegate = completedDelegate;
@@ -264,11 +263,11 @@ public class DogSpriteController : SubjectObserver
 		// Same rule as run-away, keyed on the "leap_in" clip.
 		if (base.GetComponent<Animation>().GetClip(RUN_BACK_V2_ANIMATION_PATH) != null)
 		{
-			this.LoadDogAnimation(ref this.m_DogAnimationRunBack, "Prefabs/Dog/DogAnimations/AnimationRunBackV2");
+			this.LoadDogAnimation(ref this.m_DogAnimationRunBack, DOG_ANIMATION_RUN_BACK_V2_PATH);
 		}
 		else
 		{
-			this.LoadDogAnimation(ref this.m_DogAnimationRunBack, "Prefabs/Dog/DogAnimations/AnimationRunBack");
+			this.LoadDogAnimation(ref this.m_DogAnimationRunBack, DOG_ANIMATION_RUN_BACK_PATH);
 		}
 		this.ClearStateExcept(this.m_DogAnimationRunBack);
 		this.m_DogAnimationCompletedDelegate = completedDelegate;
@@ -289,7 +288,7 @@ public class DogSpriteController : SubjectObserver
 	/// </summary>
 	public void PlaySmileAnimation()
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationSmile, "Prefabs/Dog/DogAnimations/AnimationSmile");
+		this.LoadDogAnimation(ref this.m_DogAnimationSmile, DOG_ANIMATION_SMILE_PATH);
 		this.ClearStateExcept(this.m_DogAnimationSmile);
 		if (this.m_DogAnimationSmile != null)
 		{
@@ -298,7 +297,7 @@ public class DogSpriteController : SubjectObserver
 	}
 	public void PlayDanceAnimation()
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationDance, "Prefabs/Dog/DogAnimations/AnimationDance");
+		this.LoadDogAnimation(ref this.m_DogAnimationDance, DOG_ANIMATION_DANCE_PATH);
 		this.ClearStateExcept(this.m_DogAnimationDance);
 		if (this.m_DogAnimationDance != null)
 		{
@@ -307,7 +306,7 @@ public class DogSpriteController : SubjectObserver
 	}
 	public void PlayIdle1Animation()
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationIdle1, "Prefabs/Dog/DogAnimations/AnimationEmotionIdle1");
+		this.LoadDogAnimation(ref this.m_DogAnimationIdle1, DOG_ANIMATION_IDLE1_PATH);
 		this.ClearStateExcept(this.m_DogAnimationIdle1);
 		if (this.m_DogAnimationIdle1 != null)
 		{
@@ -316,7 +315,7 @@ public class DogSpriteController : SubjectObserver
 	}
 	public void PlayIdle2Animation()
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationIdle2, "Prefabs/Dog/DogAnimations/AnimationEmotionIdle2");
+		this.LoadDogAnimation(ref this.m_DogAnimationIdle2, DOG_ANIMATION_IDLE2_PATH);
 		this.ClearStateExcept(this.m_DogAnimationIdle2);
 		if (this.m_DogAnimationIdle2 != null)
 		{
@@ -325,7 +324,7 @@ public class DogSpriteController : SubjectObserver
 	}
 	public void PlayIdle3Animation()
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationIdle3, "Prefabs/Dog/DogAnimations/AnimationEmotionIdle3");
+		this.LoadDogAnimation(ref this.m_DogAnimationIdle3, DOG_ANIMATION_IDLE3_PATH);
 		this.ClearStateExcept(this.m_DogAnimationIdle3);
 		if (this.m_DogAnimationIdle3 != null)
 		{
@@ -334,7 +333,7 @@ public class DogSpriteController : SubjectObserver
 	}
 	public void PlayIdle4Animation()
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationIdle4, "Prefabs/Dog/DogAnimations/AnimationEmotionIdle4");
+		this.LoadDogAnimation(ref this.m_DogAnimationIdle4, DOG_ANIMATION_IDLE4_PATH);
 		this.ClearStateExcept(this.m_DogAnimationIdle4);
 		if (this.m_DogAnimationIdle4 != null)
 		{
@@ -343,7 +342,7 @@ public class DogSpriteController : SubjectObserver
 	}
 	public void PlayIdle5Animation()
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationIdle5, "Prefabs/Dog/DogAnimations/AnimationEmotionIdle5");
+		this.LoadDogAnimation(ref this.m_DogAnimationIdle5, DOG_ANIMATION_IDLE5_PATH);
 		this.ClearStateExcept(this.m_DogAnimationIdle5);
 		if (this.m_DogAnimationIdle5 != null)
 		{
@@ -485,18 +484,18 @@ public class DogSpriteController : SubjectObserver
 		{
 			return;
 		}
-		GameObject gameObject = Resources.Load(path) as GameObject;
-		if (gameObject != null)
+		GameObject prefab = Resources.Load(path) as GameObject;
+		if (prefab != null)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
+			GameObject instance = UnityEngine.Object.Instantiate<GameObject>(prefab);
 			// Parented under the dog, so the instance is destroyed along with it.
-			gameObject2.transform.parent = base.transform;
-			dogAnimation = gameObject2.GetComponent<DogAnimation>();
+			instance.transform.parent = base.transform;
+			dogAnimation = instance.GetComponent<DogAnimation>();
 			if (dogAnimation == null)
 			{
 				// The instance is discarded so that a failed load leaves no stray object under the
 				// dog.
-				UnityEngine.Object.Destroy(gameObject2);
+				UnityEngine.Object.Destroy(instance);
 			}
 			else
 			{
