@@ -60,13 +60,13 @@ public class InterpolationAnimation : MonoBehaviour
 		switch (type)
 		{
 		case EaseInOutType.Quad:
-			return Mathf.Clamp01((0f - Mathf.Cos(Mathf.PI * linearRatio)) / 2f + 0.5f);
+			return Mathf.Clamp01(-Mathf.Cos(Mathf.PI * linearRatio) / 2f + 0.5f);
 		case EaseInOutType.Expo:
 			return Mathf.Clamp01(Mathf.Pow(linearRatio, 2f));
 		case EaseInOutType.Cubique:
 			return Mathf.Clamp01(Mathf.Pow(linearRatio, 3f));
 		case EaseInOutType.QuadEaseOut:
-			return Mathf.Clamp01((0f - Mathf.Pow(linearRatio, 2f)) + 2f * linearRatio);
+			return Mathf.Clamp01(-Mathf.Pow(linearRatio, 2f) + 2f * linearRatio);
 		default:
 			return linearRatio;
 		}

@@ -373,7 +373,7 @@ public class ItemContainer : SubjectObserver, ITouchable
 				TouchEvent claimedEvent = claimedTouch.Value;
 				foreach (sTouchHit touchHit in SingletonComponent<TouchManager>.Instance.GetRaycastHitsList(claimedEvent.fingerId))
 				{
-					if (!(touchHit.ColliderTransform != null) || touchHit.ColliderTransform.gameObject != base.gameObject)
+					if (touchHit.ColliderTransform == null || touchHit.ColliderTransform.gameObject != base.gameObject)
 					{
 						continue;
 					}
@@ -435,7 +435,7 @@ public class ItemContainer : SubjectObserver, ITouchable
 	/// </summary>
 	private bool CanTouchMove()
 	{
-		if (!m_IsAnimating && ((ScrollItemAssetManager.Instance == null) || ScrollItemAssetManager.Instance.IsUnlocked(m_ItemId)) && (!(m_ScrollController != null) || !m_ScrollController.IsItemControllerMoved))
+		if (!m_IsAnimating && ((ScrollItemAssetManager.Instance == null) || ScrollItemAssetManager.Instance.IsUnlocked(m_ItemId)) && (m_ScrollController == null || !m_ScrollController.IsItemControllerMoved))
 		{
 			return true;
 		}
