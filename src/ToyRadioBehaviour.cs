@@ -167,17 +167,17 @@ public class ToyRadioBehaviour : TappableToyBehaviour
     private void PlayRandomMusicLoop()
     {
         // Finds a random number to choose which sfx will play, and make sure it's not the same as last time
-        int previousMusicIndex;
+        int musicIndex;
         // The pick is retried until it differs from the last loop. With three candidates, each try
         // repeats with a chance of one in three. The first pick, against -1, never repeats.
         do
         {
-            previousMusicIndex = Random.Range( 1 , MAX_MUSIC_INDEX );
+            musicIndex = Random.Range( 1 , MAX_MUSIC_INDEX );
         }
-        while ( previousMusicIndex == m_RandomMusicLoopIndex );
+        while ( musicIndex == m_RandomMusicLoopIndex );
 
         // Set it as the last played music
-        m_RandomMusicLoopIndex = previousMusicIndex;
+        m_RandomMusicLoopIndex = musicIndex;
 
         // For example, index 2 gives "Toys/PP_SFX_Toys_Radio_Loop2".
         string looppingMusicName = "Toys/PP_SFX_Toys_Radio_Loop" + m_RandomMusicLoopIndex;

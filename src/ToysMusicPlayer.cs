@@ -138,21 +138,21 @@ public sealed class ToysMusicPlayer : Observer
 		float time = AudioManager.Instance.ToySFXAudiosource.time;
 		// Keys are collected here and removed after the loop, because removing entries while
 		// enumerating the dictionary throws.
-		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
-		foreach (System.Collections.Generic.KeyValuePair<string, float> mAudioEvent in m_AudioEvents)
+		System.Collections.Generic.List<string> firedEvents = new System.Collections.Generic.List<string>();
+		foreach (System.Collections.Generic.KeyValuePair<string, float> audioEvent in m_AudioEvents)
 		{
-			if (time >= mAudioEvent.Value)
+			if (time >= audioEvent.Value)
 			{
 				if (this.OnAudioNotificationEvent != null)
 				{
-					this.OnAudioNotificationEvent(mAudioEvent.Key);
+					this.OnAudioNotificationEvent(audioEvent.Key);
 				}
-				list.Add(mAudioEvent.Key);
+				firedEvents.Add(audioEvent.Key);
 			}
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < firedEvents.Count; i++)
 		{
-			m_AudioEvents.Remove(list[i]);
+			m_AudioEvents.Remove(firedEvents[i]);
 		}
 	}
 
