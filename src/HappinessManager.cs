@@ -366,10 +366,10 @@ public class HappinessManager : MonoBehaviour {
 
         object wishValue = null;
         // IF: player already completed a level AND the chance to receive a locked wish value has occured AND there is at least one potential locked wish value
-        float random100 = UnityEngine.Random.Range(0.0f, 1.0f);
+        float roll = UnityEngine.Random.Range(0.0f, 1.0f);
         // Locked items are only wished for after at least one level has been completed. Otherwise,
         // or when the roll fails or nothing is locked, an unlocked item is picked.
-        if (SaveManager.Instance.Load("LEVELCOMPLETE_COUNT", 0) > 0 && random100 <= chanceForLocked && lockedWishValues.Count > 0) {
+        if (SaveManager.Instance.Load("LEVELCOMPLETE_COUNT", 0) > 0 && roll <= chanceForLocked && lockedWishValues.Count > 0) {
             wishValue = lockedWishValues[UnityEngine.Random.Range(0, lockedWishValues.Count)];
         }
         // OR IF: we haven't got a wish value given to us from the locked wish values, but there are some unlocked wish values to pick from

@@ -373,9 +373,9 @@ public class MainMenuView : View
         // cannot start a second load.
         if (subject is DogButton && args is ButtonComponent.ButtonState && (ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.ButtonFire && !m_IsLoadingGame)
         {
-            DogButton dog = subject as DogButton;
+            DogButton dogButton = subject as DogButton;
 
-            m_SelectedDogData = DogManager.Instance.GetDogData(dog.DogType);
+            m_SelectedDogData = DogManager.Instance.GetDogData(dogButton.DogType);
 
             // The lock check sends a locked puppy straight to OnDogVOEnded, where
             // GoToActivityWithDog triggers the lock action.
@@ -385,9 +385,9 @@ public class MainMenuView : View
 
                 // Settings is hidden so it cannot be opened during the trip to the activity.
                 m_Settings.SetActive(false);
-                if (dog.Dog != null)
+                if (dogButton.Dog != null)
                 {
-                    Dog dogComponent = dog.Dog.GetComponentInChildren<Dog>();
+                    Dog dogComponent = dogButton.Dog.GetComponentInChildren<Dog>();
                     if (dogComponent != null)
                     {
                         dogComponent.Bark(true);

@@ -35,14 +35,14 @@ public class StickerGameModuleExample : Observer
     {
         if (aSubject is UIButton && aArgs is ButtonComponent.ButtonState)
         {
-            ButtonComponent.ButtonState __state = (ButtonComponent.ButtonState)aArgs;
+            ButtonComponent.ButtonState state = (ButtonComponent.ButtonState)aArgs;
             // Acts only on ButtonFire; other button states are ignored.
-            if (__state == ButtonComponent.ButtonState.ButtonFire)
+            if (state == ButtonComponent.ButtonState.ButtonFire)
             {
-                UIButton __button = aSubject as UIButton;
+                UIButton button = aSubject as UIButton;
                 // m_UIButtonID is compared against ButtonId cast to int, so the enum order must
                 // match the IDs set on the buttons.
-                switch (__button.m_UIButtonID)
+                switch (button.m_UIButtonID)
                 {
                     case (int)ButtonId.SaveStickers:
                         SaveScene();
