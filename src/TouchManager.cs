@@ -213,8 +213,7 @@ public class TouchManager : SingletonComponent<TouchManager>
 	{
 		if (IsEditorOrDesktop())
 		{
-			TouchEvent evt = GetMouseTouchEvent(touchEventModifier);
-			HandleTouchEvent(evt);
+			HandleTouchEvent(GetMouseTouchEvent(touchEventModifier));
 		}
 		else
 		{
@@ -223,8 +222,7 @@ public class TouchManager : SingletonComponent<TouchManager>
 			for (int i = 0; i < touchCount; i++)
 			{
 				Touch touch = Input.GetTouch(i);
-				TouchEvent evt = TouchToTouchEvent(touch, touchEventModifier);
-				HandleTouchEvent(evt);
+				HandleTouchEvent(TouchToTouchEvent(touch, touchEventModifier));
 			}
 		}
 		// Removals requested during dispatch are applied only here, after all events for the
@@ -255,8 +253,7 @@ public class TouchManager : SingletonComponent<TouchManager>
 			if (m_GameObjectTouchHandlerMap.ContainsKey(hitCollider.gameObject))
 			{
 				TouchHandler touchHandler = m_GameObjectTouchHandlerMap[hitCollider.gameObject];
-				sTouchHit item = new sTouchHit(touchEvent.fingerId, touchHandler.priority, hitCollider, camera);
-				touchHits.Add(item);
+				touchHits.Add(new sTouchHit(touchEvent.fingerId, touchHandler.priority, hitCollider, camera));
 			}
 		}
 	}
@@ -446,8 +443,7 @@ public class TouchManager : SingletonComponent<TouchManager>
 			if (m_GameObjectTouchHandlerMap.ContainsKey(raycastHit.collider.gameObject))
 			{
 				TouchHandler touchHandler = m_GameObjectTouchHandlerMap[raycastHit.collider.gameObject];
-				sTouchHit item = new sTouchHit(touchEvent.fingerId, touchHandler.priority, raycastHit);
-				touchHits.Add(item);
+				touchHits.Add(new sTouchHit(touchEvent.fingerId, touchHandler.priority, raycastHit));
 			}
 		}
 	}
