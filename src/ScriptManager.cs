@@ -74,9 +74,9 @@ public class ScriptManager
 		TextAsset textAsset = Resources.Load(m_EventScript) as TextAsset;
 		SecurityParser securityParser = new SecurityParser();
 		securityParser.LoadXml(textAsset.text);
-		SecurityElement eventNode = securityParser.ToXml();
+		SecurityElement rootElement = securityParser.ToXml();
 		// Only the first top-level Event element becomes the root.
-		ReadEventNode(eventNode.SearchForChildByTag("Event"), m_EventRootTreeNode);
+		ReadEventNode(rootElement.SearchForChildByTag("Event"), m_EventRootTreeNode);
 	}
 
 	private void ReadEventNode(SecurityElement eventNode, EventTreeNode parentNode)
@@ -379,7 +379,6 @@ public class ScriptManager
 	{
 		// The integer Random.Range excludes the maximum. With no children it returns 0, which
 		// MoveDownAt rejects, so nothing happens.
-		int a_ChildIndex = Random.Range(0, m_CurrentEventNode.Children.Count);
-		MoveDownAt(a_ChildIndex);
+		MoveDownAt(Random.Range(0, m_CurrentEventNode.Children.Count));
 	}
 }
