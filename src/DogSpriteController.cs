@@ -11,15 +11,15 @@ public class DogSpriteController : SubjectObserver
 	{
 		// Adds the run clips to this object's Animation before it is fetched below. The run-away
 		// and run-back methods look up clips on this same component to pick a variant.
-		AnimationLoader.AddAnimation (base.gameObject, RUN_AWAY_ANIMATION_PATH);
-		AnimationLoader.AddAnimation (base.gameObject, RUN_BACK_ANIMATION_PATH);
-		this.anim = base.GetComponent<Animation>();
+		AnimationLoader.AddAnimation (gameObject, RUN_AWAY_ANIMATION_PATH);
+		AnimationLoader.AddAnimation (gameObject, RUN_BACK_ANIMATION_PATH);
+		anim = GetComponent<Animation>();
 	}
 	private void Update()
 	{
 		// Debug aid: only objects whose name contains "Pupcake" respond to the T key, logging the
 		// result of GetAnimationClipName.
-		if(this.gameObject.name.Contains("Pupcake")&& Input.GetKeyDown(KeyCode.T))
+		if(gameObject.name.Contains("Pupcake")&& Input.GetKeyDown(KeyCode.T))
 		{
 			print("<color=red>当前正在播放的动画名称是："+GetAnimationClipName()+"</color>");
 		}
@@ -44,94 +44,94 @@ public class DogSpriteController : SubjectObserver
 		base.Start();
 		// Captured once, after base.Start; Reset returns the dog here. Until Start runs, the
 		// stored value is Vector3.zero.
-		this.m_InitialPosition = base.transform.localPosition;
+		m_InitialPosition = transform.localPosition;
 	}
 	protected override void OnDestroy()
 	{
 		base.OnDestroy();
-		this.m_Body = null;
-		this.m_Head = null;
-		this.m_LeftEye = null;
-		this.m_RightEye = null;
-		this.m_Mouth = null;
-		this.m_FollowingEyes = null;
-		this.m_LeftEar = null;
-		this.m_RightEar = null;
-		this.m_FrontHair = null;
-		this.m_Tail = null;
-		this.m_DogAnimationCompletedDelegate = null;
+		m_Body = null;
+		m_Head = null;
+		m_LeftEye = null;
+		m_RightEye = null;
+		m_Mouth = null;
+		m_FollowingEyes = null;
+		m_LeftEar = null;
+		m_RightEar = null;
+		m_FrontHair = null;
+		m_Tail = null;
+		m_DogAnimationCompletedDelegate = null;
 		// LoadDogAnimation registered this controller on each loaded DogAnimation, and
 		// unregistering stops them notifying a destroyed observer. Animations that were never
 		// loaded are still null and are skipped.
-		if (this.m_DogAnimationBiting != null)
+		if (m_DogAnimationBiting != null)
 		{
-			this.m_DogAnimationBiting.UnregisterObserver(this);
-			this.m_DogAnimationBiting = null;
+			m_DogAnimationBiting.UnregisterObserver(this);
+			m_DogAnimationBiting = null;
 		}
-		if (this.m_DogAnimationBark != null)
+		if (m_DogAnimationBark != null)
 		{
-			this.m_DogAnimationBark.UnregisterObserver(this);
-			this.m_DogAnimationBark = null;
+			m_DogAnimationBark.UnregisterObserver(this);
+			m_DogAnimationBark = null;
 		}
-		if (this.m_DogAnimationJoyReaction != null)
+		if (m_DogAnimationJoyReaction != null)
 		{
-			this.m_DogAnimationJoyReaction.UnregisterObserver(this);
-			this.m_DogAnimationJoyReaction = null;
+			m_DogAnimationJoyReaction.UnregisterObserver(this);
+			m_DogAnimationJoyReaction = null;
 		}
-		if (this.m_DogAnimationLicking != null)
+		if (m_DogAnimationLicking != null)
 		{
-			this.m_DogAnimationLicking.UnregisterObserver(this);
-			this.m_DogAnimationLicking = null;
+			m_DogAnimationLicking.UnregisterObserver(this);
+			m_DogAnimationLicking = null;
 		}
-		if (this.m_DogAnimationRunAway != null)
+		if (m_DogAnimationRunAway != null)
 		{
-			this.m_DogAnimationRunAway.UnregisterObserver(this);
-			this.m_DogAnimationRunAway = null;
+			m_DogAnimationRunAway.UnregisterObserver(this);
+			m_DogAnimationRunAway = null;
 		}
-		if (this.m_DogAnimationRunBack != null)
+		if (m_DogAnimationRunBack != null)
 		{
-			this.m_DogAnimationRunBack.UnregisterObserver(this);
-			this.m_DogAnimationRunBack = null;
+			m_DogAnimationRunBack.UnregisterObserver(this);
+			m_DogAnimationRunBack = null;
 		}
-		if (this.m_DogAnimationDance != null)
+		if (m_DogAnimationDance != null)
 		{
-			this.m_DogAnimationDance.UnregisterObserver(this);
-			this.m_DogAnimationDance = null;
+			m_DogAnimationDance.UnregisterObserver(this);
+			m_DogAnimationDance = null;
 		}
-		if (this.m_DogAnimationShortReaction != null)
+		if (m_DogAnimationShortReaction != null)
 		{
-			this.m_DogAnimationShortReaction.UnregisterObserver(this);
-			this.m_DogAnimationShortReaction = null;
+			m_DogAnimationShortReaction.UnregisterObserver(this);
+			m_DogAnimationShortReaction = null;
 		}
-		if (this.m_DogAnimationSmile != null)
+		if (m_DogAnimationSmile != null)
 		{
-			this.m_DogAnimationSmile.UnregisterObserver(this);
-			this.m_DogAnimationSmile = null;
+			m_DogAnimationSmile.UnregisterObserver(this);
+			m_DogAnimationSmile = null;
 		}
-		if (this.m_DogAnimationIdle1 != null)
+		if (m_DogAnimationIdle1 != null)
 		{
-			this.m_DogAnimationIdle1.UnregisterObserver(this);
-			this.m_DogAnimationIdle1 = null;
+			m_DogAnimationIdle1.UnregisterObserver(this);
+			m_DogAnimationIdle1 = null;
 		}
-		if (this.m_DogAnimationIdle2 != null)
+		if (m_DogAnimationIdle2 != null)
 		{
-			this.m_DogAnimationIdle2.UnregisterObserver(this);
-			this.m_DogAnimationIdle2 = null;
+			m_DogAnimationIdle2.UnregisterObserver(this);
+			m_DogAnimationIdle2 = null;
 		}
-		if (this.m_DogAnimationIdle3 != null)
+		if (m_DogAnimationIdle3 != null)
 		{
-			this.m_DogAnimationIdle3.UnregisterObserver(this);
-			this.m_DogAnimationIdle3 = null;
+			m_DogAnimationIdle3.UnregisterObserver(this);
+			m_DogAnimationIdle3 = null;
 		}
-		if (this.m_DogAnimationIdle4 != null)
+		if (m_DogAnimationIdle4 != null)
 		{
-			this.m_DogAnimationIdle4.UnregisterObserver(this);
-			this.m_DogAnimationIdle4 = null;
+			m_DogAnimationIdle4.UnregisterObserver(this);
+			m_DogAnimationIdle4 = null;
 		}
-		if (this.m_DogAnimationIdle5 != null)
+		if (m_DogAnimationIdle5 != null)
 		{
-			this.m_DogAnimationIdle5.UnregisterObserver(this);
-			this.m_DogAnimationIdle5 = null;
+			m_DogAnimationIdle5.UnregisterObserver(this);
+			m_DogAnimationIdle5 = null;
 		}
 	}
 	public override void OnNotify(ISubject subject, object args)
@@ -146,139 +146,139 @@ public class DogSpriteController : SubjectObserver
 	}
 	public void Reset()
 	{
-		base.transform.localPosition = this.m_InitialPosition;
+		transform.localPosition = m_InitialPosition;
 	}
 	public void PlayBarkingAnimation(DogSpriteController.DogAnimationCompletedDelegate completedDelegate)
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationBark, DOG_ANIMATION_BARK_PATH);
+		LoadDogAnimation(ref m_DogAnimationBark, DOG_ANIMATION_BARK_PATH);
 		// Must run before the delegate and counter are set, because ClearStateExcept resets them
 		// to null and 0.
-		this.ClearStateExcept(this.m_DogAnimationBark);
-		this.m_DogAnimationCompletedDelegate = completedDelegate;
+		ClearStateExcept(m_DogAnimationBark);
+		m_DogAnimationCompletedDelegate = completedDelegate;
 		// One completion is awaited. The animation is given OnAnimationCompleted rather than the
 		// caller's delegate, so the counter decides when the caller is told.
-		this.m_NbAnimatingObject = 1;
-		if (this.m_DogAnimationBark != null)
+		m_NbAnimatingObject = 1;
+		if (m_DogAnimationBark != null)
 		{
-			this.m_DogAnimationBark.Play(base.GetComponent<Animation>(), new DogSpriteController.DogAnimationCompletedDelegate(this.OnAnimationCompleted));
+			m_DogAnimationBark.Play(GetComponent<Animation>(), OnAnimationCompleted);
 		}
 		else
 		{
 			// The prefab is missing or has no DogAnimation. Completing at once still fires the
 			// caller's callback, synchronously, as the count goes from 1 to 0.
-			this.OnAnimationCompleted();
+			OnAnimationCompleted();
 		}
 	}
 	public void PlayJoyfulAnimation(DogSpriteController.DogAnimationCompletedDelegate completedDelegate)
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationJoyReaction, DOG_ANIMATION_JOY_REACTION_PATH);
-		this.ClearStateExcept(this.m_DogAnimationJoyReaction);
-		this.m_DogAnimationCompletedDelegate = completedDelegate;
-		this.m_NbAnimatingObject = 1;
-		if (this.m_DogAnimationJoyReaction != null)
+		LoadDogAnimation(ref m_DogAnimationJoyReaction, DOG_ANIMATION_JOY_REACTION_PATH);
+		ClearStateExcept(m_DogAnimationJoyReaction);
+		m_DogAnimationCompletedDelegate = completedDelegate;
+		m_NbAnimatingObject = 1;
+		if (m_DogAnimationJoyReaction != null)
 		{
-			this.m_DogAnimationJoyReaction.Play(base.GetComponent<Animation>(), new DogSpriteController.DogAnimationCompletedDelegate(this.OnAnimationCompleted));
+			m_DogAnimationJoyReaction.Play(GetComponent<Animation>(), OnAnimationCompleted);
 		}
 		else
 		{
-			this.OnAnimationCompleted();
+			OnAnimationCompleted();
 		}
 	}
 	public void PlaySurprisedAnimation(DogSpriteController.DogAnimationCompletedDelegate completedDelegate)
 	{
 		// Shares the short-reaction instance and its completion rules.
-		this.PlayShortReactionAnimation(completedDelegate);
+		PlayShortReactionAnimation(completedDelegate);
 	}
 	public void PlayShortReactionAnimation(DogSpriteController.DogAnimationCompletedDelegate completedDelegate)
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationShortReaction, DOG_ANIMATION_SHORT_REACTION_PATH);
-		this.ClearStateExcept(this.m_DogAnimationShortReaction);
-		this.m_DogAnimationCompletedDelegate = completedDelegate;
-		this.m_NbAnimatingObject = 1;
-		if (this.m_DogAnimationShortReaction != null)
+		LoadDogAnimation(ref m_DogAnimationShortReaction, DOG_ANIMATION_SHORT_REACTION_PATH);
+		ClearStateExcept(m_DogAnimationShortReaction);
+		m_DogAnimationCompletedDelegate = completedDelegate;
+		m_NbAnimatingObject = 1;
+		if (m_DogAnimationShortReaction != null)
 		{
-			this.m_DogAnimationShortReaction.Play(base.GetComponent<Animation>(), new DogSpriteController.DogAnimationCompletedDelegate(this.OnAnimationCompleted));
+			m_DogAnimationShortReaction.Play(GetComponent<Animation>(), OnAnimationCompleted);
 		}
 		else
 		{
-			this.OnAnimationCompleted();
+			OnAnimationCompleted();
 		}
 	}
 	public void PlayBitingAnimation(DogSpriteController.DogAnimationCompletedDelegate completedDelegate)
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationBiting, DOG_ANIMATION_BITING_PATH);
-		this.ClearStateExcept(this.m_DogAnimationBiting);
-		this.m_DogAnimationCompletedDelegate = completedDelegate;
-		this.m_NbAnimatingObject = 1;
-		if (this.m_DogAnimationBiting != null)
+		LoadDogAnimation(ref m_DogAnimationBiting, DOG_ANIMATION_BITING_PATH);
+		ClearStateExcept(m_DogAnimationBiting);
+		m_DogAnimationCompletedDelegate = completedDelegate;
+		m_NbAnimatingObject = 1;
+		if (m_DogAnimationBiting != null)
 		{
-			this.m_DogAnimationBiting.Play(base.GetComponent<Animation>(), new DogSpriteController.DogAnimationCompletedDelegate(this.OnAnimationCompleted));
+			m_DogAnimationBiting.Play(GetComponent<Animation>(), OnAnimationCompleted);
 		}
 		else
 		{
-			this.OnAnimationCompleted();
+			OnAnimationCompleted();
 		}
 	}
 	public void PlayLickingLipsAnimation(DogSpriteController.DogAnimationCompletedDelegate completedDelegate)
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationLicking, DOG_ANIMATION_LICKING_PATH);
-		this.ClearStateExcept(this.m_DogAnimationLicking);
-		this.m_DogAnimationCompletedDelegate = completedDelegate;
-		this.m_NbAnimatingObject = 1;
-		if (this.m_DogAnimationLicking != null)
+		LoadDogAnimation(ref m_DogAnimationLicking, DOG_ANIMATION_LICKING_PATH);
+		ClearStateExcept(m_DogAnimationLicking);
+		m_DogAnimationCompletedDelegate = completedDelegate;
+		m_NbAnimatingObject = 1;
+		if (m_DogAnimationLicking != null)
 		{
-			this.m_DogAnimationLicking.Play(base.GetComponent<Animation>(), new DogSpriteController.DogAnimationCompletedDelegate(this.OnAnimationCompleted));
+			m_DogAnimationLicking.Play(GetComponent<Animation>(), OnAnimationCompleted);
 		}
 		else
 		{
-			this.OnAnimationCompleted();
+			OnAnimationCompleted();
 		}
 	}
 	public void PlayRunAwayAnimation(DogSpriteController.DogAnimationCompletedDelegate completedDelegate)
 	{
 		// The variant is chosen only on the first load. LoadDogAnimation returns early once
 		// m_DogAnimationRunAway is set, so later calls reuse whichever prefab was loaded first.
-		if (base.GetComponent<Animation>().GetClip(RUN_AWAY_V2_ANIMATION_PATH) != null)
+		if (GetComponent<Animation>().GetClip(RUN_AWAY_V2_ANIMATION_PATH) != null)
 		{
-			this.LoadDogAnimation(ref this.m_DogAnimationRunAway, DOG_ANIMATION_RUN_AWAY_V2_PATH);
+			LoadDogAnimation(ref m_DogAnimationRunAway, DOG_ANIMATION_RUN_AWAY_V2_PATH);
 		}
 		else
 		{
-			this.LoadDogAnimation(ref this.m_DogAnimationRunAway, DOG_ANIMATION_RUN_AWAY_PATH);
+			LoadDogAnimation(ref m_DogAnimationRunAway, DOG_ANIMATION_RUN_AWAY_PATH);
 		}
-		this.ClearStateExcept(this.m_DogAnimationRunAway);
-		this.m_DogAnimationCompletedDelegate = completedDelegate;
-		this.m_NbAnimatingObject = 1;
-		if (this.m_DogAnimationRunAway != null)
+		ClearStateExcept(m_DogAnimationRunAway);
+		m_DogAnimationCompletedDelegate = completedDelegate;
+		m_NbAnimatingObject = 1;
+		if (m_DogAnimationRunAway != null)
 		{
-			this.m_DogAnimationRunAway.Play(base.GetComponent<Animation>(), new DogSpriteController.DogAnimationCompletedDelegate(this.OnAnimationCompleted));
+			m_DogAnimationRunAway.Play(GetComponent<Animation>(), OnAnimationCompleted);
 		}
 		else
 		{
-			this.OnAnimationCompleted();
+			OnAnimationCompleted();
 		}
 	}
 	public void PlayRunBackAnimation(DogSpriteController.DogAnimationCompletedDelegate completedDelegate)
 	{
 		// Same rule as run-away, keyed on the "leap_in" clip.
-		if (base.GetComponent<Animation>().GetClip(RUN_BACK_V2_ANIMATION_PATH) != null)
+		if (GetComponent<Animation>().GetClip(RUN_BACK_V2_ANIMATION_PATH) != null)
 		{
-			this.LoadDogAnimation(ref this.m_DogAnimationRunBack, DOG_ANIMATION_RUN_BACK_V2_PATH);
+			LoadDogAnimation(ref m_DogAnimationRunBack, DOG_ANIMATION_RUN_BACK_V2_PATH);
 		}
 		else
 		{
-			this.LoadDogAnimation(ref this.m_DogAnimationRunBack, DOG_ANIMATION_RUN_BACK_PATH);
+			LoadDogAnimation(ref m_DogAnimationRunBack, DOG_ANIMATION_RUN_BACK_PATH);
 		}
-		this.ClearStateExcept(this.m_DogAnimationRunBack);
-		this.m_DogAnimationCompletedDelegate = completedDelegate;
-		this.m_NbAnimatingObject = 1;
-		if (this.m_DogAnimationRunBack != null)
+		ClearStateExcept(m_DogAnimationRunBack);
+		m_DogAnimationCompletedDelegate = completedDelegate;
+		m_NbAnimatingObject = 1;
+		if (m_DogAnimationRunBack != null)
 		{
-			this.m_DogAnimationRunBack.Play(base.GetComponent<Animation>(), new DogSpriteController.DogAnimationCompletedDelegate(this.OnAnimationCompleted));
+			m_DogAnimationRunBack.Play(GetComponent<Animation>(), OnAnimationCompleted);
 		}
 		else
 		{
-			this.OnAnimationCompleted();
+			OnAnimationCompleted();
 		}
 	}
 	/// <summary>
@@ -288,65 +288,65 @@ public class DogSpriteController : SubjectObserver
 	/// </summary>
 	public void PlaySmileAnimation()
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationSmile, DOG_ANIMATION_SMILE_PATH);
-		this.ClearStateExcept(this.m_DogAnimationSmile);
-		if (this.m_DogAnimationSmile != null)
+		LoadDogAnimation(ref m_DogAnimationSmile, DOG_ANIMATION_SMILE_PATH);
+		ClearStateExcept(m_DogAnimationSmile);
+		if (m_DogAnimationSmile != null)
 		{
-			this.m_DogAnimationSmile.Play(base.GetComponent<Animation>(), null);
+			m_DogAnimationSmile.Play(GetComponent<Animation>(), null);
 		}
 	}
 	public void PlayDanceAnimation()
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationDance, DOG_ANIMATION_DANCE_PATH);
-		this.ClearStateExcept(this.m_DogAnimationDance);
-		if (this.m_DogAnimationDance != null)
+		LoadDogAnimation(ref m_DogAnimationDance, DOG_ANIMATION_DANCE_PATH);
+		ClearStateExcept(m_DogAnimationDance);
+		if (m_DogAnimationDance != null)
 		{
-			this.m_DogAnimationDance.Play(base.GetComponent<Animation>(), null);
+			m_DogAnimationDance.Play(GetComponent<Animation>(), null);
 		}
 	}
 	public void PlayIdle1Animation()
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationIdle1, DOG_ANIMATION_IDLE1_PATH);
-		this.ClearStateExcept(this.m_DogAnimationIdle1);
-		if (this.m_DogAnimationIdle1 != null)
+		LoadDogAnimation(ref m_DogAnimationIdle1, DOG_ANIMATION_IDLE1_PATH);
+		ClearStateExcept(m_DogAnimationIdle1);
+		if (m_DogAnimationIdle1 != null)
 		{
-			this.m_DogAnimationIdle1.Play(base.GetComponent<Animation>(), null);
+			m_DogAnimationIdle1.Play(GetComponent<Animation>(), null);
 		}
 	}
 	public void PlayIdle2Animation()
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationIdle2, DOG_ANIMATION_IDLE2_PATH);
-		this.ClearStateExcept(this.m_DogAnimationIdle2);
-		if (this.m_DogAnimationIdle2 != null)
+		LoadDogAnimation(ref m_DogAnimationIdle2, DOG_ANIMATION_IDLE2_PATH);
+		ClearStateExcept(m_DogAnimationIdle2);
+		if (m_DogAnimationIdle2 != null)
 		{
-			this.m_DogAnimationIdle2.Play(base.GetComponent<Animation>(), null);
+			m_DogAnimationIdle2.Play(GetComponent<Animation>(), null);
 		}
 	}
 	public void PlayIdle3Animation()
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationIdle3, DOG_ANIMATION_IDLE3_PATH);
-		this.ClearStateExcept(this.m_DogAnimationIdle3);
-		if (this.m_DogAnimationIdle3 != null)
+		LoadDogAnimation(ref m_DogAnimationIdle3, DOG_ANIMATION_IDLE3_PATH);
+		ClearStateExcept(m_DogAnimationIdle3);
+		if (m_DogAnimationIdle3 != null)
 		{
-			this.m_DogAnimationIdle3.Play(base.GetComponent<Animation>(), null);
+			m_DogAnimationIdle3.Play(GetComponent<Animation>(), null);
 		}
 	}
 	public void PlayIdle4Animation()
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationIdle4, DOG_ANIMATION_IDLE4_PATH);
-		this.ClearStateExcept(this.m_DogAnimationIdle4);
-		if (this.m_DogAnimationIdle4 != null)
+		LoadDogAnimation(ref m_DogAnimationIdle4, DOG_ANIMATION_IDLE4_PATH);
+		ClearStateExcept(m_DogAnimationIdle4);
+		if (m_DogAnimationIdle4 != null)
 		{
-			this.m_DogAnimationIdle4.Play(base.GetComponent<Animation>(), null);
+			m_DogAnimationIdle4.Play(GetComponent<Animation>(), null);
 		}
 	}
 	public void PlayIdle5Animation()
 	{
-		this.LoadDogAnimation(ref this.m_DogAnimationIdle5, DOG_ANIMATION_IDLE5_PATH);
-		this.ClearStateExcept(this.m_DogAnimationIdle5);
-		if (this.m_DogAnimationIdle5 != null)
+		LoadDogAnimation(ref m_DogAnimationIdle5, DOG_ANIMATION_IDLE5_PATH);
+		ClearStateExcept(m_DogAnimationIdle5);
+		if (m_DogAnimationIdle5 != null)
 		{
-			this.m_DogAnimationIdle5.Play(base.GetComponent<Animation>(), null);
+			m_DogAnimationIdle5.Play(GetComponent<Animation>(), null);
 		}
 	}
 	/// <summary>
@@ -355,21 +355,21 @@ public class DogSpriteController : SubjectObserver
 	/// </summary>
 	public void SetEyesLookAtPosition(Vector3 lookAtPosition)
 	{
-		if (this.m_LeftEye != null)
+		if (m_LeftEye != null)
 		{
-			this.m_LeftEye.SetActive(false);
+			m_LeftEye.SetActive(false);
 		}
-		if (this.m_RightEye != null)
+		if (m_RightEye != null)
 		{
-			this.m_RightEye.SetActive(false);
+			m_RightEye.SetActive(false);
 		}
-		if (this.m_FollowingEyes != null)
+		if (m_FollowingEyes != null)
 		{
-			if (!this.m_FollowingEyes.gameObject.activeInHierarchy)
+			if (!m_FollowingEyes.gameObject.activeInHierarchy)
 			{
-				this.m_FollowingEyes.gameObject.SetActive(true);
+				m_FollowingEyes.gameObject.SetActive(true);
 			}
-			this.m_FollowingEyes.SetEyesLookAtPosition(lookAtPosition);
+			m_FollowingEyes.SetEyesLookAtPosition(lookAtPosition);
 		}
 	}
 	private void OnAnimatedSpriteCompleted(BudgeAnimatedSprite animSprite, int clipId)
@@ -378,10 +378,10 @@ public class DogSpriteController : SubjectObserver
 		{
 			animSprite.m_AnimationCompleteDelegate = null;
 		}
-		this.m_NbAnimatingObject--;
-		if (this.m_NbAnimatingObject <= 0 && this.m_DogAnimationCompletedDelegate != null)
+		m_NbAnimatingObject--;
+		if (m_NbAnimatingObject <= 0 && m_DogAnimationCompletedDelegate != null)
 		{
-			this.m_DogAnimationCompletedDelegate();
+			m_DogAnimationCompletedDelegate();
 		}
 	}
 	/// <summary>
@@ -390,10 +390,10 @@ public class DogSpriteController : SubjectObserver
 	/// </summary>
 	private void OnAnimationCompleted()
 	{
-		this.m_NbAnimatingObject--;
-		if (this.m_NbAnimatingObject <= 0 && this.m_DogAnimationCompletedDelegate != null)
+		m_NbAnimatingObject--;
+		if (m_NbAnimatingObject <= 0 && m_DogAnimationCompletedDelegate != null)
 		{
-			this.m_DogAnimationCompletedDelegate();
+			m_DogAnimationCompletedDelegate();
 		}
 	}
 	/// <summary>
@@ -403,75 +403,75 @@ public class DogSpriteController : SubjectObserver
 	/// </summary>
 	private void ClearStateExcept(DogAnimation dogAnimation = null)
 	{
-		this.m_NbAnimatingObject = 0;
-		this.m_DogAnimationCompletedDelegate = null;
-		if (this.m_LeftEye != null)
+		m_NbAnimatingObject = 0;
+		m_DogAnimationCompletedDelegate = null;
+		if (m_LeftEye != null)
 		{
-			this.m_LeftEye.SetActive(true);
+			m_LeftEye.SetActive(true);
 		}
-		if (this.m_RightEye != null)
+		if (m_RightEye != null)
 		{
-			this.m_RightEye.SetActive(true);
+			m_RightEye.SetActive(true);
 		}
-		if (this.m_FollowingEyes != null)
+		if (m_FollowingEyes != null)
 		{
-			this.m_FollowingEyes.gameObject.SetActive(false);
+			m_FollowingEyes.gameObject.SetActive(false);
 		}
-		if (this.m_DogAnimationBiting != null && dogAnimation != this.m_DogAnimationBiting)
+		if (m_DogAnimationBiting != null && dogAnimation != m_DogAnimationBiting)
 		{
-			this.m_DogAnimationBiting.Stop(true);
+			m_DogAnimationBiting.Stop(true);
 		}
-		if (this.m_DogAnimationBark != null && dogAnimation != this.m_DogAnimationBark)
+		if (m_DogAnimationBark != null && dogAnimation != m_DogAnimationBark)
 		{
-			this.m_DogAnimationBark.Stop(true);
+			m_DogAnimationBark.Stop(true);
 		}
-		if (this.m_DogAnimationJoyReaction != null && dogAnimation != this.m_DogAnimationJoyReaction)
+		if (m_DogAnimationJoyReaction != null && dogAnimation != m_DogAnimationJoyReaction)
 		{
-			this.m_DogAnimationJoyReaction.Stop(true);
+			m_DogAnimationJoyReaction.Stop(true);
 		}
-		if (this.m_DogAnimationLicking != null && dogAnimation != this.m_DogAnimationLicking)
+		if (m_DogAnimationLicking != null && dogAnimation != m_DogAnimationLicking)
 		{
-			this.m_DogAnimationLicking.Stop(true);
+			m_DogAnimationLicking.Stop(true);
 		}
-		if (this.m_DogAnimationRunAway != null && dogAnimation != this.m_DogAnimationRunAway)
+		if (m_DogAnimationRunAway != null && dogAnimation != m_DogAnimationRunAway)
 		{
-			this.m_DogAnimationRunAway.Stop(true);
+			m_DogAnimationRunAway.Stop(true);
 		}
-		if (this.m_DogAnimationRunBack != null && dogAnimation != this.m_DogAnimationRunBack)
+		if (m_DogAnimationRunBack != null && dogAnimation != m_DogAnimationRunBack)
 		{
-			this.m_DogAnimationRunBack.Stop(true);
+			m_DogAnimationRunBack.Stop(true);
 		}
-		if (this.m_DogAnimationDance != null && dogAnimation != this.m_DogAnimationDance)
+		if (m_DogAnimationDance != null && dogAnimation != m_DogAnimationDance)
 		{
-			this.m_DogAnimationDance.Stop(true);
+			m_DogAnimationDance.Stop(true);
 		}
-		if (this.m_DogAnimationShortReaction != null && dogAnimation != this.m_DogAnimationShortReaction)
+		if (m_DogAnimationShortReaction != null && dogAnimation != m_DogAnimationShortReaction)
 		{
-			this.m_DogAnimationShortReaction.Stop(true);
+			m_DogAnimationShortReaction.Stop(true);
 		}
-		if (this.m_DogAnimationSmile != null && dogAnimation != this.m_DogAnimationSmile)
+		if (m_DogAnimationSmile != null && dogAnimation != m_DogAnimationSmile)
 		{
-			this.m_DogAnimationSmile.Stop(true);
+			m_DogAnimationSmile.Stop(true);
 		}
-		if (this.m_DogAnimationIdle1 != null && dogAnimation != this.m_DogAnimationIdle1)
+		if (m_DogAnimationIdle1 != null && dogAnimation != m_DogAnimationIdle1)
 		{
-			this.m_DogAnimationIdle1.Stop(true);
+			m_DogAnimationIdle1.Stop(true);
 		}
-		if (this.m_DogAnimationIdle2 != null && dogAnimation != this.m_DogAnimationIdle2)
+		if (m_DogAnimationIdle2 != null && dogAnimation != m_DogAnimationIdle2)
 		{
-			this.m_DogAnimationIdle2.Stop(true);
+			m_DogAnimationIdle2.Stop(true);
 		}
-		if (this.m_DogAnimationIdle3 != null && dogAnimation != this.m_DogAnimationIdle3)
+		if (m_DogAnimationIdle3 != null && dogAnimation != m_DogAnimationIdle3)
 		{
-			this.m_DogAnimationIdle3.Stop(true);
+			m_DogAnimationIdle3.Stop(true);
 		}
-		if (this.m_DogAnimationIdle4 != null && dogAnimation != this.m_DogAnimationIdle4)
+		if (m_DogAnimationIdle4 != null && dogAnimation != m_DogAnimationIdle4)
 		{
-			this.m_DogAnimationIdle4.Stop(true);
+			m_DogAnimationIdle4.Stop(true);
 		}
-		if (this.m_DogAnimationIdle5 != null && dogAnimation != this.m_DogAnimationIdle5)
+		if (m_DogAnimationIdle5 != null && dogAnimation != m_DogAnimationIdle5)
 		{
-			this.m_DogAnimationIdle5.Stop(true);
+			m_DogAnimationIdle5.Stop(true);
 		}
 	}
 	/// <summary>
@@ -487,9 +487,9 @@ public class DogSpriteController : SubjectObserver
 		GameObject prefab = Resources.Load(path) as GameObject;
 		if (prefab != null)
 		{
-			GameObject instance = UnityEngine.Object.Instantiate<GameObject>(prefab);
+			GameObject instance = Instantiate(prefab);
 			// Parented under the dog, so the instance is destroyed along with it.
-			instance.transform.parent = base.transform;
+			instance.transform.parent = transform;
 			dogAnimation = instance.GetComponent<DogAnimation>();
 			if (dogAnimation == null)
 			{
@@ -570,7 +570,7 @@ public class DogSpriteController : SubjectObserver
 	{
 		set
 		{
-			this.m_FollowingEyes = value;
+			m_FollowingEyes = value;
 		}
 	}
 }

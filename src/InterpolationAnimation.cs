@@ -248,7 +248,7 @@ public class InterpolationAnimation : MonoBehaviour
 	private void InterpolateObjectStart()
 	{
 		StopAllCoroutines();
-		if (GameObjectPre4Support.GetActivePre4(base.gameObject))
+		if (GameObjectPre4Support.GetActivePre4(gameObject))
 		{
 			// Started by method name, so renaming the coroutine stops the animation without an
 			// error. Nothing starts while this helper's object is inactive, and because _IsStarted
@@ -385,7 +385,7 @@ public class InterpolationAnimation : MonoBehaviour
 	private void InterpolateObjectEnd(GameObject animatedObj, bool callCompleteDelegate = true)
 	{
 		StopAllCoroutines();
-		Object.Destroy(base.gameObject);
+		Object.Destroy(gameObject);
 		if (m_InterpolationCompleteDelegate != null && callCompleteDelegate)
 		{
 			m_InterpolationCompleteDelegate(animatedObj);

@@ -319,10 +319,10 @@ public class ItemContainer : SubjectObserver, ITouchable
 		}
 		m_TouchState = TouchStates.TouchStart;
 		m_LastTouchedPosition = m_AssignedCamera.ScreenToWorldPoint(new Vector3(evt.position.x, evt.position.y, 0f));
-		m_ScreenPoint = m_AssignedCamera.WorldToScreenPoint(base.transform.position);
+		m_ScreenPoint = m_AssignedCamera.WorldToScreenPoint(transform.position);
 		// Offset between the item and the touch point projected at the item's own screen depth.
 		// The other touch positions use depth 0.
-		m_OffSet = base.transform.position - m_AssignedCamera.ScreenToWorldPoint(new Vector3(evt.position.x, evt.position.y, m_ScreenPoint.z));
+		m_OffSet = transform.position - m_AssignedCamera.ScreenToWorldPoint(new Vector3(evt.position.x, evt.position.y, m_ScreenPoint.z));
 		m_CurrentTouchedPosition = m_LastTouchedPosition;
 		NotifyObservers(null);
 		return true;
@@ -373,7 +373,7 @@ public class ItemContainer : SubjectObserver, ITouchable
 				TouchEvent claimedEvent = claimedTouch.Value;
 				foreach (sTouchHit touchHit in SingletonComponent<TouchManager>.Instance.GetRaycastHitsList(claimedEvent.fingerId))
 				{
-					if (touchHit.ColliderTransform == null || touchHit.ColliderTransform.gameObject != base.gameObject)
+					if (touchHit.ColliderTransform == null || touchHit.ColliderTransform.gameObject != gameObject)
 					{
 						continue;
 					}

@@ -60,7 +60,7 @@ public class ScrollableView : Subject, ITouchable
 		// Touches pass through to buttons below; those buttons are cancelled once a drag starts.
 		m_TouchableComponent.getTouchHandler().m_swallowsTouches = false;
 		m_TouchableComponent.getTouchHandler().m_HandleMultipleTouch = m_HandleMultiTouches;
-		m_BoxCollider = base.GetComponent<Collider>() as BoxCollider;
+		m_BoxCollider = GetComponent<Collider>() as BoxCollider;
 		UpdateBoundingBox();
 		// Content starts aligned to the top or left edge before clipping is applied.
 		SnapTopOrLeft();
@@ -69,7 +69,7 @@ public class ScrollableView : Subject, ITouchable
 		float scrollViewTopOrLeft = GetScrollViewTopOrLeft();
 		float scrollViewBottomOrRight = GetScrollViewBottomOrRight();
 		UpdateClipingShader(m_ScrollingObject.transform, scrollViewTopOrLeft, scrollViewBottomOrRight, clipShader, clipTextShader);
-		m_LastPosition = base.transform.position;
+		m_LastPosition = transform.position;
 	}
 
 	protected override void OnDestroy()
@@ -102,7 +102,7 @@ public class ScrollableView : Subject, ITouchable
 			}
 		}
 		// Clip edges are world positions, so moving the view makes them stale.
-		if (base.transform.position != m_LastPosition)
+		if (transform.position != m_LastPosition)
 		{
 			Refresh();
 		}
@@ -129,7 +129,7 @@ public class ScrollableView : Subject, ITouchable
 			Shader clipShader = Shader.Find((!m_IsVertical) ? m_HorizontalClipShader : m_VerticalClipShader);
 			Shader clipTextShader = Shader.Find((!m_IsVertical) ? m_HoriontalTextClipShader : m_VerticalTextClipShader);
 			UpdateClipingShader(m_ScrollingObject.transform, scrollViewTopOrLeft, scrollViewBottomOrRight, clipShader, clipTextShader);
-			m_LastPosition = base.transform.position;
+			m_LastPosition = transform.position;
 		}
 	}
 
@@ -145,7 +145,7 @@ public class ScrollableView : Subject, ITouchable
 
 	protected virtual void ClipBoxToScreen()
 	{
-		Vector3 boxCenter = base.transform.position;
+		Vector3 boxCenter = transform.position;
 		if (m_ParentRoot != null)
 		{
 			boxCenter -= m_ParentRoot.position;
@@ -213,8 +213,8 @@ public class ScrollableView : Subject, ITouchable
 		{
 			m_IsAutoMoving = false;
 			Vector3 position = m_ScrollingObject.transform.position;
-			position.x = base.transform.position.x + ((!m_IsVertical) ? (m_BoxCollider.center.x - m_BoxCollider.bounds.extents.x + m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x) : 0f);
-			position.y = base.transform.position.y + ((!m_IsVertical) ? 0f : (m_BoxCollider.center.y + m_BoxCollider.bounds.extents.y - m_ScrollingObjectBoundCenter.y - m_ScrollingObjectHalfSize.y));
+			position.x = transform.position.x + ((!m_IsVertical) ? (m_BoxCollider.center.x - m_BoxCollider.bounds.extents.x + m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x) : 0f);
+			position.y = transform.position.y + ((!m_IsVertical) ? 0f : (m_BoxCollider.center.y + m_BoxCollider.bounds.extents.y - m_ScrollingObjectBoundCenter.y - m_ScrollingObjectHalfSize.y));
 			m_ScrollingObject.transform.position = position;
 		}
 	}
@@ -225,8 +225,8 @@ public class ScrollableView : Subject, ITouchable
 		{
 			m_IsAutoMoving = false;
 			Vector3 position = m_ScrollingObject.transform.position;
-			position.x = base.transform.position.x + ((!m_IsVertical) ? (m_BoxCollider.center.x + m_BoxCollider.bounds.extents.x - m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x) : 0f);
-			position.y = base.transform.position.y + ((!m_IsVertical) ? 0f : (m_BoxCollider.center.y - m_BoxCollider.bounds.extents.y + m_ScrollingObjectHalfSize.y - m_ScrollingObjectBoundCenter.y));
+			position.x = transform.position.x + ((!m_IsVertical) ? (m_BoxCollider.center.x + m_BoxCollider.bounds.extents.x - m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x) : 0f);
+			position.y = transform.position.y + ((!m_IsVertical) ? 0f : (m_BoxCollider.center.y - m_BoxCollider.bounds.extents.y + m_ScrollingObjectHalfSize.y - m_ScrollingObjectBoundCenter.y));
 			m_ScrollingObject.transform.position = position;
 		}
 	}
@@ -264,11 +264,11 @@ public class ScrollableView : Subject, ITouchable
 		float result;
 		if (m_IsVertical)
 		{
-			result = base.transform.position.y + m_BoxCollider.center.y + m_BoxCollider.bounds.extents.y;
+			result = transform.position.y + m_BoxCollider.center.y + m_BoxCollider.bounds.extents.y;
 		}
 		else
 		{
-			result = base.transform.position.x + m_BoxCollider.center.x - m_BoxCollider.bounds.extents.x;
+			result = transform.position.x + m_BoxCollider.center.x - m_BoxCollider.bounds.extents.x;
 		}
 		return result;
 	}
@@ -278,11 +278,11 @@ public class ScrollableView : Subject, ITouchable
 		float result;
 		if (m_IsVertical)
 		{
-			result = base.transform.position.y + m_BoxCollider.center.y - m_BoxCollider.bounds.extents.y;
+			result = transform.position.y + m_BoxCollider.center.y - m_BoxCollider.bounds.extents.y;
 		}
 		else
 		{
-			result = base.transform.position.x + m_BoxCollider.center.x + m_BoxCollider.bounds.extents.x;
+			result = transform.position.x + m_BoxCollider.center.x + m_BoxCollider.bounds.extents.x;
 		}
 		return result;
 	}

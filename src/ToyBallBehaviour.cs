@@ -74,7 +74,7 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 
 	protected override void Start()
 	{
-		SphereCollider sphereCollider = base.gameObject.AddComponent<SphereCollider>();
+		SphereCollider sphereCollider = gameObject.AddComponent<SphereCollider>();
 		if (sphereCollider != null)
 		{
 			// Enlarges the collider by 10% before base.Start runs.
@@ -171,7 +171,7 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 	{
 		if (m_RigidBody == null)
 		{
-			m_RigidBody = base.gameObject.GetComponent<Rigidbody>();
+			m_RigidBody = gameObject.GetComponent<Rigidbody>();
 		}
 		m_RigidBody.WakeUp();
 		m_RigidBody.useGravity = true;
@@ -226,11 +226,11 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 	private void RandomlyPositionBallAndApplyForce()
 	{
 		Vector3 randomPointOnCircle = GetRandomPointOnCircle(Screen.width * 0.5f);
-		base.gameObject.transform.position = new Vector3(randomPointOnCircle.x, randomPointOnCircle.y, base.gameObject.transform.position.z);
+		gameObject.transform.position = new Vector3(randomPointOnCircle.x, randomPointOnCircle.y, gameObject.transform.position.z);
 		EnableRigidBody();
 		// Pushes the ball from its random spot toward the world origin, with a force of 1500 * 5 =
 		// 7500 using the default values.
-		ApplyForceToBall(Vector2.zero, new Vector2(base.gameObject.transform.position.x, base.gameObject.transform.position.y), m_InitialEntrySpeed);
+		ApplyForceToBall(Vector2.zero, new Vector2(gameObject.transform.position.x, gameObject.transform.position.y), m_InitialEntrySpeed);
 		m_CanUpdateBallSpeed = true;
 	}
 
@@ -238,14 +238,14 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 	{
 		float angle = Random.Range(0f, 360f);
 		Vector3 position = new Vector3(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad), 0f);
-		return base.transform.TransformPoint(position * radius);
+		return transform.TransformPoint(position * radius);
 	}
 
 	private void CheckIfBallWithinEntrySafeZone()
 	{
 		// Entry ends once the ball centre is inside the safe zone. Until then boundaries are off
 		// and off-screen checks do nothing.
-		if (!m_IsBallEntryCompleted && m_EntrySafeZone != null && m_EntrySafeZone.bounds.Contains(base.gameObject.transform.position))
+		if (!m_IsBallEntryCompleted && m_EntrySafeZone != null && m_EntrySafeZone.bounds.Contains(gameObject.transform.position))
 		{
 			m_IsBallEntryCompleted = true;
 			m_IsBallInPlay = true;
@@ -267,10 +267,10 @@ public sealed class ToyBallBehaviour : BoundedToyBehaviour
 			{
 				m_RigidBody.mass *= 2f;
 			}
-			if (base.GetComponent<Collider>().material != null)
+			if (GetComponent<Collider>().material != null)
 			{
-				base.GetComponent<Collider>().material.dynamicFriction *= 2f;
-				base.GetComponent<Collider>().material.bounciness = 0.7f;
+				GetComponent<Collider>().material.dynamicFriction *= 2f;
+				GetComponent<Collider>().material.bounciness = 0.7f;
 			}
 			m_HasAdjustedPhysicsForPlay = true;
 		}

@@ -121,7 +121,7 @@ public class TransformableController : Subject, ITouchable
 		if (m_UseLocalScaleAtStart)
 		{
 			// The scale ratio always multiplies this captured base scale, not the current scale.
-			m_StartingLocalScale = ((!m_UseLossyScale) ? base.transform.localScale : base.transform.lossyScale);
+			m_StartingLocalScale = ((!m_UseLossyScale) ? transform.localScale : transform.lossyScale);
 		}
 	}
 
@@ -168,7 +168,7 @@ public class TransformableController : Subject, ITouchable
 				float twist = Mathf.DeltaAngle(m_InitialTheta, theta);
 				// Only z changes. The angle is the z rotation at second-finger touchdown plus the
 				// twist since then.
-				base.transform.localEulerAngles = new Vector3(base.transform.localEulerAngles.x, base.transform.localEulerAngles.y, m_OnSecondFingerRotation + twist);
+				transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, m_OnSecondFingerRotation + twist);
 			}
 		}
 	}
@@ -223,11 +223,11 @@ public class TransformableController : Subject, ITouchable
 	{
 		if (m_UseLossyScale)
 		{
-			base.transform.SetLossyScale(new Vector3(m_StartingLocalScale.x * m_CurrentScaleRatio, m_StartingLocalScale.y * m_CurrentScaleRatio, m_StartingLocalScale.z * m_CurrentScaleRatio));
+			transform.SetLossyScale(new Vector3(m_StartingLocalScale.x * m_CurrentScaleRatio, m_StartingLocalScale.y * m_CurrentScaleRatio, m_StartingLocalScale.z * m_CurrentScaleRatio));
 		}
 		else
 		{
-			base.transform.localScale = new Vector3(m_StartingLocalScale.x * m_CurrentScaleRatio, m_StartingLocalScale.y * m_CurrentScaleRatio, m_StartingLocalScale.z * m_CurrentScaleRatio);
+			transform.localScale = new Vector3(m_StartingLocalScale.x * m_CurrentScaleRatio, m_StartingLocalScale.y * m_CurrentScaleRatio, m_StartingLocalScale.z * m_CurrentScaleRatio);
 		}
 	}
 
@@ -291,7 +291,7 @@ public class TransformableController : Subject, ITouchable
 			// and twist relative to that moment.
 			m_InitialDistance = (m_FirstFinger.Position - m_SecondFinger.Position).magnitude;
 			m_InitialScaleRatio = m_CurrentScaleRatio;
-			m_OnSecondFingerRotation = base.transform.localEulerAngles.z;
+			m_OnSecondFingerRotation = transform.localEulerAngles.z;
 			Vector3 fingersDirection = (m_SecondFinger.Position - m_FirstFinger.Position).normalized;
 			m_InitialTheta = Mathf.Atan2(fingersDirection.y, fingersDirection.x) * 57.29578f;
 		}
@@ -319,7 +319,7 @@ public class TransformableController : Subject, ITouchable
 		m_CurrentTouchedPosition = m_Camera.ScreenToWorldPoint(new Vector3(evt.position.x, evt.position.y, 0f));
 		// This is the XY offset from the touch to the object, so dragging keeps the grab point
 		// under the finger. Z is ignored.
-		m_Offset = new Vector3(base.transform.position.x, base.transform.position.y, 0f) - new Vector3(m_CurrentTouchedPosition.x, m_CurrentTouchedPosition.y, 0f);
+		m_Offset = new Vector3(transform.position.x, transform.position.y, 0f) - new Vector3(m_CurrentTouchedPosition.x, m_CurrentTouchedPosition.y, 0f);
 		// The shared controller is parented under some instance's parent and is destroyed with it,
 		// so it is recreated here when missing.
 		if (m_FingerController == null)
@@ -364,18 +364,18 @@ public class TransformableController : Subject, ITouchable
 			if (m_FirstFinger == null)
 			{
 				m_CurrentTouchedPosition = m_Camera.ScreenToWorldPoint(position);
-				base.transform.position = new Vector3(m_CurrentTouchedPosition.x, m_CurrentTouchedPosition.y, base.transform.position.z) + m_Offset;
+				transform.position = new Vector3(m_CurrentTouchedPosition.x, m_CurrentTouchedPosition.y, transform.position.z) + m_Offset;
 			}
 			else
 			{
-				base.transform.position = new Vector3(m_FirstFinger.Position.x, m_FirstFinger.Position.y, base.transform.position.z) + m_Offset;
-				m_CurrentTouchedPosition = base.transform.position - m_Offset;
+				transform.position = new Vector3(m_FirstFinger.Position.x, m_FirstFinger.Position.y, transform.position.z) + m_Offset;
+				m_CurrentTouchedPosition = transform.position - m_Offset;
 			}
 		}
 		if (IsDraggable() && m_FirstFinger == null)
 		{
 			m_CurrentTouchedPosition = m_Camera.ScreenToWorldPoint(position);
-			base.transform.position = new Vector3(m_CurrentTouchedPosition.x, m_CurrentTouchedPosition.y, base.transform.position.z) + m_Offset;
+			transform.position = new Vector3(m_CurrentTouchedPosition.x, m_CurrentTouchedPosition.y, transform.position.z) + m_Offset;
 		}
 		if (m_DraggableObject != null)
 		{
@@ -405,7 +405,7 @@ public class TransformableController : Subject, ITouchable
 		if (m_FingerController == null)
 		{
 			GameObject fingerControllerObject = new GameObject("FingerController");
-			fingerControllerObject.transform.parent = base.transform.parent;
+			fingerControllerObject.transform.parent = transform.parent;
 			m_FingerController = fingerControllerObject.AddComponent<FingerController>();
 			m_FingerControllerTaken = false;
 		}
